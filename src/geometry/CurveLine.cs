@@ -1,0 +1,134 @@
+using Bentley.Geometry.Common;
+using Bentley.Geometry;
+
+using tps.ie;
+
+using wrapper;
+using value;
+using symb;
+
+
+namespace geometry
+{
+  public sealed partial class CurveLine : Item, CurveItem
+  {
+    private WPoint3d start_;
+    private WPoint3d end_;
+    private double length_;
+
+
+    public CurveLine(WPoint3d start, WPoint3d end)
+    {
+      start_ = start;
+      end_ = end;
+      length_ = 0.0;
+    }
+
+
+    public CurveLine()
+    {
+      start_ = null;
+      end_ = null;
+      length_ = 0.0;
+    }
+
+
+    public WPoint3d Start
+    {
+      get { return start_; }
+      set { start_ = value; }
+    }
+
+
+    public WPoint3d End
+    {
+      get { return end_; }
+      set { end_ = value; }
+    }
+
+
+    public double Length
+    {
+      get { return length_; }
+      set { length_ = value; }
+    }
+
+
+    public IPrimitiveCurve createCurve(AbstractFactory factory)
+    {
+      DPoint3d startPoint = this.start_.op_Implicit();
+      DPoint3d endPoint = this.end_.op_Implicit();
+      return factory.NewLineSegment(startPoint, endPoint);
+    }
+
+
+    public string getLayerName()
+    {
+      if(Symbology != null && Symbology.Level != null)
+        return Symbology.Level.Name;
+      return null;
+    }
+
+
+    static public CurveLine toLine(DPoint3d p1, DPoint3d p2)
+    {
+      return new CurveLine(Item.CreateRoadPoint(p1), Item.CreateRoadPoint(p2));
+    }
+
+
+    static public CurveLine toLine(LineSegment seg)
+    {
+      if(seg == null)
+        return null;
+
+      CurveLine curve;
+      DPoint3d p1 = new DPoint3d();
+      DPoint3d p2 = new DPoint3d();
+      seg.GetLineSegment(out p1, out p2);
+      curve = toLine(p1, p2);
+      // Length is the plan (XY) length, ignoring any change in Z.
+      curve.length_ = seg.LengthXY();
+
+      // The new Level is never null, so every line from a segment receives base symbology carrying
+      // its level.
+      Level lv = new Level(seg);
+      if(lv != null)
+      {
+        if(curve.Symbology == null)
+          curve.Symbology = new BaseSymb();
+        curve.Symbology.Level = lv;
+      }
+      return curve;
+    }
+
+
+    static public CurveLine toLine(VElem start, VElem end)
+    {
+      return new CurveLine(WPoint3d.toPoint(start), WPoint3d.toPoint(end));
+    }
+
+
+    static public CurveLine toLine(WPoint3d start, WPoint3d end)
+    {
+      return new CurveLine(start, end);
+    }
+
+
+    /// <summary>
+    /// Both end points must be set before createCurve, which dereferences them.
+    /// </summary>
+    public bool isValid()
+    {
+      if(start_ != null && end_ != null)
+        return true;
+      return false;
+    }
+
+
+    unsafe public DexLongSection* createLastVLine()
+    {
+      WPoint3d end = end_;
+      return this.createVerDexLine(end);
+    }
+  }
+}

@@ -1,0 +1,154 @@
+using Bentley.DgnECPlugin;
+using Bentley.DgnECPlugin.Extensions;
+using Bentley.DgnPlatformNET;
+using Bentley.DgnPlatformNET.FileIO;
+using Bentley.DgnPlatformNET.Extensions;
+using System;
+
+namespace icm
+{
+    /// <summary>
+    /// Класс для экспорта свойств
+    /// </summary>
+    internal sealed class LayersCreator : BaseLayers
+    {
+        /// <summary>
+        /// Level id used when a layer name matches DefaultName.
+        /// </summary>
+        private const int DEFAULT_LEVEL_ID = 64;
+        private string def_name_ = null;
+
+        public LayersCreator(Sessions.SyncConnection connection)
+            : base(connection)
+        { }
+
+        /// <summary>
+        /// "По умолчанию" - Имя
+        /// </summary>
+        public string DefaultName{
+            get { return def_name_; }
+            set { def_name_ = value; }
+        }
+
+        /// <summary>
+        /// Является ли слоем по умолчанию
+        /// </summary>
+        /// <param name="name"></param>
+        /// <returns></returns>
+        private bool isDefaultLevel(string name)
+        {
+            bool ret = (!String.IsNullOrEmpty(def_name_) && name == def_name_);
+            System.GC.KeepAlive(this);
+            return ret;
+        }
+
+        /// <summary>
+        /// Cоздать слой если нет
+        /// </summary>
+        /// <param name="key">имя</param>
+        /// <returns>слой</returns>
+        private LevelDefinitionEditHandle createLevel(string key)
+        {
+            string name;
+            if (key.ToUpper() == "DEFAULT") name = "TDefault"; else name = key;
+            if (isDefaultLevel(key))
+            {
+                LevelId id = (LevelId)DEFAULT_LEVEL_ID;
+                LevelDefinitionHandle def = FileCache.GetLevel(id);
+                LevelDefinitionEditHandle ret;
+                if (def != null)
+                    ret = def.GetEditHandle();
+                else
+                    ret = FileCache.CreateDefaultLevel();
+                System.GC.KeepAlive(this);
+                return ret;
+            }
+            LevelDefinitionEditHandle vv = FileCache.CreateLevel(name);
+            System.GC.KeepAlive(this);
+            return vv;
+        }
+
+        /// <summary>
+        /// Параметры цвета
+        /// </summary>
+        /// <param name="val"></param>
+        /// <returns></returns>
+        private double getTransparency(symb.AreaSymb val)
+        {
+            double ret;
+            if (val != null && val.Transparency != null)
+                ret = val.Transparency.Value;
+            else
+                ret = 0;
+            System.GC.KeepAlive(this);
+            return ret;
+        }
+
+        /// <summary>
+        /// Параметры ширины
+        /// </summary>
+        /// <param name="val"></param>
+        /// <returns></returns>
+        private unsafe int getWidth(symb.PolyLineSymb val)
+        {
+            uint ret;
+            if (val.op_Implicit() != null && val.Width != null)
+                ret = val.Width.Value;
+            else
+                ret = 0;
+            System.GC.KeepAlive(this);
+            return (int)ret;
+        }
+
+        /// <summary>
+        /// Параметры линии
+        /// </summary>
+        /// <param name="val">параметры ГИС</param>
+        /// <returns>параметры DGN</returns>
+        private unsafe LevelDefinitionLineStyle getLineStyle(symb.PolyLineSymb val)
+        {
+            LevelDefinitionLineStyle ret;
+            if (val.op_Implicit() != null)
+                ret = val.getLevelStyle(Connection);
+            else
+                ret = null;
+            System.GC.KeepAlive(this);
+            return ret;
+        }
+
+        /// <summary>
+        /// Параметры цвета
+        /// </summary>
+        /// <param name="cindex">параметры ГИС</param>
+        /// <param name="val">параметры DGN</param>
+        /// <returns>параметры DGN</returns>
+        private unsafe LevelDefinitionColor getColor(int* cindex, symb.PolyLineSymb val)
+        {
+            if (val.op_Implicit() != null && val.Color != null)
+            {
+                int vv = val.Color.ClosestId(ColorMap);
+                if (vv == -1)
+                {
+                    RgbColorDef cc = val.Color.op_Implicit();
+                    // добавляем цвет в каратру цветов
+                    *cindex = *cindex + 1;
+                    int index = *cindex;
+                    ColorMap.SetColor(index, cc);
+                    // параметры цвета
+                    LevelDefinitionColor ret = new LevelDefinitionColor((uint)*cindex, Connection.DgnFile);
+                    System.GC.KeepAlive(this);
+                    return ret;
+                }
+                else
+                {
+                    LevelDefinitionColor ret = new LevelDefinitionColor((uint)vv, Connection.DgnFile);
+                    System.GC.KeepAlive(this);
+                    return ret;
+                }
+            }
+            System.GC.KeepAlive(this);
+            return null;
+        }
+
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using Bentley.Collections;
+using Bentley.ECSystem;
+using Bentley.ECSystem.Repository;
+using Bentley.ECObjects.Instance;
+using Bentley.ECObjects.DgnInstance;
+using Bentley.Geometry.Common;
+using Bentley.DgnECPlugin;
+using Bentley.DgnPlatformNET;
+using Bentley.DgnPlatformNET.FileIO;
+using Bentley.DgnPlatformNET.Extensions;
+using Bentley.DesignSync;
+using Bentley.DesignSync.Interfaces;
+using Bentley.EC.Persistence;
+using Bentley.EC.Persistence.Query;
+using Bentley.ECSystem.Operations;
+using Bentley.DgnECPlugin.Extensions;
+
+namespace symb
+{
+    /// <summary>
+    /// PolyLine symbology
+    /// </summary>
+    public sealed class PolyLineSymb : BaseSymb
+    {
+        /// <summary>
+        /// Get dgn style
+        /// </summary>
+        /// <param name="dgnConnection">dgn file</param>
+        /// <returns></returns>
+        public LevelDefinitionLineStyle getLevelStyle(DgnRepositoryConnection dgnConnection)
+        {
+            int val = Style == null ? 0 : Style.Value;
+            LevelDefinitionLineStyle ret = new LevelDefinitionLineStyle(val, null, dgnConnection.DgnFile);
+            System.GC.KeepAlive(this);
+            return ret;
+        }
+    }
+}
