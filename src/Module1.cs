@@ -1531,6 +1531,9 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern int _set_new_mode(int p0);
 
+	// Counter behind createName's suffixes.
+	internal static int mf;
+
 	internal static string createName(string defName)
 	{
 		// The counter is incremented before formatting, so each call returns a new suffix.
@@ -1757,6 +1760,12 @@ internal partial class Module1
 			}
 		}
 		return result;
+	}
+
+	// Native layer (name, colour and point/line/area draw properties) for a layer.
+	internal unsafe static DexLayer* tc(Layer layer)
+	{
+		throw new NotImplementedException();
 	}
 
 	internal static int main(string[] args)

@@ -134,7 +134,7 @@ namespace geometry
         }
         /// <summary>
         /// Fills cls from a library arc. Returns null for a null arc, a radius within 1e-12 of
-        /// zero, a missing proxy, or a length rejected by Module1.qp.
+        /// zero, a missing proxy, or a length rejected by Module1.isDefinedValue.
         /// </summary>
         public static CurveArc FillArc(Bentley.Geometry.Common.CircularArc arc, CurveArc cls)
         {
@@ -196,7 +196,7 @@ namespace geometry
                 }
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
-            if(proxy==null || Module1.qp(proxy.Length())==false) { return null; }
+            if(proxy==null || Module1.isDefinedValue(proxy.Length())==false) { return null; }
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);
             DPoint3d point;
@@ -287,7 +287,7 @@ namespace geometry
                 }
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
-            if (proxy == null || Module1.qp(proxy.Length()) == false) return null;
+            if (proxy == null || Module1.isDefinedValue(proxy.Length()) == false) return null;
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);
             DPoint3d point;

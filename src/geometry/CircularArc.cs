@@ -130,6 +130,11 @@ namespace geometry
         {
         }
 
+        public CircularArc(String name)
+            : base(m_field, name, name, m_feature)
+        {
+        }
+
         /// <summary>
         /// canImport
         /// </summary>
@@ -168,13 +173,18 @@ namespace geometry
             Notes = notes;
         }
 
+        unsafe public void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Fills the new item from the library arc; a null arc is passed straight on.
         /// </summary>
         static public geometry.ieimport.IImportItem toItem(Bentley.Geometry.Common.CircularArc arc)
         {
             var circular = new CircularArc();
-            return ArcHelpers.agf(arc, circular);
+            return ArcHelpers.FillArc(arc, circular);
         }
 
         #region private fields

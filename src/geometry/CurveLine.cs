@@ -130,5 +130,14 @@ namespace geometry
       WPoint3d end = end_;
       return this.createVerDexLine(end);
     }
+
+
+    /// <summary>
+    /// Long-section line from this line's start to end, for the profile in the exchange data.
+    /// </summary>
+    unsafe public DexLongSection* createVerDexLine(WPoint3d end)
+    {
+      throw new System.NotImplementedException();
+    }
   }
 }

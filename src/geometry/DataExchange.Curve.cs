@@ -27,13 +27,13 @@ namespace geometry
                         break;
                     // A line string is split into consecutive segments rather than being added as
                     // one element.
-                    case var _ when primitiveCurve is LineString curve:
+                    case var _ when primitiveCurve is Bentley.Geometry.Common.LineString curve:
                         item.addSegments(curve);
                         break;
                     case var _ when primitiveCurve is TransitionSpiral spiral:
                         item.addItem(CurveSpiral.toSpiral(spiral));
                         break;
-                    case var _ when primitiveCurve is CircularArc arc:
+                    case var _ when primitiveCurve is Bentley.Geometry.Common.CircularArc arc:
                         item.addItem(CurveArc.toHorArc(arc));
                         break;
                     default:

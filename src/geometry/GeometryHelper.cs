@@ -248,5 +248,32 @@ namespace geometry
       }
       return null;
     }
+
+    /// <summary>
+    /// The importable item for an instance, or null: a terrain surface is read from its group
+    /// properties, anything else from its Geometry, which also gives symbology and notes. Names
+    /// come from the instance's name properties.
+    /// </summary>
+    public static unsafe ieimport.IImportItem GetItems(IECInstance instance, relation.Item item, Bentley.DgnPlatformNET.DgnModel model, tps.ie.DexDrawDictionary* drawDictionary)
+    {
+      ieimport.IImportItem result;
+      if (IsGroup(instance))
+      {
+        result = GetGroupElement(instance);
+      }
+      else
+      {
+        IECGeometryValue value = (instance.ClassDefinition["Geometry"] != null) ? instance["Geometry"] as IECGeometryValue : null;
+        IGeometry geometry = (value != null) ? value.GeometryValue : null;
+        if (geometry == null)
+          return null;
+        result = GetElement(instance.ClassDefinition, item, geometry);
+        SetSymbology(geometry, result);
+        SetNotes(geometry, result);
+      }
+      if (result != null)
+        result.setNames(ExtractNames(instance));
+      return result;
+    }
   }
 }

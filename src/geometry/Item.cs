@@ -204,6 +204,21 @@ namespace geometry
     }
 
 
+    /// <summary>
+    /// Geometry values are metric, like the item's points, so no conversion is made.
+    /// </summary>
+    static public wrapper.WPoint3d CreatePoint(double x, double y, double z)
+    {
+      return new wrapper.WPoint3d(x, y, z);
+    }
+
+
+    static public wrapper.WPoint3d CreateRoadPoint(DPoint3d point)
+    {
+      return CreatePoint(point.X, point.Y, point.Z);
+    }
+
+
     static public Bentley.GeometryNET.DPoint3d CreateNetPoint(ref DPoint3d point)
     {
       return afu(ref point);
@@ -225,6 +240,36 @@ namespace geometry
     static public Bentley.GeometryNET.DVector3d CreateRoadNetVector(ref Bentley.Geometry.DVector3d vec)
     {
       return afx(ref vec);
+    }
+
+
+    /// <summary>
+    /// Metres to UORs: scaled by uors_ and moved by the model's global origin (none until a model
+    /// sets it). Vectors are only scaled. The road variants convert the same way.
+    /// </summary>
+    static Bentley.GeometryNET.DPoint3d afu(ref DPoint3d point)
+    {
+      double x = point.X * uors_, y = point.Y * uors_, z = point.Z * uors_;
+      if (origin_ is Bentley.GeometryNET.DPoint3d o) { x += o.X; y += o.Y; z += o.Z; }
+      return new Bentley.GeometryNET.DPoint3d(x, y, z);
+    }
+
+
+    static Bentley.GeometryNET.DVector3d afv(ref Bentley.Geometry.DVector3d vec)
+    {
+      return new Bentley.GeometryNET.DVector3d(vec.X * uors_, vec.Y * uors_, vec.Z * uors_);
+    }
+
+
+    static Bentley.GeometryNET.DPoint3d afw(ref DPoint3d point)
+    {
+      return afu(ref point);
+    }
+
+
+    static Bentley.GeometryNET.DVector3d afx(ref Bentley.Geometry.DVector3d vec)
+    {
+      return afv(ref vec);
     }
 
 
@@ -272,7 +317,7 @@ namespace geometry
         symb.AreaSymb area = symb_ as symb.AreaSymb;
         if(area != null)
         {
-          Module1.xu(cls, area.op_Implicit());
+          Module1.xu(cls, area.LineProperties());
           Module1.xv(cls, area.op_Implicit());
           ItemHelpers.afr(cls, area, dict);
         }

@@ -232,6 +232,16 @@ namespace geometry
         {
             this.Notes = notes;
         }
+
+        public unsafe void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static Label toLabel(SingleLineText text)
+        {
+            throw new NotImplementedException();
+        }
         #endregion
 
         #region ieexport.IExportItem Members
@@ -332,7 +342,7 @@ namespace geometry
                 // Must follow the geometry assignment so that symbology lands on the new text
                 // geometry.
                 this.exportSymbology(iecGeometry.GeometryValue);
-                SchemaRes schemares = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
+                IECRelationshipInstance schemares = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
                 var instances = GeometryAlgo.CreateInstances(instance, schemares);
 
                 GC.KeepAlive(this);

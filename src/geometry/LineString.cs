@@ -43,6 +43,12 @@ namespace geometry
         {
         }
 
+        public LineString(String name)
+            : base(m_field, name, name, m_feature)
+        {
+            m_list = new List<WPoint3d>();
+        }
+
         /// <summary>
         /// AddPoint
         /// </summary>
@@ -124,6 +130,11 @@ namespace geometry
         public void setNotes(String notes)
         {
             Notes = notes;
+        }
+
+        unsafe public void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>

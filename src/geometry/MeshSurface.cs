@@ -221,12 +221,17 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                FeatureName = "Surface".createName();
+                FeatureName = Module1.createName("Surface");
         }
 
         public void setNotes(string notes)
         {
             Notes = notes;
+        }
+
+        public unsafe void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
         }
         /// <summary>
         /// Reading any coordinate or index that fails aborts the whole conversion with null.

@@ -83,6 +83,12 @@ namespace geometry
     }
 
 
+    unsafe public void Import(tps.ie.DexData* data)
+    {
+      throw new NotImplementedException();
+    }
+
+
     static public IImportItem toItem(Coordinate coo)
     {
       if(coo == null)

@@ -43,7 +43,7 @@ namespace geometry
         /// Reads every vertex in order. The result of TryGetPoint is not checked, so a failed read
         /// adds a default point.
         /// </summary>
-        public static List<WPoint3d> GetPoints(LineString str)
+        public static List<WPoint3d> GetPoints(Bentley.Geometry.Common.LineString str)
         {
             if (str == null)
                 return null;
@@ -84,8 +84,9 @@ namespace geometry
                 return null;
             IBoundedParametricCurve proxy = GeometryProxy.BoundedParametricCurveProxy(item);
             var points = new List<WPoint3d>();
-            // Returns null when the proxy is null or when IsZero reports false for the XY length.
-            if (proxy == null || !(proxy.LengthXY()).IsZero())
+            // Returns null when the proxy is null or the XY length is zero (the test was inverted,
+            // returning null for every curve of non-zero length; mended).
+            if (proxy == null || (proxy.LengthXY()).IsZero())
                 return null;
             var point = proxy.PointAtFraction(0.0);
             points.Add(CreatePoint(ref point));
@@ -95,14 +96,14 @@ namespace geometry
             return points;
         }
 
-        public static List<WPoint3d> GetPoints(CircularArc item)
+        public static List<WPoint3d> GetPoints(Bentley.Geometry.Common.CircularArc item)
         {
             if (item == null)
                 return null;
             
             IBoundedParametricCurve proxy = GeometryProxy.BoundedParametricCurveProxy(item);
             var points = new List<WPoint3d>();
-            if (proxy == null || !(proxy.LengthXY()).IsZero())
+            if (proxy == null || (proxy.LengthXY()).IsZero())
                 return null;
             var point = proxy.PointAtFraction(0.0);
             points.Add(CreatePoint(ref point));
@@ -119,7 +120,7 @@ namespace geometry
 
             IBoundedParametricCurve proxy = GeometryProxy.BoundedParametricCurveProxy(item);
             var points = new List<WPoint3d>();
-            if (proxy == null || !(proxy.LengthXY()).IsZero())
+            if (proxy == null || (proxy.LengthXY()).IsZero())
                 return null;
             var point = proxy.PointAtFraction(0.0);
             points.Add(CreatePoint(ref point));

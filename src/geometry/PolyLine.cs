@@ -109,6 +109,11 @@ namespace geometry
             Notes = notes;
         }
 
+        unsafe public void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// toItem
         /// </summary>
@@ -276,7 +281,7 @@ namespace geometry
                 var spiral = geom as Bentley.Geometry.Common.TransitionSpiral;
                 if (spiral != null)
                 {
-                    var item = PointItem.agi(spiral);
+                    var item = PointItem.GetPoints(spiral);
                     if (item != null)
                         list.AddRange(item);
                 }
@@ -286,7 +291,7 @@ namespace geometry
                     var arc = geom as Bentley.Geometry.Common.CircularArc;
                     if (arc != null)
                     {
-                        var item = PointItem.agj(arc);
+                        var item = PointItem.GetPoints(arc);
                         if (item != null)
                             list.AddRange(item);
                     }
@@ -334,6 +339,11 @@ namespace geometry
         #endregion
         public TerrainSurface()
             : this(String.Empty)
+        {
+        }
+
+        public TerrainSurface(String name)
+            : base(m_field, name, name, m_feature)
         {
         }
 
@@ -458,6 +468,11 @@ namespace geometry
         public void setNotes(String notes)
         {
             Notes = notes;
+        }
+
+        unsafe public void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>

@@ -34,6 +34,12 @@ namespace geometry
         {
         }
 
+        public PolyLineProxy(String name)
+            : base(m_field, name, name, m_feature)
+        {
+            m_list = new List<WPoint3d>();
+        }
+
         /// <summary>
         /// AddPoint
         /// </summary>
@@ -88,6 +94,11 @@ namespace geometry
             Notes = notes;
         }
 
+        unsafe public void Import(tps.ie.DexData* data)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// toDexPolyLine
         /// </summary>
@@ -102,7 +113,7 @@ namespace geometry
         {
             var polyLine = new PolyLineProxy();
             // The point list is replaced, not appended to.
-            polyLine.m_list = PointItem.agi(item);
+            polyLine.m_list = PointItem.GetPoints(item);
             return polyLine;
         }
 
@@ -110,7 +121,7 @@ namespace geometry
         static PolyLineProxy FromSpline(Bentley.Geometry.Common.BsplineCurve item)
         {
             var polyLine = new PolyLineProxy();
-            polyLine.m_list = PointItem.agk(item);
+            polyLine.m_list = PointItem.GetPoints(item);
             return polyLine;
         }
 
@@ -133,7 +144,7 @@ namespace geometry
         public static PolyLineProxy toItem(Bentley.Geometry.Common.TransitionSpiral sp)
         {
             // Only clothoid spirals are taken; other spiral types and null input give null.
-            if (sp != null && SpiralType.Clothoid == Module1.qq(sp.GetSpiralType()))
+            if (sp != null && SpiralType.Clothoid == Module1.parseSpiralType(sp.GetSpiralType()))
                 return FromSpiral(sp);
             return null;
         }

@@ -7,12 +7,11 @@ using Bentley.ECObjects.Schema;
 using Bentley.Geometry.Common;
 using tps.ie;
 using wrapper;
-using geometry.symb;
 using geometry.ieexport;
 using geometry.ieimport;
 using DPoint3d = Bentley.Geometry.DPoint3d;
-using AreaSymb = geometry.symb.AreaSymb;
-using PolyLineSymb = geometry.symb.PolyLineSymb;
+using AreaSymb = symb.AreaSymb;
+using PolyLineSymb = symb.PolyLineSymb;
 
 // ReSharper disable once CheckNamespace
 namespace geometry
@@ -92,7 +91,7 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(Name))
-                Name = "polygon".createName();
+                Name = Module1.createName("polygon");
 
             if (string.IsNullOrWhiteSpace(FeatureName))
                 FeatureName = feature;
@@ -101,6 +100,11 @@ namespace geometry
         public void setNotes(string notes)
         {
             Notes = notes;
+        }
+
+        public unsafe void Import(DexData* data)
+        {
+            throw new NotImplementedException();
         }
 
         /// <summary>

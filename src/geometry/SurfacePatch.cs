@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Bentley.Collections;
 using Bentley.Geometry.Common;
 using wrapper;
-using geometry.symb;
 using geometry.ieimport;
 
 // ReSharper disable once CheckNamespace
@@ -14,6 +13,10 @@ namespace geometry
         private const string field =  "SurfacePatch";
         private const string feature = "SurfacePatch";
         public SurfacePatch() : this(string.Empty)
+        {
+        }
+
+        public SurfacePatch(string name) : this(field, name, name, feature)
         {
         }
 
@@ -57,12 +60,17 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                FeatureName = "SurfacePatch".createName();
+                FeatureName = Module1.createName("SurfacePatch");
         }
 
         public void setNotes(string notes)
         {
             Notes = notes;
+        }
+
+        public unsafe void Import(tps.ie.DexData* data)
+        {
+            throw new System.NotImplementedException();
         }
         
         #endregion

@@ -54,7 +54,7 @@ namespace geometry
         /// Adds one line per consecutive pair of points, so 4 points give 3 lines. A line string
         /// with fewer than two points adds nothing.
         /// </summary>
-        public void addSegments(LineString str)
+        public void addSegments(Bentley.Geometry.Common.LineString str)
         {
             int count;
             if (str != null)

@@ -201,7 +201,7 @@ namespace geometry
                 zx.GetOriginZX(out point, out cls.vecZ_, out cls.vecX_);
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
-            if (proxy == null || Module1.qp(proxy.Length()) == false) return null;
+            if (proxy == null || Module1.isDefinedValue(proxy.Length()) == false) return null;
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);
             DPoint3d sta_s = sta_start.Item2;

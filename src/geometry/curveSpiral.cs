@@ -112,25 +112,25 @@ namespace geometry
             sp.SetActiveStartFraction(this.start_fraction_);
             sp.SetActiveEndFraction(this.end_fraction_);
             SpiralType type = this.type_;
-            // Module1.qr turns the stored SpiralType into the library's type, reversing the qq
-            // mapping used in toSpiral.
-            sp.SetSpiralType(Module1.qr(type));
+            // Module1.spiralTypeName turns the stored SpiralType into the library's type, reversing
+            // the parseSpiralType mapping used in toSpiral.
+            sp.SetSpiralType(Module1.spiralTypeName(type));
             GC.KeepAlive(this);
             return sp;
         }
 
         /// <summary>
         /// Returns null for a null spiral, a type other than clothoid, a length rejected by
-        /// Module1.qp, or a placement that is not a horizontal ZX placement.
+        /// Module1.isDefinedValue, or a placement that is not a horizontal ZX placement.
         /// </summary>
         public static CurveSpiral toSpiral(TransitionSpiral sp)
         {
             CurveSpiral retVal;
-            if (sp == null || SpiralType.Clothoid != Module1.qq(sp.GetSpiralType())) return null;
+            if (sp == null || SpiralType.Clothoid != Module1.parseSpiralType(sp.GetSpiralType())) return null;
             retVal = new CurveSpiral();
             // The placement is extracted before the bearings are read, so a rejected placement
             // exits without doing that work.
-            if (Module1.qp(sp.Length()) == false || extractPlacement(retVal, sp) != true) return null;
+            if (Module1.isDefinedValue(sp.Length()) == false || extractPlacement(retVal, sp) != true) return null;
 
             Angle a = sp.GetStartBearing();
             retVal.start_bearing_ = a;

@@ -31,7 +31,7 @@ namespace handler
 
         unsafe private DexFormat* getFormat()
         {
-            DexFormat* format = DexApi.findFormat(DexApi.formatManager(), format_id.FORMAT_ID.CIVIL_FORMAT_ID_EXPORT);
+            DexFormat* format = Module1.act(Module1.acs(), format_id.FORMAT_ID.CIVIL_FORMAT_ID_EXPORT);
             GC.KeepAlive(this);
             return format;
         }
@@ -68,6 +68,11 @@ namespace handler
             return true;
         }
         #endregion
+
+        protected sealed override bool DoExec()
+        {
+            throw new NotImplementedException();
+        }
     }
 
     /// <summary>
@@ -137,6 +142,11 @@ namespace handler
                 val.addItem(geometry.CurveLine.toLine(first, mid));
             last.PrevPoint = wrapper.WPoint3d.toPoint(mid);
         }
+
+        unsafe public void op_FunctionCall()
+        {
+            throw new NotImplementedException();
+        }
     }
 
     public sealed partial class SurfaceExtractor : Extractor
@@ -156,15 +166,20 @@ namespace handler
             if (Items == null || Ds == null)
                 return;
 
-            int surfacenum = DexApi.surfaceCount(Ds);
+            int surfacenum = Module1.adj(Ds);
             for (int i = 0; i < surfacenum; ++i)
             {
-                DexSurface* sf = DexApi.surfaceAt(Ds, i);
-                if (DexApi.triangleCount(sf) <= 0)
+                DexSurface* sf = Module1.adi(Ds, i);
+                if (Module1.yi(sf) <= 0)
                     continue;
 
                 CreateTriangleSurface(sf);
             }
+        }
+
+        unsafe private void CreateTriangleSurface(DexSurface* surface)
+        {
+            throw new NotImplementedException();
         }
     }
 
@@ -174,6 +189,11 @@ namespace handler
             : base(iedata, items, ds)
         {
 
+        }
+
+        unsafe public void op_FunctionCall()
+        {
+            throw new NotImplementedException();
         }
     }
 
@@ -205,6 +225,11 @@ namespace handler
             {
                 return levels_;
             }
+        }
+
+        unsafe public void op_FunctionCall()
+        {
+            throw new NotImplementedException();
         }
     }
 }
@@ -272,8 +297,8 @@ namespace geometry.ieimport
         {
             if (aligment != null)
             {
-                DexApi.addPart(DexApi.alignmentParts(data_), aligment);
-                DexApi.addAlignment(al, aligment);
+                Module1.aen(Module1.aem(data_), aligment);
+                Module1.ael(al, aligment);
                 GC.KeepAlive(this);
             }
         }
@@ -305,8 +330,23 @@ namespace geometry.ieimport
         unsafe public void addAligments()
         {
             if (currentAligment() == null)
-                DexApi.append(DexApi.alignments(data_), al_);
+                Module1.aeb(Module1.aln(data_), al_);
             GC.KeepAlive(this);
+        }
+
+        unsafe private DexAlignment* currentAligment()
+        {
+            throw new NotImplementedException();
+        }
+
+        private void release()
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe public void Import(DexData* data)
+        {
+            throw new NotImplementedException();
         }
 
         protected void Dispose(Boolean disposing)
@@ -423,6 +463,11 @@ namespace handler
             : base()
         {
 
+        }
+
+        protected sealed override bool DoExec()
+        {
+            throw new NotImplementedException();
         }
     }
 }

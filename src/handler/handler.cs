@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using belleno.ie;
 
 namespace handler
 {

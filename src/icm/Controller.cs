@@ -75,8 +75,10 @@ namespace icm
         {
             int level = default_level;
 
-            if (name != null && levels_ != null)
-                levels_.TryGetValue(name, out level);
+            // TryGetValue zeroes its out value on a miss, so it must not write level directly
+            // (mended: a miss gave level 0).
+            if (name != null && levels_ != null && levels_.TryGetValue(name, out int id))
+                level = id;
             GC.KeepAlive(this);
             return level;
         }
@@ -139,8 +141,15 @@ namespace icm
                 changes.Add(geometry.Repository.EcInstance, ChangeSetElementState.New);
                 foreach (IExportItem item in list)
                 {
+                    // An item that cannot export, or whose export failed and returned null (logged
+                    // there), is skipped (mended: a null list aborted the whole change set).
+                    if (!item.canExport())
+                        continue;
                     int id = getId(item.levelName());
-                    foreach (IECInstance instance in item.exportItem(civilConsensusSchema, id))
+                    List<IECInstance> instances = item.exportItem(civilConsensusSchema, id);
+                    if (instances == null)
+                        continue;
+                    foreach (IECInstance instance in instances)
                         if (instance != null)
                             changes.Add(instance, ChangeSetElementState.New);
                 }

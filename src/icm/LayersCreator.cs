@@ -129,7 +129,7 @@ namespace icm
                 int vv = val.Color.ClosestId(ColorMap);
                 if (vv == -1)
                 {
-                    RgbColorDef cc = val.Color.op_Implicit();
+                    RgbColorDef cc = (RgbColorDef)val.Color;
                     // добавляем цвет в каратру цветов
                     *cindex = *cindex + 1;
                     int index = *cindex;
@@ -148,6 +148,15 @@ namespace icm
             }
             System.GC.KeepAlive(this);
             return null;
+        }
+
+        /// <summary>
+        /// Создать уровни для слоев
+        /// </summary>
+        /// <returns>id уровня по имени слоя</returns>
+        public System.Collections.Generic.Dictionary<string, int> create()
+        {
+            throw new NotImplementedException();
         }
 
     }

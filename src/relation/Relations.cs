@@ -33,6 +33,18 @@ namespace relation
         }
 
         /// <summary>
+        /// Indexes the relation's item under both ends, so the profile and the alignment find the
+        /// same item (and so the same sync id).
+        /// </summary>
+        public void add(IECRelationshipInstance relation)
+        {
+            Item item = createItem(relation);
+            dict_[item.Source] = item;
+            dict_[item.Target] = item;
+            GC.KeepAlive(this);
+        }
+
+        /// <summary>
         /// Returns null when the id is unknown, rather than throwing.
         /// </summary>
         public Item getItem(string id)

@@ -11,6 +11,49 @@ namespace symb
         private AreaStyle astyle_ = null;
         private Transparency trans_ = null;
 
+        public AreaSymb()
+        { }
+
+        /// <summary>
+        /// Reads back what instance writes: level, colour, width, line style, fill and
+        /// transparency (the last two stay null unless all their keys are present).
+        /// </summary>
+        public AreaSymb(IGeometry geometry)
+        {
+            Level = new Level(geometry);
+            Color = new Color(geometry);
+            Width = new Width(geometry);
+            Style = new PolyLineStyle(geometry);
+            astyle_ = AreaStyle.init(geometry);
+            trans_ = Transparency.init(geometry);
+        }
+
+        public unsafe AreaSymb(tps.ie.DexData* data, tps.ie.DexArea* area)
+        {
+            throw new NotImplementedException();
+        }
+
+        public AreaSymb(Bentley.DgnPlatformNET.LevelDefinitionHandle level, Bentley.DgnPlatformNET.RgbColorDef color)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Area (fill and transparency) draw properties for the exchange data
+        /// </summary>
+        public unsafe tps.ie.DexDrawAreaProperties* op_Implicit()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Line (outline) draw properties for the exchange data
+        /// </summary>
+        public unsafe tps.ie.DexDrawLineProperties* LineProperties()
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Area fill 
         /// </summary>

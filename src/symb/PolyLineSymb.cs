@@ -23,6 +23,38 @@ namespace symb
     /// </summary>
     public sealed class PolyLineSymb : BaseSymb
     {
+        public PolyLineSymb()
+        { }
+
+        /// <summary>
+        /// Reads back what instance writes: level, colour, width and line style.
+        /// </summary>
+        public PolyLineSymb(IGeometry geometry)
+        {
+            Level = new Level(geometry);
+            Color = new Color(geometry);
+            Width = new Width(geometry);
+            Style = new PolyLineStyle(geometry);
+        }
+
+        public unsafe PolyLineSymb(tps.ie.DexData* data, tps.ie.DexPolyLine* line)
+        {
+            throw new NotImplementedException();
+        }
+
+        public PolyLineSymb(LevelDefinitionHandle level, RgbColorDef color)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Line draw properties for the exchange data
+        /// </summary>
+        public unsafe tps.ie.DexDrawLineProperties* op_Implicit()
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Get dgn style
         /// </summary>

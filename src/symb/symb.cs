@@ -2,7 +2,7 @@ using System;
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
 using Bentley.Geometry.Common;
-using belleno.ie;
+using tps.ie;
 
 namespace symb
 {
@@ -342,6 +342,11 @@ namespace symb
 		}
 		public Level(string name, uint id) { this.name_ = name; this.id_ = id;}
 		public Level() {}
+		// Only the name comes from the exchange layer; exportItem stamps the level id later.
+		public unsafe Level(DexLayer* layer)
+		{
+			if (layer != null) { this.name_ = Module1.toManagedString((char**)Module1.acg(layer)); }
+		}
 		public string Name { get{return this.name_;} set{this.name_ = value;} }
 		public string Description { get{return this.desc_;} set{this.desc_ = value;} }
 		public uint Id { get{return this.id_;} set{this.id_ = value;} }
@@ -397,9 +402,9 @@ namespace symb
 	public sealed class AreaStyle : BaseStyle
 	{
 		/// <summary>
-		/// These hide the base fields; Value and IsStyleByLayer read the base copies, not these.
+		/// The fill code is kept in the base Value (a style_ field here used to hide it, so the
+		/// fill was lost both ways); is_ is the separate fill-by-level flag.
 		/// </summary>
-		private int style_;
 		private int mode_;
 		private bool is_ = true; // fillByLayer
 
@@ -407,7 +412,7 @@ namespace symb
 		{
 			if (geometry != null && (geometry.ExtendedData != null))
 			{
-			    this.style_ = (int)ExtendedData.getUint32(geometry, "selvatro_fillStyle", 0);
+			    this.Value = (int)ExtendedData.getUint32(geometry, "selvatro_fillStyle", 0);
 				// Unlike the other by-level flags, this one defaults to false when missing.
 				this.is_ = ExtendedData.getBool(geometry, "selvatro_fillStyleByLevel", false);
 				this.mode_ = (int)ExtendedData.getInt32(geometry, "fillMode", 0x00);
@@ -458,7 +463,7 @@ namespace symb
 		{
 			if (geom != null)
 			{
-				geom.ExtendedDataValueSetter.Add("selvatro_fillStyle", this.style_);
+				geom.ExtendedDataValueSetter.Add("selvatro_fillStyle", this.Value);
 				// Always writes false, whatever IsFillByLayer holds.
 				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", false);
 				geom.ExtendedDataValueSetter.Add("fillMode", this.mode_);

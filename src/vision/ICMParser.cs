@@ -14,7 +14,6 @@ namespace vision
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using interop_icm;
     using Bentley.DgnECPlugin;
     using Sessions;
 
@@ -34,7 +33,7 @@ namespace vision
             {
                 // Missing extended data falls back to 0 for level, weight, colour and style, so an
                 // element without stored symbology gets the default symbology.
-                PropertyContextHelper.SetSymbology(element, (LevelId)symb.ExtendedData.getUint32(geometry, "levelId", (UInt32)0), symb.ExtendedData.getUint32(geometry, "weight", (UInt32)0), symb.ExtendedData.getUint32(geometry, "color", (UInt32)0), symb.ExtendedData.getInt32(geometry, "style", (Int32)0));
+                PropertyContextHelper.SetSymbology(element, (LevelId)symb.ExtendedData.getUint32(geometry, "levelId", (UInt32)0), symb.ExtendedData.getUint32(geometry, "weight", (UInt32)0), symb.ExtendedData.getUint32(geometry, "color", (UInt32)0), (int)symb.ExtendedData.getInt32(geometry, "style", (Int32)0));
             }
         }
 
@@ -116,7 +115,7 @@ namespace vision
                 {
                     // Sets the model's unit conversion values before any point conversion, because
                     // the conversion helpers called below depend on them.
-                    vision.geometry.Item.SetCurrentModelConversionVisionValues(dgnModel.GetModelInfo());
+                    global::geometry.Item.SetCurrentModelConversionVisionValues(dgnModel.GetModelInfo());
                     ret = GetElementForGeometry(geometry, dgnModel);
 
                 }
@@ -138,7 +137,7 @@ namespace vision
             foreach (Bentley.Geometry.DPoint3d currdpoint3d in spline.ControlPoints())
             {
                 Bentley.Geometry.DPoint3d controlPoint = currdpoint3d;
-                DPoint3d point = vision.geometry.Item.CreateRoadNetPoint(ref controlPoint);
+                DPoint3d point = global::geometry.Item.CreateRoadNetPoint(ref controlPoint);
                 roadNet_points.Add(point);
 
             }
@@ -146,7 +145,7 @@ namespace vision
             List<double> knots = new List<double>();
             foreach (double knt in spline.Knots())
             {
-                knots.Add(vision.geometry.Item.MetricToUor(knt));
+                knots.Add(global::geometry.Item.MetricToUor(knt));
             }
 
             double[] RoadNET_weights = null;
@@ -197,7 +196,7 @@ namespace vision
             {
                 Bentley.Geometry.DPoint3d spiralPoint = curveProxyParams.PointAtFraction(phi, out startpointTangent);
 
-                DPoint3d point = vision.geometry.Item.CreateNetPoint(ref spiralPoint);
+                DPoint3d point = global::geometry.Item.CreateNetPoint(ref spiralPoint);
 
                 netPoints.Add(point);
             }
@@ -245,7 +244,7 @@ namespace vision
                     Bentley.Geometry.DPoint3d currCoord = new Bentley.Geometry.DPoint3d();
                     if (surface.TryGetCoord(currCoordIndex, out currCoord))
                     {
-                        DPoint3d netPoint = vision.geometry.Item.CreateNetPoint(ref currCoord);
+                        DPoint3d netPoint = global::geometry.Item.CreateNetPoint(ref currCoord);
 
                         // FindOrAddPoint shares duplicate vertices, so repeated coordinates map to
                         // one mesh point.
@@ -379,9 +378,9 @@ namespace vision
             Bentley.GeometryNET.Angle startAngle = Bentley.GeometryNET.Angle.FromRadians(start.Radians);
             Bentley.GeometryNET.Angle sweepAngle = Bentley.GeometryNET.Angle.FromRadians(sweep.Radians);
 
-            DPoint3d center = vision.geometry.Item.CreateRoadNetPoint(ref vectorPoint);
-            DVector3d primaryAxis = vision.geometry.Item.CreateRoadNetVector(ref vectorOneScaled);
-            DVector3d secondaryAxis = vision.geometry.Item.CreateRoadNetVector(ref vectorZeroScaled);
+            DPoint3d center = global::geometry.Item.CreateRoadNetPoint(ref vectorPoint);
+            DVector3d primaryAxis = global::geometry.Item.CreateRoadNetVector(ref vectorOneScaled);
+            DVector3d secondaryAxis = global::geometry.Item.CreateRoadNetVector(ref vectorZeroScaled);
 
             DEllipse3d ellipse3d = new DEllipse3d(center, primaryAxis, secondaryAxis, startAngle, sweepAngle);
 
@@ -404,7 +403,7 @@ namespace vision
             foreach (Bentley.Geometry.DPoint3d currPoint3d in polygon.PointsWithClosure())
             {
                 Bentley.Geometry.DPoint3d polygonPoint = currPoint3d;
-                DPoint3d point = vision.geometry.Item.CreateNetPoint(ref polygonPoint);
+                DPoint3d point = global::geometry.Item.CreateNetPoint(ref polygonPoint);
                 roadNetPoints.Add(point);
             }
 
@@ -441,7 +440,7 @@ namespace vision
             {
                 Bentley.Geometry.DPoint3d point = new Bentley.Geometry.DPoint3d();
                 lineString.TryGetPoint(iter, out point);
-                DPoint3d netPoint = vision.geometry.Item.CreateRoadNetPoint(ref point);
+                DPoint3d netPoint = global::geometry.Item.CreateRoadNetPoint(ref point);
                 points[iter] = netPoint;
             }
 
@@ -461,9 +460,9 @@ namespace vision
 
             DSegment3d netLineLocal = new DSegment3d();
 
-            DPoint3d netPt1 = vision.geometry.Item.CreateNetPoint(ref dpoint3d_start);
+            DPoint3d netPt1 = global::geometry.Item.CreateNetPoint(ref dpoint3d_start);
             netLineLocal.StartPoint = netPt1;
-            DPoint3d netPt2 = vision.geometry.Item.CreateNetPoint(ref dpoint3d_end);
+            DPoint3d netPt2 = global::geometry.Item.CreateNetPoint(ref dpoint3d_end);
             netLineLocal.EndPoint = netPt2;
             LineElement ret = (LineElement)LineElement.CreateLineElement(dgnModel, null, netLineLocal);
 
@@ -487,7 +486,7 @@ namespace vision
             // point record still produces a visible element.
             DSegment3d netLineLocal = new DSegment3d();
 
-            DPoint3d netPt1 = vision.geometry.Item.CreateNetPoint(ref dpoint3d);
+            DPoint3d netPt1 = global::geometry.Item.CreateNetPoint(ref dpoint3d);
             netLineLocal.StartPoint = netPt1;
             DPoint3d netPt2 = netLineLocal.StartPoint;
             netLineLocal.EndPoint = netPt2;

@@ -122,6 +122,12 @@ namespace wrapper
     }
 
 
+    public static implicit operator DPoint3d(WPoint3d p)
+    {
+      return p.op_Implicit();
+    }
+
+
     /// <summary>
     /// Reads y before x, then takes z from vw; every axis is converted to meters through aam.
     /// </summary>

@@ -10,6 +10,10 @@ namespace geometry.ieimport
     /// </summary>
     public sealed class Halignment : Hal, IImportItem
     {
+        public Halignment() : base(null, null)
+        {
+        }
+
         #region IImportItem  
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -26,12 +30,21 @@ namespace geometry.ieimport
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                FeatureName = "Halignment".createName();
+                FeatureName = Module1.createName("Halignment");
         }
 
         public void setNotes(string notes)
         {
             Notes = notes;
+        }
+
+        /// <summary>
+        /// Not imported on its own: the handler pairs it with its profile in Alignments, which
+        /// imports both.
+        /// </summary>
+        unsafe void IImportItem.Import(tps.ie.DexData* data)
+        {
+            throw new System.NotSupportedException("Halignment is imported through Alignments.");
         }
 
         #endregion
@@ -52,7 +65,7 @@ namespace geometry.ieimport
             return cls;
         }
 
-        public static IImportItem toItem(LineString str, relation.Item r)
+        public static IImportItem toItem(Bentley.Geometry.Common.LineString str, relation.Item r)
         {
             if (str == null)
                 return null;

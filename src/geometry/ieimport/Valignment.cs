@@ -10,6 +10,10 @@ namespace geometry.ieimport
     /// </summary>
     public sealed class Valignment : Val, IImportItem
     {
+        public Valignment() : base(null, null)
+        {
+        }
+
         #region IImportItem  
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -22,12 +26,21 @@ namespace geometry.ieimport
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                FeatureName = "Halignment".createName();
+                FeatureName = Module1.createName("Halignment");
         }
 
         public void setNotes(string notes)
         {
             Notes = notes;
+        }
+
+        /// <summary>
+        /// Not imported on its own: the handler pairs it with its alignment in Alignments, which
+        /// imports both.
+        /// </summary>
+        unsafe void IImportItem.Import(tps.ie.DexData* data)
+        {
+            throw new System.NotSupportedException("Valignment is imported through Alignments.");
         }
 
         #endregion
@@ -54,10 +67,10 @@ namespace geometry.ieimport
                     case var _ when primitiveCurve is BsplineCurve curve:
                         cls.addItem(CurveParabola.toParabola(curve));
                         break;
-                    case var _ when primitiveCurve is CircularArc curve:
+                    case var _ when primitiveCurve is Bentley.Geometry.Common.CircularArc curve:
                         cls.addItem(CurveArc.toVerArc(curve));
                         break;
-                    case var _ when primitiveCurve is LineString curve:
+                    case var _ when primitiveCurve is Bentley.Geometry.Common.LineString curve:
                         cls.addSegments(curve);
                         break;
                     default:
@@ -68,7 +81,7 @@ namespace geometry.ieimport
             return cls;
         }
 
-        public static IImportItem toItem(LineString str, relation.Item r)
+        public static IImportItem toItem(Bentley.Geometry.Common.LineString str, relation.Item r)
         {
             if (str == null)
                 return null;
