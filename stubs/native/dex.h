@@ -16,7 +16,7 @@
 // - Ownership: whatever is added to a container (dataset, dictionary, layer, surface,
 //   alignment, horizontal/vertical part, parts dictionary) is owned by it from then on,
 //   except values passed by pointer to a setter or adder that says "copies" (stations,
-//   positions, triangles, draw properties, breaklines, job info, settings, strings).
+//   positions, triangles, draw properties, job info, settings, strings; xs moves a breakline).
 //   Everything is freed by acm (the loader's destructor, which owns the DexData).
 // - Object kind: DexObject (design point, polyline, area, text label, arc), DexSurface,
 //   DexAlignment, alignment parts and alignment items start with an int32 kind
