@@ -1621,6 +1621,10 @@ internal partial class Module1
 
 	internal unsafe static void constructSharedPointer(boost.q* ppx, DexBreakline* p)
 	{
+		// A shared pointer to the caller's breakline with no control block: xs moves the breakline
+		// in through the pointer and does not release it.
+		*(DexBreakline**)ppx = p;
+		((void**)ppx)[1] = null;
 	}
 
 	internal unsafe static void initBreakline(DexBreakline* A_0)
@@ -1765,7 +1769,41 @@ internal partial class Module1
 	// Native layer (name, colour and point/line/area draw properties) for a layer.
 	internal unsafe static DexLayer* tc(Layer layer)
 	{
-		throw new NotImplementedException();
+		DexLayer* result = aeg((DexLayer*)aei((ulong)sizeof(DexLayer)));
+		v name;
+		toNativeString(&name, layer.Name);
+		aeu(acg(result), &name);
+		acj(&name);
+		// The three symbologies of a layer carry its one colour; the line one is taken, as for a level.
+		if (layer.PolyLineSymb != null && layer.PolyLineSymb.Color != null)
+			aef(result, layer.PolyLineSymb.Color.ColorRefValue);
+		if (layer.PointSymb != null)
+			aee(result, IDexDrawProperties.EDexDrawType.Point, (IDexDrawProperties*)layer.PointSymb.op_Implicit());
+		if (layer.PolyLineSymb != null)
+			aee(result, IDexDrawProperties.EDexDrawType.Line, (IDexDrawProperties*)layer.PolyLineSymb.op_Implicit());
+		if (layer.AreaSymb != null && layer.AreaSymb.isDexDrawAreaPropertiesValid())
+			aee(result, IDexDrawProperties.EDexDrawType.Area, (IDexDrawProperties*)layer.AreaSymb.op_Implicit());
+		return result;
+	}
+
+	// Constructs s (caller memory; free it with acj) holding text; a null text gives an empty string.
+	internal unsafe static v* toNativeString(v* s, string text)
+	{
+		fixed (char* p = text)
+		{
+			return zx(s, p);
+		}
+	}
+
+	// The exchange layer of that name, appended when missing; a null or empty name gives the
+	// default layer.
+	internal unsafe static DexLayer* layerByName(DexDrawDictionary* dict, string name)
+	{
+		v s;
+		toNativeString(&s, name);
+		DexLayer* result = wc(dict, &s, true);
+		acj(&s);
+		return result;
 	}
 
 	internal static int main(string[] args)

@@ -173,9 +173,24 @@ namespace geometry
             Notes = notes;
         }
 
+        /// <summary>
+        /// A standalone arc with the item's values, from its start point.
+        /// </summary>
         unsafe public void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            tps.ie.DexArc* arc = Module1.xf((tps.ie.DexArc*)Module1.xh((ulong)sizeof(tps.ie.DexArc)));
+            Module1.xc(arc, tps.ie.DexArc.EADataType.Radius, radius_);
+            Module1.xc(arc, tps.ie.DexArc.EADataType.Length, length_);
+            Module1.xc(arc, tps.ie.DexArc.EADataType.Delta, delta_);
+            Module1.xc(arc, tps.ie.DexArc.EADataType.DirStart, dirStart_);
+            Module1.xc(arc, tps.ie.DexArc.EADataType.DirEnd, dirEnd_);
+            Module1.xc(arc, tps.ie.DexArc.EADataType.StaStart, staStart_);
+            Module1.xc(arc, tps.ie.DexArc.EADataType.StaEnd, staEnd_);
+            Module1.xd(arc, isTurn_);
+            tps.ie.DexStation st;
+            Module1.xe(arc, WPoint3d.toPoint(start_).toStation(&st));
+            Module1.aau(&st);
+            importObject(data, (tps.ie.DexObject*)arc);
         }
 
         /// <summary>

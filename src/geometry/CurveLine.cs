@@ -133,11 +133,28 @@ namespace geometry
 
 
     /// <summary>
-    /// Long-section line from this line's start to end, for the profile in the exchange data.
+    /// Straight long section (a vertical intersection point without a curve) at a point of this
+    /// grade: station X, height Y.
     /// </summary>
     unsafe public DexLongSection* createVerDexLine(WPoint3d end)
     {
-      throw new System.NotImplementedException();
+      DexLongSection* ls = Module1.zt((DexLongSection*)Module1.zv((ulong)sizeof(DexLongSection)), DexLongSection.ELSType.Straight);
+      Module1.zs(ls, DexLongSection.ELSDataType.Station, end.X);
+      Module1.zs(ls, DexLongSection.ELSDataType.Height, end.Y);
+      return ls;
+    }
+
+
+    /// <summary>
+    /// Horizontal line of the exchange data from start to end, with its plan length.
+    /// </summary>
+    unsafe public DexLine2D* createDexLine()
+    {
+      DexLine2D* line = Module1.zz((DexLine2D*)Module1.aab((ulong)sizeof(DexLine2D)));
+      Module1.zy(line, DexLine2D.ELinePositionType.Start, start_.X, start_.Y, null);
+      Module1.zy(line, DexLine2D.ELinePositionType.End, end_.X, end_.Y, null);
+      Module1.zw(line, DexLine2D.ELineDataType.Length, System.Math.Sqrt((end_.X - start_.X) * (end_.X - start_.X) + (end_.Y - start_.Y) * (end_.Y - start_.Y)));
+      return line;
     }
   }
 }

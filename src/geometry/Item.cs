@@ -323,5 +323,17 @@ namespace geometry
         }
       }
     }
+
+
+    /// <summary>
+    /// Puts the object on the exchange layer of the item's level (the default layer without one)
+    /// and adds it to the dataset, which owns it from then on.
+    /// </summary>
+    unsafe protected void importObject(DexData* data, DexObject* obj)
+    {
+      symb.Level level = Module1.getLevel(symb_);
+      Module1.vv(obj, Module1.layerByName(Module1.alo(data), level == null ? null : level.Name), true);
+      Module1.aeb(Module1.aln(data), obj);
+    }
   }
 }

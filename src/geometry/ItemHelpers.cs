@@ -11,7 +11,8 @@ namespace geometry
         /// </summary>
         public static unsafe void afr(DexSurface* surface, symb.AreaSymb area, DexDrawDictionary* dict)
         {
-            throw new NotImplementedException();
+            symb.Level level = Module1.getLevel(area);
+            Module1.xw(surface, Module1.layerByName(dict, level == null ? null : level.Name));
         }
     }
 }

@@ -233,14 +233,90 @@ namespace geometry
             this.Notes = notes;
         }
 
+        /// <summary>
+        /// A text label; its height is the character height.
+        /// </summary>
         public unsafe void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            tps.ie.DexTextLabel* label = Module1.wz((tps.ie.DexTextLabel*)Module1.xb((ulong)sizeof(tps.ie.DexTextLabel)));
+            tps_text.v s;
+            Module1.wx(label, Module1.toNativeString(&s, text_));
+            Module1.acj(&s);
+            Module1.wy(label, Module1.toNativeString(&s, font_));
+            Module1.acj(&s);
+            tps.ie.DexStation st;
+            Module1.ww(label, origin_.toStation(&st));
+            Module1.aau(&st);
+            tps.ie.DexTextLabel.TInsertionPoint ip;
+            ip.Horz = insertionPointHorz_;
+            ip.Vert = insertionPointVert_;
+            Module1.wu(label, &ip);
+            Module1.wt(label, characterYSize_);
+            Module1.wv(label, rotationAngle_);
+            Module1.wo(label, bold_);
+            Module1.wp(label, italic_);
+            Module1.wq(label, underline_);
+            Module1.wr(label, drawBox_);
+            Module1.ws(label, opaque_);
+            importObject(data, (tps.ie.DexObject*)label);
         }
 
+        /// <summary>
+        /// A label from an exchange text label: the text height sizes both character dimensions,
+        /// and the level is that of its layer.
+        /// </summary>
+        public static unsafe Label toLabel(tps.ie.DexData* iedata, string name, tps.ie.DexTextLabel* t)
+        {
+            Label ret = new Label(name, WPoint3d.toPoint(Module1.wl(t)));
+            tps.ie.DexTextLabel.TInsertionPoint ip;
+            Module1.wj(t, &ip);
+            ret.text_ = Module1.toManagedString((char**)Module1.wm(t));
+            ret.font_ = Module1.toManagedString((char**)Module1.wn(t));
+            ret.characterXSize_ = Module1.wi(t);
+            ret.characterYSize_ = Module1.wi(t);
+            ret.rotationAngle_ = Module1.wk(t);
+            ret.insertionPointHorz_ = ip.Horz;
+            ret.insertionPointVert_ = ip.Vert;
+            ret.bold_ = Module1.wd(t);
+            ret.italic_ = Module1.we(t);
+            ret.underline_ = Module1.wf(t);
+            ret.drawBox_ = Module1.wg(t);
+            ret.opaque_ = Module1.wh(t);
+            ret.Symbology = new symb.BaseSymb();
+            ret.Symbology.extract(Module1.abv((tps.ie.DexObject*)t, iedata, true));
+            return ret;
+        }
+
+        /// <summary>
+        /// Origin from the placement, character sizes from the text's width and height, insertion
+        /// point from the justification (ip2int reversed), rotation and style flags from the
+        /// extended data that exportItem writes.
+        /// </summary>
         public static Label toLabel(SingleLineText text)
         {
-            throw new NotImplementedException();
+            IPlacement placement = null;
+            string str = null, font = null;
+            double width = 0, height = 0;
+            int justification = 0;
+            text.GetSingleLineText(ref placement, ref str, ref font, ref width, ref height, ref justification);
+            Bentley.Geometry.DPoint3d origin;
+            Bentley.Geometry.DVector3d x, y;
+            placement.GetScaledXYVectors(1, 1, out origin, out x, out y);
+
+            Label ret = new Label(null, CreatePoint(ref origin));
+            ret.text_ = str;
+            ret.font_ = font;
+            ret.characterXSize_ = width;
+            ret.characterYSize_ = height;
+            ret.insertionPointHorz_ = (justification + 3) % 3;
+            ret.insertionPointVert_ = (justification + 3) / 3;
+            ret.rotationAngle_ = symb.ExtendedData.getDouble(text, "rotation_angle", 0);
+            ret.bold_ = symb.ExtendedData.getBool(text, "bold", false);
+            ret.italic_ = symb.ExtendedData.getBool(text, "italic", false);
+            ret.underline_ = symb.ExtendedData.getBool(text, "underline", false);
+            ret.drawBox_ = symb.ExtendedData.getBool(text, "drawbox", false);
+            ret.opaque_ = symb.ExtendedData.getBool(text, "opaque", false);
+            return ret;
         }
         #endregion
 
@@ -342,6 +418,7 @@ namespace geometry
                 // Must follow the geometry assignment so that symbology lands on the new text
                 // geometry.
                 this.exportSymbology(iecGeometry.GeometryValue);
+                // Typed as SchemaRes, a type that does not exist (mended).
                 IECRelationshipInstance schemares = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
                 var instances = GeometryAlgo.CreateInstances(instance, schemares);
 

@@ -63,6 +63,18 @@ namespace geometry
         }
 
         /// <summary>
+        /// toLineString: every vertex of the native polyline in order, with its symbology
+        /// </summary>
+        unsafe public static LineString toLineString(tps.ie.DexData* iedata, String name, tps.ie.DexPolyLine* l)
+        {
+            LineString ret = new LineString(name);
+            for (int i = 0; i < Module1.xr(l); ++i)
+                ret.AddPoint(Module1.xq(l, i));
+            ret.Symbology = new symb.PolyLineSymb(iedata, l);
+            return ret;
+        }
+
+        /// <summary>
         /// AddPoint
         /// </summary>
         /// <param name="point"></param>
@@ -134,7 +146,7 @@ namespace geometry
 
         unsafe public void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            Module1.aeb(Module1.aln(data), (tps.ie.DexObject*)toDexPolyLine(Module1.alo(data)));
         }
 
         /// <summary>

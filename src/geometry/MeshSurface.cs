@@ -229,9 +229,29 @@ namespace geometry
             Notes = notes;
         }
 
+        /// <summary>
+        /// The points become positions and each index triple (1-based, as toItem stores them) a
+        /// triangle; the surface goes on the layer of its level.
+        /// </summary>
         public unsafe void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            tps.ie.DexSurface* sf = Module1.yc((tps.ie.DexSurface*)Module1.ye((ulong)sizeof(tps.ie.DexSurface)));
+            Module1.ya(sf, (ulong)points_.Count);
+            Module1.yb(sf, (ulong)(indexes_.Count / 3));
+            foreach (var point in points_)
+            {
+                tps.ie.DexPosition3D pos;
+                Module1.xz(sf, point.toPosition(&pos));
+            }
+            for (var i = 0; i + 2 < indexes_.Count; i += 3)
+            {
+                int a = indexes_[i] - 1, b = indexes_[i + 1] - 1, c = indexes_[i + 2] - 1;
+                tps.ie.DexTriangle t;
+                Module1.xy(sf, Module1.xx(&t, &a, &b, &c));
+            }
+            Module1.xw(sf, Module1.layerByName(Module1.alo(data), levelName()));
+            applySurfaceSymbology(sf, Module1.alo(data));
+            Module1.aeb(Module1.aln(data), sf);
         }
         /// <summary>
         /// Reading any coordinate or index that fails aborts the whole conversion with null.

@@ -83,9 +83,20 @@ namespace geometry
     }
 
 
+    /// <summary>
+    /// A design point whose station holds the coordinates and the name.
+    /// </summary>
     unsafe public void Import(tps.ie.DexData* data)
     {
-      throw new NotImplementedException();
+      tps.ie.DexStation st;
+      point_.toStation(&st);
+      tps_text.v name;
+      Module1.aeu(Module1.aae(&st), Module1.toNativeString(&name, Name));
+      Module1.acj(&name);
+      tps.ie.DexDesignPoint* dp = Module1.aag((tps.ie.DexDesignPoint*)Module1.aai((ulong)sizeof(tps.ie.DexDesignPoint)));
+      Module1.aaf(dp, &st);
+      Module1.aau(&st);
+      importObject(data, (tps.ie.DexObject*)dp);
     }
 
 
@@ -98,6 +109,22 @@ namespace geometry
       DPoint3d point = new DPoint3d(0, 0, 0);
       coo.GetCoordinate(out point);
       return new Point(CreatePoint(ref point));
+    }
+
+
+    /// <summary>
+    /// Name and coordinates come from the design point's station; an unnamed one gets a generated
+    /// name.
+    /// </summary>
+    unsafe static public Point toPoint(tps.ie.DexData* iedata, tps.ie.DexDesignPoint* dp)
+    {
+      tps.ie.DexStation* st = Module1.aaj(dp);
+      string name = Module1.toManagedString((char**)Module1.aae(st));
+      if(string.IsNullOrEmpty(name))
+        name = Module1.createName("point");
+      Point ret = new Point(name, wrapper.WPoint3d.toPoint(st));
+      ret.Symbology = new PointSymb(iedata, dp);
+      return ret;
     }
 
 

@@ -109,9 +109,14 @@ namespace geometry
             Notes = notes;
         }
 
+        /// <summary>
+        /// An open two-vertex polyline.
+        /// </summary>
         unsafe public void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            tps.ie.DexPolyLine* line = Module1.xi((tps.ie.DexPolyLine*)Module1.xk((ulong)sizeof(tps.ie.DexPolyLine)), false);
+            PolylineHelpers.AddVertices(line, new List<WPoint3d> { start_, end_ }, false);
+            importObject(data, (tps.ie.DexObject*)line);
         }
 
         /// <summary>
@@ -470,10 +475,49 @@ namespace geometry
             Notes = notes;
         }
 
+        /// <summary>
+        /// Points become the surface's positions and every other part one breakline of its type,
+        /// built in place and moved into the surface through a shared pointer; the surface goes on
+        /// the layer of the parts' level.
+        /// </summary>
         unsafe public void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            tps.ie.DexSurface* sf = Module1.yc((tps.ie.DexSurface*)Module1.ye((ulong)sizeof(tps.ie.DexSurface)));
+            foreach (var item in items_)
+            {
+                if (item.Key == PointsName)
+                {
+                    foreach (var point in item.Value)
+                    {
+                        tps.ie.DexPosition3D pos;
+                        Module1.xz(sf, point.toPosition(&pos));
+                    }
+                    continue;
+                }
+                tps.ie.DexBreakline bl;
+                Module1.vt(&bl, breaklineTypes[item.Key], false);
+                PolylineHelpers.AddVertices((tps.ie.DexPolyLine*)&bl, item.Value, true);
+                boost.q sp;
+                Module1.constructSharedPointer(&sp, &bl);
+                Module1.xs(sf, &sp);
+            }
+            Module1.xw(sf, Module1.layerByName(Module1.alo(data), symbology_.Level == null ? null : symbology_.Level.Name));
+            Module1.aeb(Module1.aln(data), sf);
         }
+
+        /// <summary>
+        /// Breakline type of each part but the points.
+        /// </summary>
+        static readonly Dictionary<String, tps.ie.DexBreakline.EDexBreaklineType> breaklineTypes = new Dictionary<String, tps.ie.DexBreakline.EDexBreaklineType>
+        {
+            { BreaklinesName, tps.ie.DexBreakline.EDexBreaklineType.Hard },
+            { ContoursName, tps.ie.DexBreakline.EDexBreaklineType.Contour },
+            { HolesName, tps.ie.DexBreakline.EDexBreaklineType.Hole },
+            { HullName, tps.ie.DexBreakline.EDexBreaklineType.Hull },
+            { IslandsName, tps.ie.DexBreakline.EDexBreaklineType.Island },
+            { SoftBreaklinesName, tps.ie.DexBreakline.EDexBreaklineType.Soft },
+            { VoidsName, tps.ie.DexBreakline.EDexBreaklineType.Void },
+        };
 
         /// <summary>
         /// Extract

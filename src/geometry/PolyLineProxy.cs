@@ -96,7 +96,7 @@ namespace geometry
 
         unsafe public void Import(tps.ie.DexData* data)
         {
-            throw new NotImplementedException();
+            Module1.aeb(Module1.aln(data), (tps.ie.DexObject*)toDexPolyLine(Module1.alo(data)));
         }
 
         /// <summary>

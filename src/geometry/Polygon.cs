@@ -10,6 +10,7 @@ using wrapper;
 using geometry.ieexport;
 using geometry.ieimport;
 using DPoint3d = Bentley.Geometry.DPoint3d;
+// The symbology classes are in symb; geometry.symb does not exist (mended).
 using AreaSymb = symb.AreaSymb;
 using PolyLineSymb = symb.PolyLineSymb;
 
@@ -102,9 +103,18 @@ namespace geometry
             Notes = notes;
         }
 
+        /// <summary>
+        /// A closed area with the item's fill and transparency. The closure point that toItem keeps
+        /// is not written.
+        /// </summary>
         public unsafe void Import(DexData* data)
         {
-            throw new NotImplementedException();
+            DexArea* area = Module1.xn((DexArea*)Module1.xp((ulong)sizeof(DexArea)), true);
+            PolylineHelpers.AddVertices((DexPolyLine*)area, m_list.GetRange(0, m_list.Count - 1), false);
+            AreaSymb symbology = Symbology as AreaSymb;
+            if (symbology != null)
+                Module1.xm(area, symbology.op_Implicit());
+            importObject(data, (DexObject*)area);
         }
 
         /// <summary>

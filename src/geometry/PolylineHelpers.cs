@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using tps.ie;
+using wrapper;
 
 namespace geometry
 {
@@ -10,12 +12,35 @@ namespace geometry
         /// </summary>
         public static unsafe DexPolyLine* agn(LineString item, DexDrawDictionary* dict)
         {
-            throw new NotImplementedException();
+            return toDexPolyLine(item.PointList, item.Symbology, dict);
         }
 
         public static unsafe DexPolyLine* ago(PolyLineProxy item, DexDrawDictionary* dict)
         {
-            throw new NotImplementedException();
+            return toDexPolyLine(item.PointList, item.Symbology, dict);
+        }
+
+        private static unsafe DexPolyLine* toDexPolyLine(List<WPoint3d> points, symb.BaseSymb symbology, DexDrawDictionary* dict)
+        {
+            DexPolyLine* line = Module1.xi((DexPolyLine*)Module1.xk((ulong)sizeof(DexPolyLine)), false);
+            AddVertices(line, points, false);
+            symb.Level level = Module1.getLevel(symbology);
+            Module1.vv((DexObject*)line, Module1.layerByName(dict, level == null ? null : level.Name), true);
+            return line;
+        }
+
+        /// <summary>
+        /// Appends the points as vertices (a DexArea or DexBreakline may be passed as its
+        /// polyline); with skipRepeat a point equal to the vertex before it is left out.
+        /// </summary>
+        public static unsafe void AddVertices(DexPolyLine* line, List<WPoint3d> points, bool skipRepeat)
+        {
+            foreach (WPoint3d point in points)
+            {
+                DexStation st;
+                Module1.xt(line, point.toStation(&st), skipRepeat);
+                Module1.aau(&st);
+            }
         }
     }
 }

@@ -68,9 +68,15 @@ namespace geometry
             Notes = notes;
         }
 
+        /// <summary>
+        /// An area around the exterior (repeated points where its curves meet written once). The
+        /// holes, kept as one list of points, cannot be told apart and are not written.
+        /// </summary>
         public unsafe void Import(tps.ie.DexData* data)
         {
-            throw new System.NotImplementedException();
+            tps.ie.DexArea* area = Module1.xn((tps.ie.DexArea*)Module1.xp((ulong)sizeof(tps.ie.DexArea)), true);
+            PolylineHelpers.AddVertices((tps.ie.DexPolyLine*)area, exteriors_, true);
+            importObject(data, (tps.ie.DexObject*)area);
         }
         
         #endregion

@@ -113,7 +113,8 @@ namespace geometry
             sp.SetActiveEndFraction(this.end_fraction_);
             SpiralType type = this.type_;
             // Module1.spiralTypeName turns the stored SpiralType into the library's type, reversing
-            // the parseSpiralType mapping used in toSpiral.
+            // the parseSpiralType mapping used in toSpiral (the call named its missing twin qr;
+            // mended).
             sp.SetSpiralType(Module1.spiralTypeName(type));
             GC.KeepAlive(this);
             return sp;

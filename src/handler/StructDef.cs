@@ -69,9 +69,64 @@ namespace handler
         }
         #endregion
 
-        protected sealed override bool DoExec()
+        /// <summary>
+        /// Reads the exchange file into items and levels and writes them to a fresh copy of the
+        /// seed; the drawn elements are made as the instances are inserted. An error is logged and
+        /// gives false; a missing input file leaves no output.
+        /// </summary>
+        protected sealed override unsafe bool DoExec()
         {
-            throw new NotImplementedException();
+            try
+            {
+                icm.Log.Access("Import", ifile_, ofile_);
+                if (!InitExport())
+                    throw new ArgumentException(string.Format("File '{0}' doesn't exist", ifile_));
+
+                DexParsersLoader loader;
+                Module1.acn(&loader);
+                try
+                {
+                    DexData* data = Module1.acl(&loader);
+                    tps_text.v path;
+                    Module1.toNativeString(&path, ifile_);
+                    EDexResult r = Module1.aco(&loader, &path, getFormat(), data);
+                    Module1.acj(&path);
+                    if (r != EDexResult.Success)
+                        throw new ArgumentException(string.Format("File '{0}' can't be read ({1})", ifile_, r));
+
+                    DexDataset* ds = Module1.acu(data);
+                    LevelExtractor levels = new LevelExtractor(data);
+                    levels.op_FunctionCall();
+                    string defaultName = Module1.toManagedString((char**)Module1.acg(Module1.ace(data)));
+
+                    List<geometry.ieexport.IExportItem> items = new List<geometry.ieexport.IExportItem>();
+                    new ItemExtractor(data, items, ds).op_FunctionCall();
+                    new RoadExtractor(data, items, ds).op_FunctionCall();
+                    new SurfaceExtractor(data, items, ds).op_FunctionCall();
+
+                    using (icm.Controller ic = new icm.Controller())
+                    {
+                        if (!ic.open(ofile_))
+                            throw new ArgumentException(string.Format("File '{0}' can't be opened", ofile_));
+                        // Vision first, so that each inserted instance gets its element.
+                        ic.initVision();
+                        ic.exportTable(levels.Levels, defaultName);
+                        ic.exportItems(items);
+                    }
+                }
+                finally
+                {
+                    Module1.acm(&loader);
+                }
+            }
+            catch (Exception e)
+            {
+                icm.Log.Error(string.Format("Error while importing data from '{0}' file. {1}", ifile_, e));
+                GC.KeepAlive(this);
+                return false;
+            }
+            GC.KeepAlive(this);
+            return true;
         }
     }
 
@@ -143,9 +198,170 @@ namespace handler
             last.PrevPoint = wrapper.WPoint3d.toPoint(mid);
         }
 
+        /// <summary>
+        /// The long sections are vertical intersection points joined by straight grades. At a
+        /// parabola (over its length) or an arc (of its radius) the grade change is rounded between
+        /// the tangent points on the grades to its neighbours; the last section ends the profile.
+        /// </summary>
+        unsafe static private void AddVItems(DexVerticalAlignment* v, geometry.ieexport.VAlignment val)
+        {
+            List<value.VElem> elems = new List<value.VElem>();
+            for (int k = 0; k < Module1.yn(v); ++k)
+            {
+                DexLongSection* ls = Module1.adm(v, k);
+                elems.Add(new value.VElem(Module1.adl(ls, DexLongSection.ELSDataType.Station), Module1.adl(ls, DexLongSection.ELSDataType.Height),
+                    Module1.adl(ls, DexLongSection.ELSDataType.Length), Module1.adl(ls, DexLongSection.ELSDataType.Radius), (int)Module1.adk(ls)));
+            }
+
+            for (int k = 1; k < elems.Count; ++k)
+            {
+                value.VElem first = elems[k - 1], mid = elems[k], last = (k + 1 < elems.Count) ? elems[k + 1] : mid;
+                if (mid == last || mid.Type == (int)DexLongSection.ELSType.Straight)
+                {
+                    AddVLine(first, mid, last, val);
+                    continue;
+                }
+
+                // Grade angles in and out of the intersection point.
+                double a0 = Math.Atan2(mid.Height - first.Height, mid.Station - first.Station);
+                double a1 = Math.Atan2(last.Height - mid.Height, last.Station - mid.Station);
+                value.VElem start = new value.VElem(0, 0, 0, 0, (int)DexLongSection.ELSType.Straight);
+                start.PrevPoint = mid.PrevPoint;
+                wrapper.WPoint3d end;
+                if (mid.Type == (int)DexLongSection.ELSType.Parabola)
+                {
+                    start.Station = mid.Station - mid.Length / 2;
+                    start.Height = mid.Height - Math.Tan(a0) * mid.Length / 2;
+                    end = new wrapper.WPoint3d(mid.Station + mid.Length / 2, mid.Height + Math.Tan(a1) * mid.Length / 2, 0);
+                    AddVLine(first, start, mid, val);
+                    val.addItem(geometry.CurveParabola.toParabola(wrapper.WPoint3d.toPoint(start), wrapper.WPoint3d.toPoint(mid), end));
+                }
+                else
+                {
+                    // Tangent length R·tan(Δ/2); the centre lies above a sag (side 1), below a crest.
+                    double t = mid.Radius * Math.Abs(Math.Tan((a1 - a0) / 2)), side = Math.Sign(a1 - a0);
+                    start.Station = mid.Station - t * Math.Cos(a0);
+                    start.Height = mid.Height - t * Math.Sin(a0);
+                    end = new wrapper.WPoint3d(mid.Station + t * Math.Cos(a1), mid.Height + t * Math.Sin(a1), 0);
+                    AddVLine(first, start, mid, val);
+                    val.addItem(geometry.CurveArc.toArc(mid.Radius, start.Station - side * mid.Radius * Math.Sin(a0), start.Height + side * mid.Radius * Math.Cos(a0),
+                        a0 - side * Math.PI / 2, a1 - a0));
+                }
+                last.PrevPoint = end;
+            }
+        }
+
+        /// <summary>
+        /// Adds the item and moves end and dir to the point and direction where it ends.
+        /// </summary>
+        static private void AddHItem(geometry.CurveItem item, geometry.ieexport.HAlignment hal, ref Bentley.Geometry.DPoint3d end, ref Bentley.Geometry.DVector3d dir)
+        {
+            hal.addItem(item);
+            end = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(item.createCurve(Bentley.Geometry.Common.Factory.DefaultFactory)).PointAtFraction(1, out dir);
+        }
+
+        /// <summary>
+        /// A curve about its centre from its start through Length / Radius radians, turning towards
+        /// its end (away from it when the sweep passes half a turn), so no angle unit is assumed.
+        /// </summary>
+        unsafe static private geometry.CurveArc CreateArc(DexCurve* c)
+        {
+            wrapper.WPoint3d o = wrapper.WPoint3d.toPoint(Module1.zq(c, DexCurve.ECurvePositionType.Center));
+            wrapper.WPoint3d s = wrapper.WPoint3d.toPoint(Module1.zq(c, DexCurve.ECurvePositionType.Start));
+            wrapper.WPoint3d e = wrapper.WPoint3d.toPoint(Module1.zq(c, DexCurve.ECurvePositionType.End));
+            double sweep = Module1.zr(c, DexCurve.ECurveDataType.Length) / Module1.zr(c, DexCurve.ECurveDataType.Radius);
+            if (((s.X - o.X) * (e.Y - o.Y) - (s.Y - o.Y) * (e.X - o.X) < 0) != (sweep > Math.PI))
+                sweep = -sweep;
+
+            geometry.CurveArc arc = new geometry.CurveArc();
+            arc.Origin = o;
+            arc.Radius = Module1.zr(c, DexCurve.ECurveDataType.Radius);
+            arc.VecZ = new Bentley.Geometry.DVector3d(0, 0, 1);
+            arc.VecX = new Bentley.Geometry.DVector3d(s.X - o.X, s.Y - o.Y, 0);
+            arc.StartAngle = Bentley.Geometry.Angle.FromRadians(0);
+            arc.SweepAngle = Bentley.Geometry.Angle.FromRadians(sweep);
+            return arc;
+        }
+
+        /// <summary>
+        /// A clothoid from start in direction dir; it turns by its length times its mean curvature,
+        /// to the left for a positive side.
+        /// </summary>
+        unsafe static private geometry.CurveSpiral CreateSpiral(DexSpiral* s, Bentley.Geometry.DPoint3d start, Bentley.Geometry.DVector3d dir, double side)
+        {
+            geometry.CurveSpiral sp = new geometry.CurveSpiral();
+            sp.StartRadius = Module1.zg(s, DexSpiral.ESpiralDataType.RadiusStart);
+            sp.EndRadius = Module1.zg(s, DexSpiral.ESpiralDataType.RadiusEnd);
+            sp.Length = Module1.zg(s, DexSpiral.ESpiralDataType.Length);
+            sp.SpiralType = (Module1.zh(s) == DexSpiral.ESpiralType.Clothoid) ? geometry.SpiralType.Clothoid : geometry.SpiralType.Invalid;
+            sp.Origin = start;
+            sp.VecZ = new Bentley.Geometry.DVector3d(0, 0, 1);
+            sp.VecX = dir;
+            sp.StartBearing = Bentley.Geometry.Angle.FromRadians(0);
+            sp.EndBearing = Bentley.Geometry.Angle.FromRadians(Math.Sign(side) * sp.Length * (1 / Math.Abs(sp.StartRadius) + 1 / Math.Abs(sp.EndRadius)) / 2);
+            sp.ActiveStartFraction = 0;
+            sp.ActiveEndFraction = 1;
+            return sp;
+        }
+
+        /// <summary>
+        /// The intersection points in order: line, spiral in, curve, spiral out. A spiral starts
+        /// where the item before it ends and turns the way of its point's curve (without one, left
+        /// when its turn flag is set).
+        /// </summary>
+        unsafe static private void AddHItems(DexHorizontalAlignment* h, geometry.ieexport.HAlignment hal)
+        {
+            Bentley.Geometry.DPoint3d end = new Bentley.Geometry.DPoint3d();
+            Bentley.Geometry.DVector3d dir = new Bentley.Geometry.DVector3d(1, 0, 0);
+            for (int j = 0; j < Module1.ys(h); ++j)
+            {
+                DexIntersectionPoint* ip = (DexIntersectionPoint*)Module1.adr(h, j);
+                DexLine2D* line = Module1.adq(ip);
+                DexSpiral* sin = Module1.adn(ip), sout = Module1.adp(ip);
+                geometry.CurveArc arc = (Module1.ado(ip) != null) ? CreateArc(Module1.ado(ip)) : null;
+                if (line != null)
+                    AddHItem(geometry.CurveLine.toLine(wrapper.WPoint3d.toPoint(Module1.aac(line, DexLine2D.ELinePositionType.Start)),
+                        wrapper.WPoint3d.toPoint(Module1.aac(line, DexLine2D.ELinePositionType.End))), hal, ref end, ref dir);
+                if (sin != null)
+                    AddHItem(CreateSpiral(sin, end, dir, (arc != null) ? arc.SweepAngle.Radians : (Module1.zf(sin) ? 1 : -1)), hal, ref end, ref dir);
+                if (arc != null)
+                    AddHItem(arc, hal, ref end, ref dir);
+                if (sout != null)
+                    AddHItem(CreateSpiral(sout, end, dir, (arc != null) ? arc.SweepAngle.Radians : (Module1.zf(sout) ? 1 : -1)), hal, ref end, ref dir);
+            }
+        }
+
+        /// <summary>
+        /// Each alignment of the dataset becomes an alignment pair under a generated name (the
+        /// library gives no name back), both halves on the alignment's layer.
+        /// </summary>
         unsafe public void op_FunctionCall()
         {
-            throw new NotImplementedException();
+            int count = Module1.adv(Ds, IDexStateInterface.ECurrentState.All);
+            for (int i = 0; i < count; ++i)
+            {
+                DexAlignment* a = Module1.adu(Ds, i);
+                string name = Module1.createName("Alignment");
+                symb.BaseSymb symbology = new symb.BaseSymb();
+                symbology.extract(Module1.aej(a));
+
+                geometry.ieexport.Alignment alg = new geometry.ieexport.Alignment(name);
+                DexHorizontalAlignment* h = (DexHorizontalAlignment*)Module1.adt(a, EDexAlignmentPartType.Horizontal);
+                if (h != null)
+                {
+                    alg.HorAlignment = new geometry.ieexport.HAlignment(name, name);
+                    alg.HorAlignment.Symbology = symbology;
+                    AddHItems(h, alg.HorAlignment);
+                }
+                DexVerticalAlignment* v = (DexVerticalAlignment*)Module1.adt(a, EDexAlignmentPartType.Vertical);
+                if (v != null)
+                {
+                    alg.VerAlignment = new geometry.ieexport.VAlignment(name, name);
+                    alg.VerAlignment.Symbology = symbology;
+                    AddVItems(v, alg.VerAlignment);
+                }
+                Items.Add(alg);
+            }
         }
     }
 
@@ -177,9 +393,16 @@ namespace handler
             }
         }
 
+        /// <summary>
+        /// The surface becomes a mesh on the level of its layer.
+        /// </summary>
         unsafe private void CreateTriangleSurface(DexSurface* surface)
         {
-            throw new NotImplementedException();
+            geometry.MeshSurface m = geometry.MeshSurface.Init(Module1.createName("Surface"), surface);
+            m.Symbology = new symb.BaseSymb();
+            m.Symbology.extract(Module1.abv((DexObject*)surface, IeData, true));
+            if (m.canExport())
+                Items.Add(m);
         }
     }
 
@@ -191,9 +414,42 @@ namespace handler
 
         }
 
+        /// <summary>
+        /// Dispatches on the kind of each dataset object: a design point is a point, a closed
+        /// polyline or an area a polygon, a two-vertex polyline a line, any other polyline a line
+        /// string, a text label a label; other kinds are skipped. Items that cannot export are left
+        /// out.
+        /// </summary>
         unsafe public void op_FunctionCall()
         {
-            throw new NotImplementedException();
+            for (int i = 0; i < Module1.adf(Ds); ++i)
+            {
+                DexObject* o = Module1.ade(Ds, i);
+                geometry.ieexport.IExportItem item = null;
+                switch ((EDexObjectKind)o->Kind)
+                {
+                    case EDexObjectKind.DesignPoint:
+                        item = geometry.Point.toPoint(IeData, (DexDesignPoint*)o);
+                        break;
+                    case EDexObjectKind.PolyLine:
+                        DexPolyLine* pl = (DexPolyLine*)o;
+                        if (Module1.adc(pl))
+                            item = geometry.Polygon.toPolygon(IeData, Module1.createName("polygon"), pl);
+                        else if (Module1.xr(pl) == 2)
+                            item = geometry.PolyLine.toLine(IeData, Module1.createName("line"), pl, 0, 1);
+                        else
+                            item = geometry.LineString.toLineString(IeData, Module1.createName("line_string"), pl);
+                        break;
+                    case EDexObjectKind.Area:
+                        item = geometry.Polygon.toPolygon(IeData, Module1.createName("polygon"), (DexArea*)o);
+                        break;
+                    case EDexObjectKind.TextLabel:
+                        item = geometry.Label.toLabel(IeData, Module1.createName("Label"), (DexTextLabel*)o);
+                        break;
+                }
+                if (item != null && item.canExport())
+                    Items.Add(item);
+            }
         }
     }
 
@@ -227,9 +483,29 @@ namespace handler
             }
         }
 
+        /// <summary>
+        /// One layer per exchange layer, with its visibility and its point, line and area
+        /// symbology. An empty or repeated name is replaced by a generated "lev" name.
+        /// </summary>
         unsafe public void op_FunctionCall()
         {
-            throw new NotImplementedException();
+            DexDrawDictionary* dict = Module1.adb(ieData_);
+            for (int i = 0; i < Module1.ada(dict); ++i)
+            {
+                DexLayer* l = Module1.acz(dict, i);
+                string name = Module1.toManagedString((char**)Module1.acg(l));
+                if (String.IsNullOrEmpty(name) || levels_.ContainsKey(name))
+                    name = Module1.createName("lev");
+
+                layer.Layer lay = new layer.Layer();
+                lay.Name = name;
+                lay.Display = Module1.acy(l);
+                lay.PointSymb = new symb.PointSymb(l);
+                lay.PolyLineSymb = new symb.PolyLineSymb(l);
+                lay.AreaSymb = new symb.AreaSymb(l);
+                levels_[name] = lay;
+            }
+            GC.KeepAlive(this);
         }
     }
 }

@@ -129,6 +129,8 @@ namespace icm
                 int vv = val.Color.ClosestId(ColorMap);
                 if (vv == -1)
                 {
+                    // The conversion operator was called by name, which C# does not allow; the
+                    // cast applies it (mended).
                     RgbColorDef cc = (RgbColorDef)val.Color;
                     // добавляем цвет в каратру цветов
                     *cindex = *cindex + 1;
@@ -154,9 +156,41 @@ namespace icm
         /// Создать уровни для слоев
         /// </summary>
         /// <returns>id уровня по имени слоя</returns>
-        public System.Collections.Generic.Dictionary<string, int> create()
+        public unsafe System.Collections.Generic.Dictionary<string, int> create()
         {
-            throw new NotImplementedException();
+            var ret = new System.Collections.Generic.Dictionary<string, int>();
+            if (!init())
+            {
+                System.GC.KeepAlive(this);
+                return ret;
+            }
+            // New colours go after the colour map's basic colours 0-7.
+            int cindex = 7;
+            foreach (var item in Layers)
+            {
+                layer.Layer lay = item.Value;
+                LevelDefinitionEditHandle level = createLevel(item.Key);
+                // A level of that name is already in the file.
+                if (level == null)
+                    continue;
+                level.Description = lay.Description;
+                level.Display = lay.Display;
+                if (lay.PolyLineSymb != null)
+                {
+                    LevelDefinitionColor color = getColor(&cindex, lay.PolyLineSymb);
+                    if (color != null)
+                        level.SetByLevelColor(color);
+                    LevelDefinitionLineStyle style = getLineStyle(lay.PolyLineSymb);
+                    if (style != null)
+                        level.SetByLevelLineStyle(style);
+                    level.SetByLevelWeight((uint)getWidth(lay.PolyLineSymb));
+                }
+                level.Transparency = getTransparency(lay.AreaSymb);
+                ret[item.Key] = (int)level.LevelId;
+            }
+            FileCache.Write();
+            System.GC.KeepAlive(this);
+            return ret;
         }
 
     }

@@ -29,13 +29,54 @@ namespace symb
         }
 
         public unsafe AreaSymb(tps.ie.DexData* data, tps.ie.DexArea* area)
+            : this(Module1.abv((tps.ie.DexObject*)area, data, true), (tps.ie.DexObject*)area)
         {
-            throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Area symbology of an exchange layer
+        /// </summary>
+        public unsafe AreaSymb(tps.ie.DexLayer* layer)
+            : this(layer, null)
+        {
+        }
+
+        /// <summary>
+        /// Level of the layer, colour, outline weight and dash, fill and transparency as the
+        /// exchange library resolves them for the object (a null object: the layer's own values); by
+        /// level when they come from the layer.
+        /// </summary>
+        private unsafe AreaSymb(tps.ie.DexLayer* layer, tps.ie.DexObject* obj)
+        {
+            uint color;
+            byte weight;
+            short transparency;
+            tps.ie.DexDrawLineProperties.EDashStyleType dash;
+            tps.ie.DexDrawAreaProperties.EFillStyleType fill;
+            extract(layer);
+            bool byLayer = Module1.acf(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &color, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Color = new Color(color, byLayer);
+            byLayer = Module1.abt(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &weight, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Width = new Width(weight, byLayer);
+            byLayer = Module1.abu(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &dash, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Style = new PolyLineStyle(PolyLineStyle.fromDex(dash), byLayer);
+            byLayer = Module1.abs(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &fill, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            astyle_ = new AreaStyle(AreaStyle.fromDex(fill), byLayer);
+            byLayer = Module1.abr(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &transparency, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            trans_ = new Transparency(transparency, byLayer);
+        }
+
+        /// <summary>
+        /// The level's own values (none by level): colour, weight, line style and transparency; a
+        /// level has no fill.
+        /// </summary>
         public AreaSymb(Bentley.DgnPlatformNET.LevelDefinitionHandle level, Bentley.DgnPlatformNET.RgbColorDef color)
         {
-            throw new NotImplementedException();
+            Level = new Level(level.Name, level.Description, (uint)level.LevelId);
+            Color = new Color(color);
+            Width = new Width(level.GetByLevelWeight(), false);
+            Style = new PolyLineStyle(level.GetByLevelLineStyle());
+            trans_ = new Transparency((short)level.Transparency, false);
         }
 
         /// <summary>
@@ -43,7 +84,13 @@ namespace symb
         /// </summary>
         public unsafe tps.ie.DexDrawAreaProperties* op_Implicit()
         {
-            throw new NotImplementedException();
+            // New properties on each call: the library copies them where they are set.
+            tps.ie.DexDrawAreaProperties* p = Module1.abi((tps.ie.DexDrawAreaProperties*)Module1.abk((ulong)sizeof(tps.ie.DexDrawAreaProperties)));
+            if (trans_ != null)
+                Module1.abe(p, trans_.Value);
+            if (astyle_ != null)
+                Module1.abg(p, AreaStyle.fromInt(astyle_.Value));
+            return p;
         }
 
         /// <summary>
@@ -51,7 +98,7 @@ namespace symb
         /// </summary>
         public unsafe tps.ie.DexDrawLineProperties* LineProperties()
         {
-            throw new NotImplementedException();
+            return PolyLineSymb.LineProperties(Width, Style);
         }
 
         /// <summary>

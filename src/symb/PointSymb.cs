@@ -25,14 +25,44 @@ namespace symb
                 Style = new PointStyle((int)ExtendedData.getInt32(geometry, "selvatro_style", 0), ExtendedData.getBool(geometry, "styleByLevel", true));
         }
 
+        /// <summary>
+        /// The level's own values (none by level): its colour, weight and, as a level has no mark,
+        /// its line style code.
+        /// </summary>
         public PointSymb(LevelDefinitionHandle level, RgbColorDef color)
         {
-            throw new NotImplementedException();
+            Level = new Level(level.Name, level.Description, (uint)level.LevelId);
+            Color = new Color(color);
+            Width = new Width(level.GetByLevelWeight(), false);
+            Style = new PointStyle(level.GetByLevelLineStyle());
         }
 
         public unsafe PointSymb(tps.ie.DexData* data, tps.ie.DexDesignPoint* point)
+            : this(Module1.abv((tps.ie.DexObject*)point, data, true), (tps.ie.DexObject*)point)
         {
-            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Point symbology of an exchange layer
+        /// </summary>
+        public unsafe PointSymb(tps.ie.DexLayer* layer)
+            : this(layer, null)
+        {
+        }
+
+        /// <summary>
+        /// Level of the layer, colour and mark as the exchange library resolves them for the object
+        /// (a null object: the layer's own values); by level when they come from the layer.
+        /// </summary>
+        private unsafe PointSymb(tps.ie.DexLayer* layer, tps.ie.DexObject* obj)
+        {
+            uint color;
+            tps.ie.DexDrawPointProperties.EMarkStyleType mark;
+            extract(layer);
+            bool byLayer = Module1.acf(tps.ie.IDexDrawProperties.EDexDrawType.Point, obj, &color, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Color = new Color(color, byLayer);
+            byLayer = Module1.abb(tps.ie.IDexDrawProperties.EDexDrawType.Point, obj, &mark, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Style = new PointStyle(PointStyle.fromDex(mark), byLayer);
         }
 
         /// <summary>
@@ -40,7 +70,11 @@ namespace symb
         /// </summary>
         public unsafe tps.ie.DexDrawPointProperties* op_Implicit()
         {
-            throw new NotImplementedException();
+            // New properties on each call: the library copies them where they are set.
+            tps.ie.DexDrawPointProperties* p = Module1.aay((tps.ie.DexDrawPointProperties*)Module1.aba((ulong)sizeof(tps.ie.DexDrawPointProperties)));
+            if (Style != null)
+                Module1.aaw(p, PointStyle.fromInt(Style.Value));
+            return p;
         }
     }
 }

@@ -38,13 +38,45 @@ namespace symb
         }
 
         public unsafe PolyLineSymb(tps.ie.DexData* data, tps.ie.DexPolyLine* line)
+            : this(Module1.abv((tps.ie.DexObject*)line, data, true), (tps.ie.DexObject*)line)
         {
-            throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// Line symbology of an exchange layer
+        /// </summary>
+        public unsafe PolyLineSymb(tps.ie.DexLayer* layer)
+            : this(layer, null)
+        {
+        }
+
+        /// <summary>
+        /// Level of the layer, colour, weight and dash as the exchange library resolves them for the
+        /// object (a null object: the layer's own values); by level when they come from the layer.
+        /// </summary>
+        private unsafe PolyLineSymb(tps.ie.DexLayer* layer, tps.ie.DexObject* obj)
+        {
+            uint color;
+            byte weight;
+            tps.ie.DexDrawLineProperties.EDashStyleType dash;
+            extract(layer);
+            bool byLayer = Module1.acf(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &color, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Color = new Color(color, byLayer);
+            byLayer = Module1.abt(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &weight, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Width = new Width(weight, byLayer);
+            byLayer = Module1.abu(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &dash, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            Style = new PolyLineStyle(PolyLineStyle.fromDex(dash), byLayer);
+        }
+
+        /// <summary>
+        /// The level's own values (none by level): colour, weight and line style.
+        /// </summary>
         public PolyLineSymb(LevelDefinitionHandle level, RgbColorDef color)
         {
-            throw new NotImplementedException();
+            Level = new Level(level.Name, level.Description, (uint)level.LevelId);
+            Color = new Color(color);
+            Width = new Width(level.GetByLevelWeight(), false);
+            Style = new PolyLineStyle(level.GetByLevelLineStyle());
         }
 
         /// <summary>
@@ -52,7 +84,21 @@ namespace symb
         /// </summary>
         public unsafe tps.ie.DexDrawLineProperties* op_Implicit()
         {
-            throw new NotImplementedException();
+            return LineProperties(Width, Style);
+        }
+
+        /// <summary>
+        /// New line properties (the library copies them where they are set) with the weight and
+        /// dash that are given.
+        /// </summary>
+        internal static unsafe tps.ie.DexDrawLineProperties* LineProperties(Width width, BaseStyle style)
+        {
+            tps.ie.DexDrawLineProperties* p = Module1.abo((tps.ie.DexDrawLineProperties*)Module1.abq((ulong)sizeof(tps.ie.DexDrawLineProperties)));
+            if (width != null)
+                Module1.aav(p, (byte)width.Value);
+            if (style != null)
+                Module1.abm(p, PolyLineStyle.fromInt(style.Value));
+            return p;
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
 using Bentley.Geometry.Common;
+// The exchange types are in tps.ie; belleno.ie does not exist (mended).
 using tps.ie;
 
 namespace symb

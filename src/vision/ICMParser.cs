@@ -114,7 +114,8 @@ namespace vision
                 if (null != geometry)
                 {
                     // Sets the model's unit conversion values before any point conversion, because
-                    // the conversion helpers called below depend on them.
+                    // the conversion helpers called below depend on them. They are geometry.Item
+                    // members; the calls named a vision.geometry.Item that does not exist (mended).
                     global::geometry.Item.SetCurrentModelConversionVisionValues(dgnModel.GetModelInfo());
                     ret = GetElementForGeometry(geometry, dgnModel);
 
@@ -191,8 +192,9 @@ namespace vision
 
             // Samples the whole spiral at fractions 0, 0.05, 0.10 and so on up to 1.0, giving at
             // most 21 vertices. The loop runs on the fraction itself, so the spiral is
-            // approximated by a line string rather than stored exactly.
-            for (double phi = 0; phi <= 1.0; phi = phi + 0.05)
+            // approximated by a line string rather than stored exactly. The bound allows for the
+            // rounding of the summed steps, which ended the loop at 0.95 (mended).
+            for (double phi = 0; phi <= 1.0 + 1e-12; phi = phi + 0.05)
             {
                 Bentley.Geometry.DPoint3d spiralPoint = curveProxyParams.PointAtFraction(phi, out startpointTangent);
 
@@ -572,6 +574,12 @@ namespace vision
                 else if (geometry is Bentley.Geometry.Common.CurveChain curveChain)
                 {
                     ret = GetElementForGeometry(curveChain, dgnModel);
+                }
+                else if (geometry is Bentley.Geometry.Common.SingleLineText singleLineText)
+                {
+                    // Labels were never dispatched, so they got no element although the overload
+                    // exists (mended).
+                    ret = GetElementForGeometry(singleLineText, dgnModel);
                 }
                 else
                 {

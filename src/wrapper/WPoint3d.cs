@@ -186,5 +186,29 @@ namespace wrapper
     {
       return core(pos);
     }
+
+
+    /// <summary>
+    /// Constructs st (caller memory; destroy it with aau) at this point, in metres.
+    /// </summary>
+    unsafe public DexStation* toStation(DexStation* st)
+    {
+      Module1.aas(st, 0, EDexCSType.Local);
+      Module1.aat(st, x_, y_, z_);
+      return st;
+    }
+
+
+    /// <summary>
+    /// Constructs pos (caller memory) at this point, in metres.
+    /// </summary>
+    unsafe public DexPosition3D* toPosition(DexPosition3D* pos)
+    {
+      Module1.aar(pos);
+      Module1.aan(pos, x_);
+      Module1.aao(pos, y_);
+      Module1.aap(pos, z_);
+      return pos;
+    }
   }
 }

@@ -64,6 +64,8 @@ namespace std
 
 namespace boost
 {
+    // shared_ptr<DexBreakline>: the object pointer then the control block (Module1.constructSharedPointer).
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
     internal struct q { }
 }
 
