@@ -1795,12 +1795,13 @@ internal partial class Module1
 		}
 	}
 
-	// The exchange layer of that name, appended when missing; a null or empty name gives the
-	// default layer.
-	internal unsafe static DexLayer* layerByName(DexDrawDictionary* dict, string name)
+	// The exchange layer named after the symbology's level, appended when missing; without a level
+	// (or a level name) the default layer.
+	internal unsafe static DexLayer* layerOf(DexDrawDictionary* dict, BaseSymb symb)
 	{
+		Level level = getLevel(symb);
 		v s;
-		toNativeString(&s, name);
+		toNativeString(&s, level == null ? null : level.Name);
 		DexLayer* result = wc(dict, &s, true);
 		acj(&s);
 		return result;

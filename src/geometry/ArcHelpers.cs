@@ -196,6 +196,7 @@ namespace geometry
                 }
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
+            // isDefinedValue here and in the overload below: the calls named its missing twin qp (mended).
             if(proxy==null || Module1.isDefinedValue(proxy.Length())==false) { return null; }
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);

@@ -27,6 +27,8 @@ namespace geometry
                         break;
                     // A line string is split into consecutive segments rather than being added as
                     // one element.
+                    // The host's LineString and CircularArc are qualified here and below: inside namespace
+                    // geometry the plain names were the program's own classes (mended).
                     case var _ when primitiveCurve is Bentley.Geometry.Common.LineString curve:
                         item.addSegments(curve);
                         break;

@@ -317,6 +317,7 @@ namespace geometry
         symb.AreaSymb area = symb_ as symb.AreaSymb;
         if(area != null)
         {
+          // xu takes line properties: both calls used op_Implicit, which gives area ones (mended).
           Module1.xu(cls, area.LineProperties());
           Module1.xv(cls, area.op_Implicit());
           ItemHelpers.afr(cls, area, dict);
@@ -331,8 +332,7 @@ namespace geometry
     /// </summary>
     unsafe protected void importObject(DexData* data, DexObject* obj)
     {
-      symb.Level level = Module1.getLevel(symb_);
-      Module1.vv(obj, Module1.layerByName(Module1.alo(data), level == null ? null : level.Name), true);
+      Module1.vv(obj, Module1.layerOf(Module1.alo(data), symb_), true);
       Module1.aeb(Module1.aln(data), obj);
     }
   }

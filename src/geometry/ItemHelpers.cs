@@ -11,8 +11,7 @@ namespace geometry
         /// </summary>
         public static unsafe void afr(DexSurface* surface, symb.AreaSymb area, DexDrawDictionary* dict)
         {
-            symb.Level level = Module1.getLevel(area);
-            Module1.xw(surface, Module1.layerByName(dict, level == null ? null : level.Name));
+            Module1.xw(surface, Module1.layerOf(dict, area));
         }
     }
 }

@@ -221,6 +221,7 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
+                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("Surface");
         }
 
@@ -249,7 +250,7 @@ namespace geometry
                 tps.ie.DexTriangle t;
                 Module1.xy(sf, Module1.xx(&t, &a, &b, &c));
             }
-            Module1.xw(sf, Module1.layerByName(Module1.alo(data), levelName()));
+            Module1.xw(sf, Module1.layerOf(Module1.alo(data), Symbology));
             applySurfaceSymbology(sf, Module1.alo(data));
             Module1.aeb(Module1.aln(data), sf);
         }

@@ -43,6 +43,8 @@ namespace geometry
         /// Reads every vertex in order. The result of TryGetPoint is not checked, so a failed read
         /// adds a default point.
         /// </summary>
+        // The host's LineString and CircularArc are qualified here and below: inside namespace
+        // geometry the plain names were the program's own classes (mended).
         public static List<WPoint3d> GetPoints(Bentley.Geometry.Common.LineString str)
         {
             if (str == null)

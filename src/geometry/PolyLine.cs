@@ -286,6 +286,7 @@ namespace geometry
                 var spiral = geom as Bentley.Geometry.Common.TransitionSpiral;
                 if (spiral != null)
                 {
+                    // GetPoints here and below: the calls named missing twins agi/agj (mended).
                     var item = PointItem.GetPoints(spiral);
                     if (item != null)
                         list.AddRange(item);
@@ -501,7 +502,7 @@ namespace geometry
                 Module1.constructSharedPointer(&sp, &bl);
                 Module1.xs(sf, &sp);
             }
-            Module1.xw(sf, Module1.layerByName(Module1.alo(data), symbology_.Level == null ? null : symbology_.Level.Name));
+            Module1.xw(sf, Module1.layerOf(Module1.alo(data), symbology_));
             Module1.aeb(Module1.aln(data), sf);
         }
 
@@ -545,8 +546,8 @@ namespace geometry
                 }
             }
 
-            // Returns true once any level is set; toItem chains Extract with ||, so parts after
-            // the first such one are not read.
+            // Returns true once any level is set. toItem chained Extract with ||, so the parts after
+            // the first one with a level were not read (mended: |).
             return (item.symbology_.Level != null);
         }
         static public geometry.ieimport.IImportItem toItem(Bentley.ECObjects.Instance.IECInstance instance)
@@ -555,13 +556,13 @@ namespace geometry
             var item = new TerrainSurface();
 
             // add points to item
-            bool bResult = Extract(instance, TerrainSurface.BreaklinesName, item) ||
-            Extract(instance, TerrainSurface.ContoursName, item) ||
-            Extract(instance, TerrainSurface.HolesName, item) ||
-            Extract(instance, TerrainSurface.HullName, item) ||
-            Extract(instance, TerrainSurface.IslandsName, item) ||
-            Extract(instance, TerrainSurface.PointsName, item) ||
-            Extract(instance, TerrainSurface.SoftBreaklinesName, item) ||
+            bool bResult = Extract(instance, TerrainSurface.BreaklinesName, item) |
+            Extract(instance, TerrainSurface.ContoursName, item) |
+            Extract(instance, TerrainSurface.HolesName, item) |
+            Extract(instance, TerrainSurface.HullName, item) |
+            Extract(instance, TerrainSurface.IslandsName, item) |
+            Extract(instance, TerrainSurface.PointsName, item) |
+            Extract(instance, TerrainSurface.SoftBreaklinesName, item) |
             Extract(instance, TerrainSurface.VoidsName, item);
             // The item is returned even when no part was found; canImport then reports false.
             return item;

@@ -92,6 +92,7 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(Name))
+                // Module1.createName: the call was a string extension that does not exist (mended).
                 Name = Module1.createName("polygon");
 
             if (string.IsNullOrWhiteSpace(FeatureName))

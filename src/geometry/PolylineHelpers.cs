@@ -24,8 +24,7 @@ namespace geometry
         {
             DexPolyLine* line = Module1.xi((DexPolyLine*)Module1.xk((ulong)sizeof(DexPolyLine)), false);
             AddVertices(line, points, false);
-            symb.Level level = Module1.getLevel(symbology);
-            Module1.vv((DexObject*)line, Module1.layerByName(dict, level == null ? null : level.Name), true);
+            Module1.vv((DexObject*)line, Module1.layerOf(dict, symbology), true);
             return line;
         }
 

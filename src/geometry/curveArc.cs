@@ -134,6 +134,40 @@ namespace geometry
             return null;
         }
         /// <summary>
+        /// Horizontal curve of the exchange data with the arc's points and values.
+        /// </summary>
+        public unsafe tps.ie.DexCurve* createDexCurve()
+        {
+            tps.ie.DexCurve* c = Module1.zm((tps.ie.DexCurve*)Module1.zo((ulong)sizeof(tps.ie.DexCurve)));
+            Module1.zl(c, tps.ie.DexCurve.ECurvePositionType.Start, start_.X, start_.Y, null);
+            Module1.zl(c, tps.ie.DexCurve.ECurvePositionType.End, end_.X, end_.Y, null);
+            Module1.zl(c, tps.ie.DexCurve.ECurvePositionType.Center, origin_.X, origin_.Y, null);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.Radius, radius_);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.Length, length_);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.Delta, delta_);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.DirStart, dirStart_);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.DirEnd, dirEnd_);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.StaStart, staStart_);
+            Module1.zj(c, tps.ie.DexCurve.ECurveDataType.StaEnd, staEnd_);
+            Module1.zk(c, isTurn_);
+            return c;
+        }
+        /// <summary>
+        /// Arc long section of this radius where the grades before and after the arc meet (the
+        /// vertical intersection point it rounds).
+        /// </summary>
+        public unsafe tps.ie.DexLongSection* createVerDexArc(CurveLine before, CurveLine after)
+        {
+            double g0 = (before.End.Y - before.Start.Y) / (before.End.X - before.Start.X);
+            double g1 = (after.End.Y - after.Start.Y) / (after.End.X - after.Start.X);
+            double station = (after.Start.Y - before.End.Y + g0 * before.End.X - g1 * after.Start.X) / (g0 - g1);
+            tps.ie.DexLongSection* ls = Module1.zt((tps.ie.DexLongSection*)Module1.zv((ulong)sizeof(tps.ie.DexLongSection)), tps.ie.DexLongSection.ELSType.Arc);
+            Module1.zs(ls, tps.ie.DexLongSection.ELSDataType.Station, station);
+            Module1.zs(ls, tps.ie.DexLongSection.ELSDataType.Height, before.End.Y + g0 * (station - before.End.X));
+            Module1.zs(ls, tps.ie.DexLongSection.ELSDataType.Radius, radius_);
+            return ls;
+        }
+        /// <summary>
         /// Builds an arc centered at (Sc, Hc) on a fixed (1,0,0) normal. Start and sweep are in
         /// radians, and the X vector has length equal to radius rather than unit length.
         /// </summary>
@@ -201,6 +235,7 @@ namespace geometry
                 zx.GetOriginZX(out point, out cls.vecZ_, out cls.vecX_);
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
+            // isDefinedValue: the call named its missing twin qp (mended).
             if (proxy == null || Module1.isDefinedValue(proxy.Length()) == false) return null;
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);

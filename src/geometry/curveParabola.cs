@@ -52,6 +52,17 @@ namespace geometry
             GC.KeepAlive(this);
             return null;
         }
+        /// <summary>
+        /// Parabola long section at the intersection point, as long as the curve's run in station.
+        /// </summary>
+        public unsafe tps.ie.DexLongSection* createVerDexParabola()
+        {
+            tps.ie.DexLongSection* ls = Module1.zt((tps.ie.DexLongSection*)Module1.zv((ulong)sizeof(tps.ie.DexLongSection)), tps.ie.DexLongSection.ELSType.Parabola);
+            Module1.zs(ls, tps.ie.DexLongSection.ELSDataType.Station, ip_.X);
+            Module1.zs(ls, tps.ie.DexLongSection.ELSDataType.Height, ip_.Y);
+            Module1.zs(ls, tps.ie.DexLongSection.ELSDataType.Length, end_.X - start_.X);
+            return ls;
+        }
         public static CurveParabola toParabola(BsplineCurve curve)
         {
             // Any other control point count is rejected, so only single-span quadratics are

@@ -127,8 +127,12 @@ namespace geometry
         public static CurveSpiral toSpiral(TransitionSpiral sp)
         {
             CurveSpiral retVal;
+            // parseSpiralType and isDefinedValue: the calls named their missing twins qq and qp (mended).
             if (sp == null || SpiralType.Clothoid != Module1.parseSpiralType(sp.GetSpiralType())) return null;
             retVal = new CurveSpiral();
+            // Only clothoids pass the test above, so that is the type (it was never stored, leaving
+            // every spiral read here of no type; mended).
+            retVal.type_ = SpiralType.Clothoid;
             // The placement is extracted before the bearings are read, so a rejected placement
             // exits without doing that work.
             if (Module1.isDefinedValue(sp.Length()) == false || extractPlacement(retVal, sp) != true) return null;
@@ -145,6 +149,26 @@ namespace geometry
             retVal.start_fraction_ = sp.GetActiveStartFraction();
             retVal.end_fraction_ = sp.GetActiveEndFraction();
             return retVal;
+        }
+
+        /// <summary>
+        /// Spiral of the exchange data: its start and end points (on the curve it builds), radii,
+        /// length, bearings and type.
+        /// </summary>
+        public unsafe tps.ie.DexSpiral* createDexSpiral()
+        {
+            IBoundedParametricCurve proxy = GeometryProxy.BoundedParametricCurveProxy(createCurve(Factory.DefaultFactory));
+            DPoint3d start = proxy.PointAtFraction(0), end = proxy.PointAtFraction(1);
+            tps.ie.DexSpiral* s = Module1.zc((tps.ie.DexSpiral*)Module1.ze((ulong)sizeof(tps.ie.DexSpiral)));
+            Module1.za(s, tps.ie.DexSpiral.ESpiralPositionType.Start, start.X, start.Y, null);
+            Module1.za(s, tps.ie.DexSpiral.ESpiralPositionType.End, end.X, end.Y, null);
+            Module1.yy(s, tps.ie.DexSpiral.ESpiralDataType.RadiusStart, start_radius_);
+            Module1.yy(s, tps.ie.DexSpiral.ESpiralDataType.RadiusEnd, end_radius_);
+            Module1.yy(s, tps.ie.DexSpiral.ESpiralDataType.Length, length_);
+            Module1.yy(s, tps.ie.DexSpiral.ESpiralDataType.DirStart, start_bearing_.Degrees);
+            Module1.yy(s, tps.ie.DexSpiral.ESpiralDataType.DirEnd, end_bearing_.Degrees);
+            Module1.zb(s, type_ == SpiralType.Clothoid ? tps.ie.DexSpiral.ESpiralType.Clothoid : tps.ie.DexSpiral.ESpiralType.Undefined);
+            return s;
         }
 
         public string getLayerName()

@@ -610,19 +610,88 @@ namespace geometry.ieimport
             GC.KeepAlive(this);
         }
 
+        /// <summary>
+        /// The data's alignment of this name, or null.
+        /// </summary>
         unsafe private DexAlignment* currentAligment()
         {
-            throw new NotImplementedException();
+            tps_text.v name;
+            DexAlignment* results = Module1.aeo(Module1.aln(data_), Module1.toNativeString(&name, name_));
+            Module1.acj(&name);
+            GC.KeepAlive(this);
+            return results;
         }
 
-        private void release()
+        /// <summary>
+        /// The alignment and its parts belong to the exchange data once added (they are freed with
+        /// the loader), so only the references are dropped.
+        /// </summary>
+        unsafe private void release()
         {
-            throw new NotImplementedException();
+            dexhal_ = null;
+            dexval_ = null;
+            al_ = null;
+            data_ = null;
         }
 
+        /// <summary>
+        /// The horizontal part takes the lines, arcs and spirals in order. The vertical part holds
+        /// the vertical intersection points: the start of a grade that follows a grade (or starts
+        /// the profile), a parabola at its intersection point, an arc where the grades on either
+        /// side of it meet, and the end of the last grade. The alignment goes on the layer of its
+        /// level.
+        /// </summary>
         unsafe public void Import(DexData* data)
         {
-            throw new NotImplementedException();
+            data_ = data;
+            updateName();
+            al_ = currentAligment();
+            if (al_ == null)
+                al_ = Module1.aep((DexAlignment*)Module1.aer((ulong)sizeof(DexAlignment)));
+
+            if (hal_ != null)
+            {
+                dexhal_ = Module1.yu((DexHorizontalAlignment*)Module1.yw((ulong)sizeof(DexHorizontalAlignment)));
+                foreach (CurveItem item in hal_.Items)
+                {
+                    if (item is CurveLine line)
+                        Module1.yt(dexhal_, (IDexAlignmentObjInterface*)line.createDexLine());
+                    else if (item is CurveArc arc)
+                        Module1.yt(dexhal_, (IDexAlignmentObjInterface*)arc.createDexCurve());
+                    else if (item is CurveSpiral spiral)
+                        Module1.yt(dexhal_, (IDexAlignmentObjInterface*)spiral.createDexSpiral());
+                }
+                addAligment(al_, (IDexAlignmentPart*)dexhal_);
+            }
+
+            if (val_ != null)
+            {
+                // The vertical part has no constructor: its allocator returns it built.
+                dexval_ = (DexVerticalAlignment*)Module1.yr((ulong)sizeof(DexVerticalAlignment));
+                CurveLine grade = null;
+                CurveItem prev = null;
+                foreach (CurveItem item in val_.Items)
+                {
+                    if (item is CurveLine line)
+                    {
+                        if (prev is CurveArc arc)
+                            Module1.yp(dexval_, arc.createVerDexArc(grade, line));
+                        else if (!(prev is CurveParabola))
+                            Module1.yp(dexval_, line.createVerDexLine(line.Start));
+                        grade = line;
+                    }
+                    else if (item is CurveParabola parabola)
+                        Module1.yp(dexval_, parabola.createVerDexParabola());
+                    prev = item;
+                }
+                if (prev is CurveLine last)
+                    Module1.yp(dexval_, last.createLastVLine());
+                addAligment(al_, (IDexAlignmentPart*)dexval_);
+            }
+
+            Module1.aek(al_, Module1.layerOf(Module1.alo(data), hal_ != null ? hal_.Symbology : val_.Symbology));
+            addAligments();
+            GC.KeepAlive(this);
         }
 
         protected void Dispose(Boolean disposing)
@@ -741,9 +810,74 @@ namespace handler
 
         }
 
-        protected sealed override bool DoExec()
+        /// <summary>
+        /// Reads the drawing's levels and items into exchange data and writes it to the output
+        /// file; horizontal and vertical alignments are paired before they are imported. An error is
+        /// logged and gives false; a missing input file leaves no output.
+        /// </summary>
+        protected sealed override unsafe bool DoExec()
         {
-            throw new NotImplementedException();
+            try
+            {
+                icm.Log.Access("Export", ifile_, ofile_);
+                if (!System.IO.File.Exists(ifile_))
+                    throw new ArgumentException(string.Format("File '{0}' doesn't exist", ifile_));
+
+                using (icm.Controller ic = new icm.Controller())
+                {
+                    if (!ic.open(ifile_))
+                        throw new ArgumentException(string.Format("File '{0}' can't be opened", ifile_));
+
+                    DexParsersLoader loader;
+                    Module1.acn(&loader);
+                    try
+                    {
+                        DexData* data = Module1.acl(&loader);
+                        // Distances are written in metres, angles in degrees.
+                        DexJobInfo job;
+                        Module1.aew(&job);
+                        Module1.aes(&job, EAngleUnits.Degrees);
+                        Module1.aet(&job, EDistUnits.Meters);
+                        Module1.adz(data, &job);
+                        Module1.aev(&job);
+
+                        List<geometry.ieimport.IImportItem> items = ic.importItems(Module1.buildDrawDictionary(ic, &loader));
+                        if (items != null)
+                        {
+                            foreach (geometry.ieimport.IImportItem item in items)
+                            {
+                                if (!item.canImport())
+                                    continue;
+                                if (item is geometry.ieimport.Halignment hal)
+                                    algns_.Add(hal);
+                                else if (item is geometry.ieimport.Valignment val)
+                                    algns_.Add(val);
+                                else
+                                    item.Import(data);
+                            }
+                        }
+                        algns_.Import(data);
+
+                        tps_text.v path;
+                        EDexResult r = Module1.adx(&loader, Module1.toNativeString(&path, ofile_), Module1.act(Module1.acs(), format_id.FORMAT_ID.CIVIL_FORMAT_ID_EXPORT), data);
+                        Module1.acj(&path);
+                        if (r != EDexResult.Success)
+                            throw new ArgumentException(string.Format("File '{0}' can't be written ({1})", ofile_, r));
+                    }
+                    finally
+                    {
+                        Module1.acm(&loader);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                icm.Log.Error(string.Format("Error while exporting data to '{0}' file. {1}", ofile_, e));
+                GC.KeepAlive(this);
+                return false;
+            }
+            GC.KeepAlive(this);
+            return true;
         }
     }
 }

@@ -373,7 +373,8 @@ namespace Bentley.DgnPlatformNET
 
         private static void Edit(Element e, EditProperties edit, ElementProperties mask)
         {
-            if ((mask & ElementProperties.Level) != 0) { var a = new EachLevelArgument(e.Props.Level); edit.EachLevelCallback(a); e.Props.Level = a.StoredValue; }
+            // A level that is not in the file's level table (such as id 0) leaves the element's level as it was.
+            if ((mask & ElementProperties.Level) != 0) { var a = new EachLevelArgument(e.Props.Level); edit.EachLevelCallback(a); if (e.Model?.File.Levels.GetLevel(a.StoredValue) != null) e.Props.Level = a.StoredValue; }
             if ((mask & ElementProperties.Color) != 0) { var a = new EachColorArgument(e.Props.Color); edit.EachColorCallback(a); e.Props.Color = a.StoredValue; }
             if ((mask & ElementProperties.Linestyle) != 0) { var a = new EachLineStyleArgument(e.Props.LineStyle); edit.EachLineStyleCallback(a); e.Props.LineStyle = a.StoredValue; }
             if ((mask & ElementProperties.Weight) != 0) { var a = new EachWeightArgument(e.Props.Weight); edit.EachWeightCallback(a); e.Props.Weight = a.StoredValue; }

@@ -30,6 +30,7 @@ namespace geometry.ieimport
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
+                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("Halignment");
         }
 
@@ -65,6 +66,8 @@ namespace geometry.ieimport
             return cls;
         }
 
+        // The host's LineString is qualified: inside namespace geometry the plain name was the
+        // program's own class (mended).
         public static IImportItem toItem(Bentley.Geometry.Common.LineString str, relation.Item r)
         {
             if (str == null)

@@ -26,6 +26,7 @@ namespace geometry.ieimport
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
+                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("Halignment");
         }
 
@@ -67,6 +68,8 @@ namespace geometry.ieimport
                     case var _ when primitiveCurve is BsplineCurve curve:
                         cls.addItem(CurveParabola.toParabola(curve));
                         break;
+                    // The host's CircularArc and LineString are qualified here and below: inside namespace
+                    // geometry the plain names were the program's own classes (mended).
                     case var _ when primitiveCurve is Bentley.Geometry.Common.CircularArc curve:
                         cls.addItem(CurveArc.toVerArc(curve));
                         break;
