@@ -1,5 +1,5 @@
 // Stand-in for the exchange-data library: the loader, which reads and writes the one exchange
-// format (FORMAT.md): a plain XML file, one element per object, attributes for values.
+// format (README.md): a plain XML file, one element per object, attributes for values.
 // A small hand-written XML reader (elements, attributes, entities, comments, declaration)
 // and writer; distances in the file are metres.
 #include "model.h"

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace icm.Tests
 {
-    // The export job: drawing -> exchange XML (stubs/native/FORMAT.md describes the file).
+    // The export job: drawing -> exchange XML (README.md describes the file).
     public class ExportTests
     {
         public ExportTests() { Folders.Init(); }
