@@ -1,9 +1,8 @@
 // Stand-in for the exchange-data library: the exported functions (contract and conventions
-// in dex.h). Allocators ignore the requested size; constructors placement-new; frees release
-// raw memory; containers own what is added to them.
+// in dex.h). Allocators ignore the requested size; constructors placement-new; containers
+// own what is added to them.
 #include "model.h"
 #include <cstddef>
-#include <cstdio>
 #include <new>
 #include <set>
 #include <utility>
@@ -33,7 +32,6 @@ char16_t* dexDup(const char16_t* s) {
 static std::u16string str(const v* s) { return s ? s->str() : std::u16string(); }
 
 template <class T> static void* allocate() { return ::operator new(sizeof(T)); }
-static void release(void* p) { ::operator delete(p); }
 
 // ---- shared helpers
 
@@ -171,9 +169,6 @@ v* zx(v* s, const char16_t* text) { return new (s) v(text); }
 void acj(v* s) { s->~v(); }
 int32_t ack(v* s) { return s ? int32_t(std::char_traits<char16_t>::length(s->ptr)) : 0; }
 v* aeu(v* dst, v* src) { *dst = *src; return dst; }
-void vz(v*, int64_t) {}
-void wa(v* s, int64_t n) { if (n >= 0 && n < ack(s)) s->ptr[n] = 0; }
-void wb(v* s) { s->ptr[0] = 0; }
 
 // ---- loader, formats, data
 static DexFormatsData formatsTable = {{{CIVIL_FORMAT_ID_EXPORT, "civil-export-xml"}}};
@@ -181,9 +176,6 @@ static DexFormatsData formatsTable = {{{CIVIL_FORMAT_ID_EXPORT, "civil-export-xm
 DexParsersLoader* acn(DexParsersLoader* l) { l->data = new DexData; l->settings = DexSettings(); return l; }
 void acm(DexParsersLoader* l) { delete l->data; l->data = nullptr; }
 DexData* acl(DexParsersLoader* l) { return l->data; }
-void acp(DexParsersLoader* l, DexSettings* s) { l->settings = *s; }
-DexSettings* acr(DexSettings* s) { return new (s) DexSettings; }
-void acq(DexSettings*) {}
 DexFormatsData* acs() { return &formatsTable; }
 DexFormat* act(DexFormatsData* f, FORMAT_ID id) {
     for (DexFormat& fm : f->formats)
@@ -201,15 +193,11 @@ EDexResult adx(DexParsersLoader* l, v* path, DexFormat* f, DexData* d) {
     if (!d) d = l->data;
     return dexWrite(utf8(path->str()).c_str(), d);
 }
-void aea(DexData* d, DexSettings* s) { d->settings = *s; }
 DexJobInfo* aew(DexJobInfo* j) { return new (j) DexJobInfo; }
 void aev(DexJobInfo*) {}
 void aes(DexJobInfo* j, EAngleUnits u) { j->angle = u; }
 void aet(DexJobInfo* j, EDistUnits u) { j->dist = u; }
 void adz(DexData* d, DexJobInfo* j) { d->job = *j; d->hasJob = true; }
-bool ady(DexData* d) {
-    return d->dict.layers.empty() && d->ds.objects.empty() && d->ds.surfaces.empty() && d->ds.alignments.empty();
-}
 DexDataset* acu(DexData* d) { return &d->ds; }
 DexDataset* aln(DexData* d) { return &d->ds; }
 DexDrawDictionary* adb(DexData* d) { return &d->dict; }
@@ -244,7 +232,6 @@ bool aec(DexDrawDictionary* dd, int32_t i) {
 DexLayer* vu(DexDrawDictionary* dd) { return dd->def >= 0 ? dd->layers[dd->def] : nullptr; }
 DexLayer* wc(DexDrawDictionary* dd, v* name, bool create, bool) { return dexFindLayer(dd, str(name), create); }
 void* aei(uint64_t) { return allocate<DexLayer>(); }
-void aeh(void* p, uint64_t) { release(p); }
 DexLayer* aeg(DexLayer* l) { return new (l) DexLayer; }
 v* acg(DexLayer* l) { return &l->name; }
 bool acy(DexLayer* l) { return l->visible; }
@@ -255,9 +242,6 @@ void aee(DexLayer* l, EDexDrawType t, IDexDrawProperties* p) {
     else if (t == DrawLine) l->line = *reinterpret_cast<DexDrawLineProperties*>(p);
     else if (t == DrawArea) l->area = *reinterpret_cast<DexDrawAreaProperties*>(p);
 }
-DexDrawAreaProperties* acv(DexLayer* l) { return &l->area; }
-DexDrawLineProperties* acw(DexLayer* l) { return &l->line; }
-DexDrawPointProperties* acx(DexLayer* l) { return &l->point; }
 DexLayer* abv(DexObject* o, DexData* d, bool orDefault) {
     if (o && o->layer) return o->layer;
     return orDefault && d ? ace(d) : nullptr;
@@ -266,36 +250,18 @@ void vv(DexObject* o, DexLayer* l, bool) { o->layer = l; }
 
 // ---- draw properties
 void* aba(uint64_t) { return allocate<DexDrawPointProperties>(); }
-void aaz(void* p, uint64_t) { release(p); }
 DexDrawPointProperties* aay(DexDrawPointProperties* p) { return new (p) DexDrawPointProperties; }
-void aax(DexDrawPointProperties*) {}
 void aaw(DexDrawPointProperties* p, EMarkStyleType m) { p->mark = m; p->hasMark = true; }
-bool abc(DexDrawPointProperties* p) { return p->hasMark; }
-bool abd(DexDrawPointProperties* p, EMarkStyleType* m) { if (p->hasMark) *m = EMarkStyleType(p->mark); return p->hasMark; }
 
 void* abq(uint64_t) { return allocate<DexDrawLineProperties>(); }
-void abp(void* p, uint64_t) { release(p); }
 DexDrawLineProperties* abo(DexDrawLineProperties* p) { return new (p) DexDrawLineProperties; }
-void abn(DexDrawLineProperties*) {}
-void abl(DexDrawLineProperties* p) { *p = DexDrawLineProperties(); }
 void aav(DexDrawLineProperties* p, uint8_t w) { p->weight = w; p->hasWeight = true; }
 void abm(DexDrawLineProperties* p, EDashStyleType s) { p->dash = s; p->hasDash = true; }
-bool abw(DexDrawLineProperties* p) { return p->hasWeight; }
-bool abx(DexDrawLineProperties* p, uint8_t* w) { if (p->hasWeight) *w = p->weight; return p->hasWeight; }
-bool aby(DexDrawLineProperties* p) { return p->hasDash; }
-bool abz(DexDrawLineProperties* p, EDashStyleType* s) { if (p->hasDash) *s = EDashStyleType(p->dash); return p->hasDash; }
 
 void* abk(uint64_t) { return allocate<DexDrawAreaProperties>(); }
-void abj(void* p, uint64_t) { release(p); }
 DexDrawAreaProperties* abi(DexDrawAreaProperties* p) { return new (p) DexDrawAreaProperties; }
-void abh(DexDrawAreaProperties*) {}
-void abf(DexDrawAreaProperties* p) { *p = DexDrawAreaProperties(); }
 void abe(DexDrawAreaProperties* p, int16_t t) { p->transparency = t; p->hasTransparency = true; }
 void abg(DexDrawAreaProperties* p, EFillStyleType f) { p->fill = f; p->hasFill = true; }
-bool aca(DexDrawAreaProperties* p) { return p->hasTransparency; }
-bool acb(DexDrawAreaProperties* p, int16_t* t) { if (p->hasTransparency) *t = p->transparency; return p->hasTransparency; }
-bool acc(DexDrawAreaProperties* p) { return p->hasFill; }
-bool acd(DexDrawAreaProperties* p, EFillStyleType* f) { if (p->hasFill) *f = EFillStyleType(p->fill); return p->hasFill; }
 
 EStyleDefinitionObject acf(EDexDrawType, DexObject* o, uint32_t* colour, DexLayer* l, DexBlockInsert*) {
     DexLayer* ly = layerFor(o, l);
@@ -334,7 +300,6 @@ EStyleDefinitionObject dex_abs(EDexDrawType, DexObject* o, EFillStyleType* f, De
 
 // ---- positions and stations
 DexPosition3D* aar(DexPosition3D* p) { return new (p) DexPosition3D; }
-void aaq(DexPosition3D*) {}
 void aan(DexPosition3D* p, double x) { p->x = x; }
 void aao(DexPosition3D* p, double y) { p->y = y; }
 void aap(DexPosition3D* p, double z) { p->z = z; }
@@ -350,7 +315,6 @@ double aam(double metres, EDistUnits u) {
 }
 double aak(DexPosition2D* p) { return p->x; }
 double aal(DexPosition2D* p) { return p->y; }
-DexPosition2D* aad(DexPosition2D* dst, DexPosition2D* src) { return new (dst) DexPosition2D(*src); }
 DexStation* aas(DexStation* s, uint32_t number, EDexCSType cs) {
     new (s) DexStation;
     s->number = number;
@@ -363,16 +327,13 @@ v* aae(DexStation* s) { return &s->name; }
 
 // ---- design point
 void* aai(uint64_t) { return allocate<DexDesignPoint>(); }
-void aah(void* p, uint64_t) { release(p); }
 DexDesignPoint* aag(DexDesignPoint* p) { return new (p) DexDesignPoint; }
 void aaf(DexDesignPoint* p, DexStation* s) { p->station = *s; }
 DexStation* aaj(DexDesignPoint* p) { return &p->station; }
 
 // ---- polyline, area
 void* xk(uint64_t) { return allocate<DexPolyLine>(); }
-void xj(void* p, uint64_t) { release(p); }
 DexPolyLine* xi(DexPolyLine* p, bool closed) { return new (p) DexPolyLine(KindPolyLine, closed); }
-void xl(DexPolyLine* p, bool closed) { p->closed = closed; }
 bool adc(DexPolyLine* p) { return p->closed; }
 void xt(DexPolyLine* p, DexStation* s, bool skipRepeat) {
     if (skipRepeat && !p->vertices.empty()) {
@@ -384,13 +345,11 @@ void xt(DexPolyLine* p, DexStation* s, bool skipRepeat) {
 int32_t xr(DexPolyLine* p) { return int32_t(p->vertices.size()); }
 DexStation* xq(DexPolyLine* p, int32_t i) { return i >= 0 && size_t(i) < p->vertices.size() ? &p->vertices[i] : nullptr; }
 void* xp(uint64_t) { return allocate<DexArea>(); }
-void xo(void* p, uint64_t) { release(p); }
 DexArea* xn(DexArea* a, bool closed) { return new (a) DexArea(closed); }
 void xm(DexArea* a, DexDrawAreaProperties* p) { a->area = *p; }
 
 // ---- text label
 void* xb(uint64_t) { return allocate<DexTextLabel>(); }
-void xa(void* p, uint64_t) { release(p); }
 DexTextLabel* wz(DexTextLabel* t) { return new (t) DexTextLabel; }
 bool wd(DexTextLabel* t) { return t->flags[0]; }
 bool we(DexTextLabel* t) { return t->flags[1]; }
@@ -417,7 +376,6 @@ void wy(DexTextLabel* t, v* s) { t->font = v(str(s)); }
 
 // ---- arc
 void* xh(uint64_t) { return allocate<DexArc>(); }
-void xg(void* p, uint64_t) { release(p); }
 DexArc* xf(DexArc* a) { return new (a) DexArc; }
 void xc(DexArc* a, EADataType t, double val) { if (t >= 0 && t < 7) a->data[t] = val; }
 void xd(DexArc* a, bool turn) { a->turn = turn; }
@@ -425,7 +383,6 @@ void xe(DexArc* a, DexStation* s) { a->start = *s; }
 
 // ---- surface
 void* ye(uint64_t) { return allocate<DexSurface>(); }
-void yd(void* p, uint64_t) { release(p); }
 DexSurface* yc(DexSurface* s) { return new (s) DexSurface; }
 void ya(DexSurface* s, uint64_t n) { s->positions.reserve(n); }
 void yb(DexSurface* s, uint64_t n) { s->triangles.reserve(n); }
@@ -450,7 +407,6 @@ int32_t yf(DexTriangle* t, EPositionNumber n) { return n >= 0 && n < 3 ? t->p[n]
 
 // ---- alignment, parts
 void* aer(uint64_t) { return allocate<DexAlignment>(); }
-void aeq(void* p, uint64_t) { release(p); }
 DexAlignment* aep(DexAlignment* a) { return new (a) DexAlignment; }
 DexLayer* aej(DexAlignment* a) { return a->layer; }
 void aek(DexAlignment* a, DexLayer* l) { a->layer = l; }
@@ -461,17 +417,9 @@ void ael(DexAlignment* a, IDexAlignmentPart* p) {
     else if (p->kind == KindVerticalAlignment) a->parts[PartVertical] = p;
 }
 void aen(DexAlignmentPartsDictionary* d, IDexAlignmentPart* p) { dexRegisterPart(d, p); }
-IDexAlignmentPart* adw(DexAlignmentPartsDictionary* d, EDexAlignmentPartType t, v* name) {
-    int32_t kind = t == PartHorizontal ? KindHorizontalAlignment : KindVerticalAlignment;
-    std::u16string n = str(name);
-    for (IDexAlignmentPart* p : d->parts)
-        if (p->kind == kind && p->name.str() == n) return p;
-    return nullptr;
-}
 
 // ---- horizontal part
 void* yw(uint64_t) { return allocate<DexHorizontalAlignment>(); }
-void yv(void* p, uint64_t) { release(p); }
 DexHorizontalAlignment* yu(DexHorizontalAlignment* h) { return new (h) DexHorizontalAlignment; }
 bool yt(DexHorizontalAlignment* h, IDexAlignmentObjInterface* x) { return dexAppendItem(h, reinterpret_cast<DexObject*>(x)); }
 int32_t ys(DexHorizontalAlignment* h) { return int32_t(h->ips.size()); }
@@ -484,7 +432,6 @@ DexCurve* ado(DexIntersectionPoint* ip) { return ip->curve; }
 DexSpiral* adp(DexIntersectionPoint* ip) { return ip->out; }
 
 void* aab(uint64_t) { return allocate<DexLine2D>(); }
-void aaa(void* p, uint64_t) { release(p); }
 DexLine2D* zz(DexLine2D* l) { return new (l) DexLine2D; }
 void zy(DexLine2D* l, ELinePositionType t, double x, double y, v* name) {
     if (t < 0 || t > 1) return;
@@ -494,9 +441,7 @@ void zw(DexLine2D* l, ELineDataType t, double val) { if (t >= 0 && t < 4) l->dat
 DexPosition2D* aac(DexLine2D* l, ELinePositionType t) { return t >= 0 && t < 2 ? &l->pos[t] : nullptr; }
 
 void* zo(uint64_t) { return allocate<DexCurve>(); }
-void zn(void* p, uint64_t) { release(p); }
 DexCurve* zm(DexCurve* c) { return new (c) DexCurve; }
-void zi(DexCurve* c) { c->~DexCurve(); }
 void zl(DexCurve* c, ECurvePositionType t, double x, double y, v* name) {
     if (t < 0 || t > 3) return;
     c->pos[t].x = x; c->pos[t].y = y; c->names[t] = v(str(name));
@@ -505,18 +450,14 @@ void zj(DexCurve* c, ECurveDataType t, double val) { if (t >= 0 && t < 7) c->dat
 void zk(DexCurve* c, bool turn) { c->turn = turn; }
 DexPosition2D* zq(DexCurve* c, ECurvePositionType t) { return t >= 0 && t < 4 ? &c->pos[t] : nullptr; }
 double zr(DexCurve* c, ECurveDataType t) { return t >= 0 && t < 7 ? c->data[t] : 0; }
-bool zp(DexCurve* c) { return c->turn; }
 
 void* ze(uint64_t) { return allocate<DexSpiral>(); }
-void zd(void* p, uint64_t) { release(p); }
 DexSpiral* zc(DexSpiral* s) { return new (s) DexSpiral; }
-void yx(DexSpiral* s) { s->~DexSpiral(); }
 void za(DexSpiral* s, ESpiralPositionType t, double x, double y, v* name) {
     if (t < 0 || t > 2) return;
     s->pos[t].x = x; s->pos[t].y = y; s->names[t] = v(str(name));
 }
 void yy(DexSpiral* s, ESpiralDataType t, double val) { if (t >= 0 && t < 7) s->data[t] = val; }
-void yz(DexSpiral* s, bool turn) { s->turn = turn; }
 void zb(DexSpiral* s, ESpiralType t) { s->type = t; }
 double zg(DexSpiral* s, ESpiralDataType t) { return t >= 0 && t < 7 ? s->data[t] : 0; }
 ESpiralType zh(DexSpiral* s) { return ESpiralType(s->type); }
@@ -524,27 +465,14 @@ bool zf(DexSpiral* s) { return s->turn; }
 
 // ---- vertical part
 void* yr(uint64_t) { return new DexVerticalAlignment; }
-void yq(void* p, uint64_t) { release(p); }
 void ym(DexVerticalAlignment* va) { va->~DexVerticalAlignment(); }
 int32_t dex_yn(DexVerticalAlignment* va) { return int32_t(va->sections.size()); }
-int32_t yo(DexVerticalAlignment* va) {
-    int32_t n = 0;
-    for (DexLongSection* s : va->sections)
-        if (s->type == LSParabola || s->type == LSArc) ++n;
-    return n;
-}
 DexLongSection* adm(DexVerticalAlignment* va, int32_t i) { return i >= 0 && size_t(i) < va->sections.size() ? va->sections[i] : nullptr; }
 void yp(DexVerticalAlignment* va, DexLongSection* ls) { if (ls) va->sections.push_back(ls); }
 void* zv(uint64_t) { return allocate<DexLongSection>(); }
-void zu(void* p, uint64_t) { release(p); }
 DexLongSection* zt(DexLongSection* ls, ELSType t) { return new (ls) DexLongSection(t); }
 void zs(DexLongSection* ls, ELSDataType t, double val) { if (t >= 0 && t < 4) ls->data[t] = val; }
 ELSType adk(DexLongSection* ls) { return ELSType(ls->type); }
 double adl(DexLongSection* ls, ELSDataType t) { return t >= 0 && t < 4 ? ls->data[t] : 0; }
-
-// ---- misc
-void tps_err_log(const char* file, int32_t line, const char* msg) {
-    std::fprintf(stderr, "%s:%d: %s\n", file ? file : "?", int(line), msg ? msg : "");
-}
 
 } // extern "C"

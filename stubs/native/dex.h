@@ -3,11 +3,10 @@
 // (src/Module1.cs, DllImport "IEImportNET.dll", Cdecl). Dex.cs is the C# view of the types.
 //
 // Conventions
-// - Allocation: a type built on the heap has an allocate/free pair (e.g. xb/xa for a text
+// - Allocation: a type built on the heap has an allocator (e.g. xb for a text
 //   label) and a constructor that takes the raw memory (wz). Allocators IGNORE the requested
 //   size and return memory for their own type (the C# structs are opaque); constructors
-//   placement-new into it and return it; frees release raw memory only (like operator
-//   delete: run the type's destructor first where it has one).
+//   placement-new into it and return it.
 //   Types with no allocator are built in caller memory (C# stack): v (8 bytes),
 //   DexPosition2D (16), DexPosition3D (24), DexStation (40), DexTriangle (16),
 //   TInsertionPoint (8), DexParsersLoader (16), DexSettings (8), DexJobInfo (8),
@@ -16,7 +15,7 @@
 // - Ownership: whatever is added to a container (dataset, dictionary, layer, surface,
 //   alignment, horizontal/vertical part, parts dictionary) is owned by it from then on,
 //   except values passed by pointer to a setter or adder that says "copies" (stations,
-//   positions, triangles, draw properties, job info, settings, strings; xs moves a breakline).
+//   positions, triangles, draw properties, job info, strings; xs moves a breakline).
 //   Everything is freed by acm (the loader's destructor, which owns the DexData).
 // - Object kind: DexObject (design point, polyline, area, text label, arc), DexSurface,
 //   DexAlignment, alignment parts and alignment items start with an int32 kind
@@ -94,28 +93,20 @@ v*       zx(v* s, const char16_t* text);          // construct from text (null =
 void     acj(v* s);                               // destroy
 int32_t  ack(v* s);                               // length in UTF-16 units
 v*       aeu(v* dst, v* src);                     // assign (copies); returns dst
-void     vz(v* s, int64_t n);                     // reserve: no visible effect
-void     wa(v* s, int64_t n);                     // truncate to n units (no-op if shorter)
-void     wb(v* s);                                // clear (empty string)
 
 // ---- loader, formats, data, settings, job info
 DexParsersLoader* acn(DexParsersLoader* l);       // construct (creates an empty DexData)
 void     acm(DexParsersLoader* l);                // destroy (frees the DexData and all it owns)
 DexData* acl(DexParsersLoader* l);                // the loader's data
-void     acp(DexParsersLoader* l, DexSettings* s);// copies settings into the loader
-DexSettings* acr(DexSettings* s);                 // construct settings (carry nothing here)
-void     acq(DexSettings* s);                     // destroy settings
 DexFormatsData* acs();                            // the format table
 DexFormat* act(DexFormatsData* f, FORMAT_ID id);  // a format by id, null if unknown
 EDexResult aco(DexParsersLoader* l, v* path, DexFormat* f, DexData* d); // READ file into d (appends)
 EDexResult adx(DexParsersLoader* l, v* path, DexFormat* f, DexData* d); // WRITE d to file
-void     aea(DexData* d, DexSettings* s);         // copies settings into the data
 DexJobInfo* aew(DexJobInfo* j);                   // construct job info (Degrees, Meters)
 void     aev(DexJobInfo* j);                      // destroy job info
 void     aes(DexJobInfo* j, EAngleUnits u);       // set angle unit
 void     aet(DexJobInfo* j, EDistUnits u);        // set distance unit
 void     adz(DexData* d, DexJobInfo* j);          // copies job info into the data
-bool     ady(DexData* d);                         // true when d holds no layer, object, surface, alignment
 DexDataset* acu(DexData* d);                      // the data's dataset
 DexDataset* aln(DexData* d);                      // same as acu
 DexDrawDictionary* adb(DexData* d);               // the data's layer dictionary
@@ -141,45 +132,27 @@ bool     aec(DexDrawDictionary* dd, int32_t i);   // make layer i the default; f
 DexLayer* vu(DexDrawDictionary* dd);              // default layer, null if none
 DexLayer* wc(DexDrawDictionary* dd, v* name, bool create, bool unused); // find by name; create
                                                   // (appended) if missing and create; empty name = default layer
-void*    aei(uint64_t);  void aeh(void* p, uint64_t);  // allocate / free a DexLayer
+void*    aei(uint64_t);                           // allocate a DexLayer
 DexLayer* aeg(DexLayer* l);                       // construct: no name, visible, colour 0, no values set
 v*       acg(DexLayer* l);                        // the layer's name (own string)
 bool     acy(DexLayer* l);                        // visible
 void     aef(DexLayer* l, uint32_t colour);       // set colour
 void     aee(DexLayer* l, EDexDrawType t, IDexDrawProperties* p); // copies p as the point/line/area properties
-DexDrawAreaProperties*  acv(DexLayer* l);         // the layer's own area properties (never null)
-DexDrawLineProperties*  acw(DexLayer* l);         // the layer's own line properties
-DexDrawPointProperties* acx(DexLayer* l);         // the layer's own point properties
 DexLayer* abv(DexObject* o, DexData* d, bool orDefault); // object's layer; if none and orDefault, ace(d)
 void     vv(DexObject* o, DexLayer* l, bool unused); // set object's layer (not owned)
 
 // ---- draw properties (each value has a "set" flag; unset values read as 0/Null/None)
-void*    aba(uint64_t);  void aaz(void*, uint64_t);   // allocate / free point properties
+void*    aba(uint64_t);                           // allocate point properties
 DexDrawPointProperties* aay(DexDrawPointProperties* p); // construct (nothing set)
-void     aax(DexDrawPointProperties* p);              // destroy
 void     aaw(DexDrawPointProperties* p, EMarkStyleType m); // set mark
-bool     abc(DexDrawPointProperties* p);              // mark set?
-bool     abd(DexDrawPointProperties* p, EMarkStyleType* m); // get mark; false if unset
-void*    abq(uint64_t);  void abp(void*, uint64_t);   // allocate / free line properties
+void*    abq(uint64_t);                           // allocate line properties
 DexDrawLineProperties* abo(DexDrawLineProperties* p); // construct
-void     abn(DexDrawLineProperties* p);               // destroy
-void     abl(DexDrawLineProperties* p);               // unset all values
 void     aav(DexDrawLineProperties* p, uint8_t w);    // set weight
 void     abm(DexDrawLineProperties* p, EDashStyleType s); // set dash
-bool     abw(DexDrawLineProperties* p);               // weight set?
-bool     abx(DexDrawLineProperties* p, uint8_t* w);   // get weight
-bool     aby(DexDrawLineProperties* p);               // dash set?
-bool     abz(DexDrawLineProperties* p, EDashStyleType* s); // get dash
-void*    abk(uint64_t);  void abj(void*, uint64_t);   // allocate / free area properties
+void*    abk(uint64_t);                           // allocate area properties
 DexDrawAreaProperties* abi(DexDrawAreaProperties* p); // construct
-void     abh(DexDrawAreaProperties* p);               // destroy
-void     abf(DexDrawAreaProperties* p);               // unset all values
 void     abe(DexDrawAreaProperties* p, int16_t t);    // set transparency
 void     abg(DexDrawAreaProperties* p, EFillStyleType f); // set fill
-bool     aca(DexDrawAreaProperties* p);               // transparency set?
-bool     acb(DexDrawAreaProperties* p, int16_t* t);   // get transparency
-bool     acc(DexDrawAreaProperties* p);               // fill set?
-bool     acd(DexDrawAreaProperties* p, EFillStyleType* f); // get fill
 // Effective value for drawing object o (may be null) on layer l (null = o's layer); block
 // insert ignored. ByObject when o's own properties hold the value (areas: area properties;
 // surfaces: line and area properties), else ByLayer with the layer's value (0/Null if unset).
@@ -193,7 +166,6 @@ EStyleDefinitionObject dex_abs(EDexDrawType t, DexObject* o, EFillStyleType* f, 
 
 // ---- positions and stations (caller memory)
 DexPosition3D* aar(DexPosition3D* p);             // construct (0,0,0)
-void     aaq(DexPosition3D* p);                   // destroy
 void     aan(DexPosition3D* p, double x);         // set X (easting)
 void     aao(DexPosition3D* p, double y);         // set Y (northing)
 void     aap(DexPosition3D* p, double z);         // set Z (height)
@@ -203,33 +175,31 @@ double   vw(DexPosition3D* p);                    // Z
 double   aam(double metres, EDistUnits u);        // metres -> unit
 double   aak(DexPosition2D* p);                   // X
 double   aal(DexPosition2D* p);                   // Y
-DexPosition2D* aad(DexPosition2D* dst, DexPosition2D* src); // copy-construct dst
 DexStation* aas(DexStation* s, uint32_t number, EDexCSType cs); // construct (0,0,0, empty name)
 void     aat(DexStation* s, double x, double y, double z);     // set coordinates
 void     aau(DexStation* s);                      // destroy
 v*       aae(DexStation* s);                      // the station's name (own string)
 
 // ---- design point
-void*    aai(uint64_t);  void aah(void*, uint64_t);   // allocate / free
+void*    aai(uint64_t);                           // allocate
 DexDesignPoint* aag(DexDesignPoint* p);           // construct
 void     aaf(DexDesignPoint* p, DexStation* s);   // set station (copies)
 DexStation* aaj(DexDesignPoint* p);               // its station (name = point name)
 
 // ---- polyline, area, breakline vertices (a DexArea* or DexBreakline* may be passed as DexPolyLine*)
-void*    xk(uint64_t);  void xj(void*, uint64_t);     // allocate / free a polyline
+void*    xk(uint64_t);                            // allocate a polyline
 DexPolyLine* xi(DexPolyLine* p, bool closed);     // construct
-void     xl(DexPolyLine* p, bool closed);         // set closed
 bool     adc(DexPolyLine* p);                     // closed?
 void     xt(DexPolyLine* p, DexStation* s, bool skipRepeat); // append vertex (copies); when
                                                   // skipRepeat, a vertex equal to the last one is skipped
 int32_t  xr(DexPolyLine* p);                      // vertex count
 DexStation* xq(DexPolyLine* p, int32_t i);        // vertex i
-void*    xp(uint64_t);  void xo(void*, uint64_t);     // allocate / free an area
+void*    xp(uint64_t);                            // allocate an area
 DexArea* xn(DexArea* a, bool closed);             // construct (a polyline with area properties)
 void     xm(DexArea* a, DexDrawAreaProperties* p);// set its area properties (copies)
 
 // ---- text label
-void*    xb(uint64_t);  void xa(void*, uint64_t);     // allocate / free
+void*    xb(uint64_t);                            // allocate
 DexTextLabel* wz(DexTextLabel* t);                // construct (empty text/font, 0, bottom-left, all false)
 bool wd(DexTextLabel*); bool we(DexTextLabel*); bool wf(DexTextLabel*); bool wg(DexTextLabel*); bool wh(DexTextLabel*);
                                                   // bold, italic, underline, box, opaque
@@ -244,14 +214,14 @@ v*       wm(DexTextLabel* t);  void wx(DexTextLabel* t, v* s);    // text
 v*       wn(DexTextLabel* t);  void wy(DexTextLabel* t, v* s);    // font
 
 // ---- standalone arc (written only)
-void*    xh(uint64_t);  void xg(void*, uint64_t);     // allocate / free
+void*    xh(uint64_t);                            // allocate
 DexArc*  xf(DexArc* a);                           // construct
 void     xc(DexArc* a, EADataType t, double val); // set a value
 void     xd(DexArc* a, bool turn);                // set turn flag
 void     xe(DexArc* a, DexStation* start);        // set start point (copies)
 
 // ---- surface
-void*    ye(uint64_t);  void yd(void*, uint64_t);     // allocate / free
+void*    ye(uint64_t);                            // allocate
 DexSurface* yc(DexSurface* s);                    // construct
 void     ya(DexSurface* s, uint64_t n);           // reserve n positions
 void     yb(DexSurface* s, uint64_t n);           // reserve n triangles
@@ -272,16 +242,15 @@ bool     yg(DexTriangle* t);                      // displayed?
 int32_t  yf(DexTriangle* t, EPositionNumber n);   // corner n (0-based position index)
 
 // ---- alignment, parts dictionary
-void*    aer(uint64_t);  void aeq(void*, uint64_t);   // allocate / free
+void*    aer(uint64_t);                           // allocate
 DexAlignment* aep(DexAlignment* a);               // construct (no name, no parts)
 DexLayer* aej(DexAlignment* a);  void aek(DexAlignment* a, DexLayer* l); // layer get / set
 IDexAlignmentPart* adt(DexAlignment* a, EDexAlignmentPartType t); // its horizontal/vertical part or null
 void     ael(DexAlignment* a, IDexAlignmentPart* p);   // set the part of p's type (not owned)
 void     aen(DexAlignmentPartsDictionary* d, IDexAlignmentPart* p); // register a part (owned; once)
-IDexAlignmentPart* adw(DexAlignmentPartsDictionary* d, EDexAlignmentPartType t, v* name); // find
 
 // ---- horizontal part: a list of intersection points (IPs)
-void*    yw(uint64_t);  void yv(void*, uint64_t);     // allocate / free
+void*    yw(uint64_t);                            // allocate
 DexHorizontalAlignment* yu(DexHorizontalAlignment* h); // construct
 bool     yt(DexHorizontalAlignment* h, IDexAlignmentObjInterface* x); // add a DexLine2D/DexCurve/DexSpiral
                                                   // (owned): a line makes a new IP; a curve joins the last IP if
@@ -294,45 +263,37 @@ DexLine2D* adq(DexIntersectionPoint* ip);         // its line or null
 DexSpiral* adn(DexIntersectionPoint* ip);         // its spiral-in or null
 DexCurve*  ado(DexIntersectionPoint* ip);         // its curve or null
 DexSpiral* adp(DexIntersectionPoint* ip);         // its spiral-out or null
-void*    aab(uint64_t);  void aaa(void*, uint64_t);   // allocate / free a line
+void*    aab(uint64_t);                           // allocate a line
 DexLine2D* zz(DexLine2D* l);                      // construct
 void     zy(DexLine2D* l, ELinePositionType t, double x, double y, v* name); // set a point (name may be null)
 void     zw(DexLine2D* l, ELineDataType t, double val); // set a value
 DexPosition2D* aac(DexLine2D* l, ELinePositionType t);  // a point
-void*    zo(uint64_t);  void zn(void*, uint64_t);     // allocate / free a curve
+void*    zo(uint64_t);                            // allocate a curve
 DexCurve* zm(DexCurve* c);                        // construct
-void     zi(DexCurve* c);                         // destroy
 void     zl(DexCurve* c, ECurvePositionType t, double x, double y, v* name);
 void     zj(DexCurve* c, ECurveDataType t, double val);
 void     zk(DexCurve* c, bool turn);
 DexPosition2D* zq(DexCurve* c, ECurvePositionType t);
 double   zr(DexCurve* c, ECurveDataType t);
-bool     zp(DexCurve* c);                         // turn flag
-void*    ze(uint64_t);  void zd(void*, uint64_t);     // allocate / free a spiral
+void*    ze(uint64_t);                            // allocate a spiral
 DexSpiral* zc(DexSpiral* s);                      // construct
-void     yx(DexSpiral* s);                        // destroy
 void     za(DexSpiral* s, ESpiralPositionType t, double x, double y, v* name);
 void     yy(DexSpiral* s, ESpiralDataType t, double val);
-void     yz(DexSpiral* s, bool turn);
 void     zb(DexSpiral* s, ESpiralType t);
 double   zg(DexSpiral* s, ESpiralDataType t);
 ESpiralType zh(DexSpiral* s);
 bool     zf(DexSpiral* s);                        // turn flag
 
 // ---- vertical part: a list of long sections (vertical intersection points)
-void*    yr(uint64_t);  void yq(void*, uint64_t);     // allocate AND construct / free
+void*    yr(uint64_t);                            // allocate AND construct
 void     ym(DexVerticalAlignment* va);            // destroy
 int32_t  dex_yn(DexVerticalAlignment* va) __asm__("yn"); // exported as "yn" (libm declares yn): long-section count
-int32_t  yo(DexVerticalAlignment* va);            // count of vertical curves (parabola or arc sections)
 DexLongSection* adm(DexVerticalAlignment* va, int32_t i); // section i
 void     yp(DexVerticalAlignment* va, DexLongSection* ls); // append (owned)
-void*    zv(uint64_t);  void zu(void*, uint64_t);     // allocate / free a long section
+void*    zv(uint64_t);                            // allocate a long section
 DexLongSection* zt(DexLongSection* ls, ELSType t);// construct (values 0)
 void     zs(DexLongSection* ls, ELSDataType t, double val);
 ELSType  adk(DexLongSection* ls);
 double   adl(DexLongSection* ls, ELSDataType t);
-
-// ---- misc
-void     tps_err_log(const char* file, int32_t line, const char* msg); // "file:line: msg" to stderr
 }
 #pragma GCC visibility pop

@@ -175,7 +175,6 @@ struct DexData {
     DexAlignmentPartsDictionary parts;
     DexJobInfo job;
     bool hasJob = false;
-    DexSettings settings;
     DexData() = default;
     DexData(const DexData&) = delete;
     ~DexData();
