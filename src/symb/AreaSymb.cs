@@ -48,15 +48,12 @@ namespace symb
         /// </summary>
         private unsafe AreaSymb(tps.ie.DexLayer* layer, tps.ie.DexObject* obj)
         {
-            uint color;
             byte weight;
             short transparency;
             tps.ie.DexDrawLineProperties.EDashStyleType dash;
             tps.ie.DexDrawAreaProperties.EFillStyleType fill;
-            extract(layer);
-            bool byLayer = Module1.acf(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &color, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
-            Color = new Color(color, byLayer);
-            byLayer = Module1.abt(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &weight, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            extract(layer, obj, tps.ie.IDexDrawProperties.EDexDrawType.Area);
+            bool byLayer = Module1.abt(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &weight, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
             Width = new Width(weight, byLayer);
             byLayer = Module1.abu(tps.ie.IDexDrawProperties.EDexDrawType.Area, obj, &dash, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
             Style = new PolyLineStyle(PolyLineStyle.fromDex(dash), byLayer);
@@ -72,9 +69,7 @@ namespace symb
         /// </summary>
         public AreaSymb(Bentley.DgnPlatformNET.LevelDefinitionHandle level, Bentley.DgnPlatformNET.RgbColorDef color)
         {
-            Level = new Level(level.Name, level.Description, (uint)level.LevelId);
-            Color = new Color(color);
-            Width = new Width(level.GetByLevelWeight(), false);
+            extract(level, color);
             Style = new PolyLineStyle(level.GetByLevelLineStyle());
             trans_ = new Transparency((short)level.Transparency, false);
         }

@@ -31,9 +31,7 @@ namespace symb
         /// </summary>
         public PointSymb(LevelDefinitionHandle level, RgbColorDef color)
         {
-            Level = new Level(level.Name, level.Description, (uint)level.LevelId);
-            Color = new Color(color);
-            Width = new Width(level.GetByLevelWeight(), false);
+            extract(level, color);
             Style = new PointStyle(level.GetByLevelLineStyle());
         }
 
@@ -56,12 +54,9 @@ namespace symb
         /// </summary>
         private unsafe PointSymb(tps.ie.DexLayer* layer, tps.ie.DexObject* obj)
         {
-            uint color;
             tps.ie.DexDrawPointProperties.EMarkStyleType mark;
-            extract(layer);
-            bool byLayer = Module1.acf(tps.ie.IDexDrawProperties.EDexDrawType.Point, obj, &color, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
-            Color = new Color(color, byLayer);
-            byLayer = Module1.abb(tps.ie.IDexDrawProperties.EDexDrawType.Point, obj, &mark, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            extract(layer, obj, tps.ie.IDexDrawProperties.EDexDrawType.Point);
+            bool byLayer = Module1.abb(tps.ie.IDexDrawProperties.EDexDrawType.Point, obj, &mark, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
             Style = new PointStyle(PointStyle.fromDex(mark), byLayer);
         }
 

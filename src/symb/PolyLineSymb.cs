@@ -56,13 +56,10 @@ namespace symb
         /// </summary>
         private unsafe PolyLineSymb(tps.ie.DexLayer* layer, tps.ie.DexObject* obj)
         {
-            uint color;
             byte weight;
             tps.ie.DexDrawLineProperties.EDashStyleType dash;
-            extract(layer);
-            bool byLayer = Module1.acf(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &color, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
-            Color = new Color(color, byLayer);
-            byLayer = Module1.abt(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &weight, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
+            extract(layer, obj, tps.ie.IDexDrawProperties.EDexDrawType.Line);
+            bool byLayer = Module1.abt(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &weight, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
             Width = new Width(weight, byLayer);
             byLayer = Module1.abu(tps.ie.IDexDrawProperties.EDexDrawType.Line, obj, &dash, layer, null) == tps.ie.EStyleDefinitionObject.ByLayer;
             Style = new PolyLineStyle(PolyLineStyle.fromDex(dash), byLayer);
@@ -73,9 +70,7 @@ namespace symb
         /// </summary>
         public PolyLineSymb(LevelDefinitionHandle level, RgbColorDef color)
         {
-            Level = new Level(level.Name, level.Description, (uint)level.LevelId);
-            Color = new Color(color);
-            Width = new Width(level.GetByLevelWeight(), false);
+            extract(level, color);
             Style = new PolyLineStyle(level.GetByLevelLineStyle());
         }
 

@@ -386,6 +386,24 @@ namespace symb
 			}
 		}
 
+		// The layer's level and the colour the exchange library resolves for the object (a null
+		// object: the layer's own colour); by level when it comes from the layer.
+		protected unsafe void extract(DexLayer* layer, DexObject* obj, IDexDrawProperties.EDexDrawType type)
+		{
+			uint color;
+			extract(layer);
+			bool byLayer = Module1.acf(type, obj, &color, layer, null) == EStyleDefinitionObject.ByLayer;
+			color_ = new Color(color, byLayer);
+		}
+
+		// The level's name, description, id, colour and weight (its own values, none by level).
+		protected void extract(LevelDefinitionHandle level, RgbColorDef color)
+		{
+			level_ = new Level(level.Name, level.Description, (uint)level.LevelId);
+			color_ = new Color(color);
+			width_ = new Width(level.GetByLevelWeight(), false);
+		}
+
 		// Update extended data according to the value of this Symbology
 		public virtual void instance(IGeometry geom)
 		{
