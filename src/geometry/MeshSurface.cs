@@ -154,6 +154,9 @@ namespace geometry
 
         public void exportSymbology(IGeometry geom)
         {
+            InstanceSymbology(geom);
+            if (geom != null && Symbology != null)
+                Symbology.instance(geom);
         }
 
         /// <summary>
@@ -189,6 +192,8 @@ namespace geometry
 
             try
             {
+                if (Symbology != null && Symbology.Level != null)
+                    Symbology.Level.Id = (uint)levelid;
                 var cls= schema[FieldName];
                 var instance = cls.CreateInstance();
                 Instance(instance);

@@ -27,7 +27,7 @@ namespace icm.Tests
   <Area layer='Roads' closed='true'><AreaProps transparency='25' fill='sand'/>
     <Vertex x='0' y='0' z='0'/><Vertex x='6' y='0' z='0'/><Vertex x='6' y='6' z='0'/></Area>
   <TextLabel layer='Roads' text='Km 0' font='Arial' height='2' rotation='30' horz='1' vert='2' bold='true' x='1' y='2' z='0'/>
-  <Surface layer='Base'>
+  <Surface layer='Roads'>
     <Position x='0' y='0' z='1'/><Position x='10' y='0' z='2'/><Position x='10' y='10' z='3'/><Position x='0' y='10' z='4'/>
     <Triangle a='0' b='1' c='2'/><Triangle a='0' b='2' c='3'/>
   </Surface>
@@ -84,6 +84,7 @@ namespace icm.Tests
             Assert.Equal(new[] { 1.0, 2, 0 }, Xyz(label));
 
             XElement surface = root.Element("Surface");
+            Assert.Equal("Roads", (string)surface.Attribute("layer"));
             Assert.Equal(new[] { 1.0, 2, 3, 4 }, surface.Elements("Position").Select(p => Num(p, "z")));
             Assert.Equal(new[] { "0 1 2", "0 2 3" }, surface.Elements("Triangle").Select(t => $"{t.Attribute("a").Value} {t.Attribute("b").Value} {t.Attribute("c").Value}"));
 

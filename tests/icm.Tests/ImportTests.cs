@@ -117,6 +117,9 @@ namespace icm.Tests
             Assert.Equal("10000", (string)drawn.Element("Geometry").Element("Point").Attribute("x"));
             Assert.Equal("Text", (string)elements[(string)byKind["PointEntity3d/SingleLineText"].Single().Attribute("id")].Attribute("kind"));
             Assert.Equal("Chain", (string)elements[(string)byKind["Alignment/CurveChain"].Single().Attribute("id")].Attribute("kind"));
+            XElement mesh = byKind["MeshSurface/IndexedMesh"].Single();
+            Assert.Equal(new[] { "Terrain", levels["Terrain"] }, new[] { Extended(mesh, "level"), Extended(mesh, "levelId") });
+            Assert.Equal(levels["Terrain"], (string)elements[(string)mesh.Attribute("id")].Attribute("level"));
         }
 
         [Fact]
