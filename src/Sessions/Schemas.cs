@@ -21,16 +21,19 @@ namespace Sessions
       try
       {
         locater = new SearchPathSchemaFileLocater(info.Civil.FolderPath);
-        // The locater is registered only for the lookup and removed afterwards; if the lookup
-        // throws it stays registered.
+        // The locater is registered only for the lookup and removed afterwards, also when the
+        // lookup throws (mended: it stayed registered).
         Bentley.ECObjects.ECObjects.AddSchemaLocater(locater);
         retval = locater.LocateSchema("Civil", 1, 1, SchemaMatchType.Identical, null, null);
-        Bentley.ECObjects.ECObjects.RemoveSchemaLocater(locater);
         return retval;
       }
       catch(Exception e)
       {
         ex = e;
+      }
+      finally
+      {
+        if (locater != null) Bentley.ECObjects.ECObjects.RemoveSchemaLocater(locater);
       }
 
       // Reached only through the catch, so ex is always set here.

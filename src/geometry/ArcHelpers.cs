@@ -183,9 +183,9 @@ namespace geometry
                 vecN = new DVector3d(0, 0, 0);
                 vecZ = new DVector3d(0, 0, 0);
                 zx.GetOriginZX(out center, out vecN, out vecZ);
-                // An exact -1 test catches only a normal pointing exactly down. A normal tilted
-                // even slightly keeps dir = 1 and leaves the angles unflipped.
-                if (vecN.Z == -1)
+                // Any normal pointing down counts, not only an exact -1 (mended: a normal off by
+                // round-off kept dir = 1 and left the angles unflipped).
+                if (vecN.Z < 0)
                 {
                     // Negating both angles mirrors the arc into the upward-normal convention. For
                     // example, start 30° with sweep 45° under a downward normal becomes start -30°
@@ -214,9 +214,10 @@ namespace geometry
             if (dr > 0 && sw.Item1 > 0) turn = 0;
             else turn = 1;
             cls.IsTurn = turn!=0;
-            // The unsigned center angle gets its sign from the normal direction; for example, 45°
-            // under a downward normal gives Delta = -45.
-            cls.Delta = sw.Item1* dir;
+            // The signed sweep in the upward-normal convention; for example, 45° under a downward
+            // normal gives Delta = -45 (mended: the unsigned center angle folded sweeps above 180°
+            // and lost a clockwise arc's sign).
+            cls.Delta = sweep.Degrees;
             cls.StaStart = sta_start.Item1;
             cls.StaEnd = sta_end.Item1;
             cls.DirStart = sw.Item2;
@@ -279,8 +280,8 @@ namespace geometry
                 vecN = new DVector3d(0, 0, 0);
                 vecZ = new DVector3d(0, 0, 0);
                 zx.GetOriginZX(out center, out vecN, out vecZ);
-                // Exact comparison; see the matching branch in the CurveArc overload.
-                if (vecN.Z == -1)
+                // Any normal pointing down; see the matching branch in the CurveArc overload.
+                if (vecN.Z < 0)
                 {
                     sweep *= -1.0;
                     start *= -1.0;
@@ -301,7 +302,7 @@ namespace geometry
             if (dr > 0 && sw.Item1 > 0) turn = 0;
             else turn = 1;
             cls.IsTurn = turn!=0;
-            cls.Delta = sw.Item1 * dir;
+            cls.Delta = sweep.Degrees;
             cls.StaStart = sta_start.Item1;
             cls.StaEnd = sta_end.Item1;
             cls.DirStart = sw.Item2;

@@ -289,11 +289,11 @@ namespace geometry
     {
       inst.InstanceId = this.SyncId;
       inst["SyncId"].StringValue = this.SyncId;
-      // Name is filled from the short name, not from name_; a property is written only when the
-      // class defines it and the value is non-null.
-      if((inst.ClassDefinition["Name"] != null) && (shortName_ != null))
+      // Name is filled from name_ (mended: it took the short name); a property is written only
+      // when the class defines it and the value is non-null.
+      if((inst.ClassDefinition["Name"] != null) && (name_ != null))
       {
-        string value = shortName_;
+        string value = name_;
         inst["Name"].StringValue = value;
       }
       if((inst.ClassDefinition["ShortName"] != null) && (shortName_ != null))

@@ -126,12 +126,12 @@ namespace geometry
         {
             Names = names;
             // Default names are only filled when blank, so names supplied by the caller always
-            // win; the feature name defaults to "Area", not to m_feature.
+            // win; the feature name defaults to m_feature (mended: it was "Area").
             if (String.IsNullOrWhiteSpace(this.Name))
                 this.Name = Module1.createName("line_string");
 
             if (String.IsNullOrWhiteSpace(this.FeatureName))
-                this.FeatureName = "Area";
+                this.FeatureName = m_feature;
         }
 
         /// <summary>

@@ -76,8 +76,9 @@ namespace geometry
 
         /// <summary>
         /// Fan-triangulates one face given as 1-based indices. For example, face [a,b,c,d] yields
-        /// triangles (a,b,c) and (a,c,d), so n indices give n-2 triangles. A face with fewer than 3
-        /// indices is dropped.
+        /// triangles (a,b,c,0) and (a,c,d,0), so n indices give n-2 triangles, each ended by the 0
+        /// separator (mended: it was left out, so the triangles merged into one face on export). A
+        /// face with fewer than 3 indices is dropped.
         /// </summary>
         private static void AddTriangles(MeshSurface cls, List<int> inds)
         {
@@ -91,6 +92,7 @@ namespace geometry
             cls.AddCoordIndex(i3);
             cls.AddCoordIndex(i2);
             cls.AddCoordIndex(i1);
+            cls.AddCoordIndex(0);
 
             // The loop starts after the first triangle and pivots every further triangle on
             // inds[0]. For exactly 3 indices it does not run at all.
@@ -103,6 +105,7 @@ namespace geometry
                 cls.AddCoordIndex(j1);
                 cls.AddCoordIndex(j2);
                 cls.AddCoordIndex(j3);
+                cls.AddCoordIndex(0);
             }
         }
 
@@ -236,20 +239,20 @@ namespace geometry
         }
 
         /// <summary>
-        /// The points become positions and each index triple (1-based, as toItem stores them) a
-        /// triangle; the surface goes on the layer of its level.
+        /// The points become positions and each index triple (1-based and ended by its 0, as toItem
+        /// stores them) a triangle; the surface goes on the layer of its level.
         /// </summary>
         public unsafe void Import(tps.ie.DexData* data)
         {
             tps.ie.DexSurface* sf = Module1.yc((tps.ie.DexSurface*)Module1.ye((ulong)sizeof(tps.ie.DexSurface)));
             Module1.ya(sf, (ulong)points_.Count);
-            Module1.yb(sf, (ulong)(indexes_.Count / 3));
+            Module1.yb(sf, (ulong)(indexes_.Count / 4));
             foreach (var point in points_)
             {
                 tps.ie.DexPosition3D pos;
                 Module1.xz(sf, point.toPosition(&pos));
             }
-            for (var i = 0; i + 2 < indexes_.Count; i += 3)
+            for (var i = 0; i + 2 < indexes_.Count; i += 4)
             {
                 int a = indexes_[i] - 1, b = indexes_[i + 1] - 1, c = indexes_[i + 2] - 1;
                 tps.ie.DexTriangle t;

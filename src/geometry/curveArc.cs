@@ -31,7 +31,7 @@ namespace geometry
         #endregion
         #region Properties
         /// <summary>
-        /// Signed center angle in degrees: negative when the placement normal points down.
+        /// Signed sweep in degrees, seen from above: negative when the arc runs clockwise.
         /// </summary>
         public double Delta
         {
@@ -168,8 +168,9 @@ namespace geometry
             return ls;
         }
         /// <summary>
-        /// Builds an arc centered at (Sc, Hc) on a fixed (1,0,0) normal. Start and sweep are in
-        /// radians, and the X vector has length equal to radius rather than unit length.
+        /// Builds an arc centered at (Sc, Hc) in the XY plane (station, height), normal (0,0,1).
+        /// Start and sweep are in radians, and the X vector has length equal to radius rather
+        /// than unit length.
         /// </summary>
         public static CurveArc toArc(double radius, double Sc, double Hc, double start, double sweep)
         {
@@ -183,7 +184,8 @@ namespace geometry
             retVal.radius_ = radius;
             o = op;
             retVal.origin_ = o;
-            vz = new DVector3d(1, 0, 0);
+            // The normal was (1,0,0), parallel to the X vector, so the plane was degenerate (mended).
+            vz = new DVector3d(0, 0, 1);
             v0 = vz;
             retVal.vecZ_ = v0;
             vx = new DVector3d(radius, 0, 0);

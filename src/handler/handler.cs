@@ -53,16 +53,18 @@ namespace handler
 				icm.Log.Access("Dump", ifile_, ofile_);
 				if (!File.Exists(this.ifile_)) { throw new ArgumentException(string.Format("File '{0}' doesn't exist", this.InputFile)); }
 
-				var ic = new icm.Controller();
-				ic.open(ifile_);
-				ic.DumpIcmFile(ofile_);
-				((IDisposable)ic).Dispose();
+				// Disposed on failure too (mended: a throw left the repository connection open).
+				using (var ic = new icm.Controller())
+				{
+					ic.open(ifile_);
+					ic.DumpIcmFile(ofile_);
+				}
 			}
 		    catch (Exception e)
 		    {
-			    // All failures are swallowed and logged; the method still returns true, so callers
-			    // cannot detect an error.
+			    // A failure is logged and gives false (mended: it gave true, as if the dump was written).
 			    icm.Log.Error(string.Format("Error while dumping data to xml from '{0}' file. {1}", this.ifile_, e));
+			    return false;
 		    }
 
 		    return true;

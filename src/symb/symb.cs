@@ -437,7 +437,7 @@ namespace symb
 				this.mode_ = (int)ExtendedData.getInt32(geometry, "fillMode", 0x00);
 			}
 		}
-		public AreaStyle(int style, bool @is) : base(style, @is) {}
+		public AreaStyle(int style, bool @is) : base(style, @is) { this.is_ = @is; }
 		public int Mode { get{return this.mode_;} set{this.mode_ = value;} }
 		public bool IsFillByLayer { get{return this.is_;} set{this.is_ = value;} }
 
@@ -483,8 +483,8 @@ namespace symb
 			if (geom != null)
 			{
 				geom.ExtendedDataValueSetter.Add("selvatro_fillStyle", this.Value);
-				// Always writes false, whatever IsFillByLayer holds.
-				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", false);
+				// IsFillByLayer (mended: false was always written, so the flag was lost).
+				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", this.is_);
 				geom.ExtendedDataValueSetter.Add("fillMode", this.mode_);
 			}
 		}

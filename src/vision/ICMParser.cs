@@ -616,8 +616,9 @@ namespace vision
             DgnRepositoryConnection repositoryConnection = null;
 
             // The repository connection is taken from the sync connection each time it is needed,
-            // not cached.
-            DgnRepositoryConnectionAccessor.TryGetFrom(connection_.DgnConnection(), out repositoryConnection);
+            // not cached; without one no element is made (mended: the null connection was used).
+            if (!DgnRepositoryConnectionAccessor.TryGetFrom(connection_.DgnConnection(), out repositoryConnection))
+                return null;
             Element element = ElementCreator.GetDgnPlatformNETElementForInstance(instance, instanceOperation, repositoryConnection.DgnModel);
             // Keeps this handler, and with it the connection it holds, reachable until the element
             // has been created.

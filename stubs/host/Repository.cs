@@ -119,6 +119,14 @@ namespace Bentley.Collections
         {
             UpdatePreexistingInstances = updatePreexistingInstances;
         }
+
+        // Raised once for each item of a batch, with its error when it failed.
+        public event EventHandler<ExecutionResultAvailableEventArgs<T>> ExecutionResultAvailable;
+
+        internal void Report(T item, ExecutionError error)
+        {
+            ExecutionResultAvailable?.Invoke(this, new ExecutionResultAvailableEventArgs<T>(new ExecutionResult<T>(item, error)));
+        }
     }
 
     public class ExecutionError
@@ -256,7 +264,9 @@ namespace Bentley.DesignSync
 
         // Stores the new instances in the drawing. For each new instance that is not a relationship,
         // the delegate set with DgnECPluginHelper.SetElementForInstanceDelegate is asked for its
-        // element, which is kept in the model. The drawing file is then saved.
+        // element, which is kept in the model. The drawing file is then saved. Each instance's
+        // result goes to the controller: one whose id the drawing already holds is an error and is
+        // not stored, unless the controller updates preexisting instances.
         public void UpdateRepository(ChangeSet changes, string title, WriteModifiers modifiers, object a, object b,
             Bentley.Collections.BatchExecutionController<IECInstance> controller, object c, object d, bool e)
         {
@@ -266,6 +276,13 @@ namespace Bentley.DesignSync
             foreach (KeyValuePair<IECInstance, ChangeSetElementState> entry in changes.Entries)
             {
                 IECInstance instance = entry.Key;
+                if (controller != null && !controller.UpdatePreexistingInstances
+                    && connection_.DgnFile.Instances.Any(x => (string)x.Attribute("id") == instance.InstanceId))
+                {
+                    controller.Report(instance, new Bentley.Collections.ExecutionError(string.Format("The instance '{0}' already exists.", instance.InstanceId)));
+                    continue;
+                }
+                controller?.Report(instance, null);
                 connection_.DgnFile.Instances.Add(ECInstanceXml.Write(instance));
                 if (instance is IECRelationshipInstance || connection_.ElementForInstance == null)
                     continue;
