@@ -51,12 +51,12 @@ namespace icm.Tests
         }
 
         [Fact]
-        public void DumpOfMissingDrawingWritesNothing()
+        public void DumpOfMissingDrawingFailsAndWritesNothing()
         {
             string dir = Folders.NewTemp();
             string dump = Path.Combine(dir, "none.dump");
 
-            Module1.main(new[] { "dump", "-i=" + Path.Combine(dir, "none.icm.dgn"), "-o=" + dump });
+            Assert.Equal(1, Module1.main(new[] { "dump", "-i=" + Path.Combine(dir, "none.icm.dgn"), "-o=" + dump }));
 
             Assert.False(File.Exists(dump));
         }

@@ -134,6 +134,32 @@ namespace icm.Tests
             Assert.Empty(surface.Elements("Triangle"));
         }
 
+        [Fact]
+        public void ArcsKeepTheirSignedSweepAndCurvesAllTheirPoints()
+        {
+            string Curve(string id, string geometry) => $"<Instance schema='Civil.01.01' class='LinearEntity3d' id='{id}'><Property name='SyncId'>{id}</Property><Property name='Geometry'>{geometry}</Property></Instance>";
+            string Placement(int normalZ) => $"<Placement><Origin x='0' y='0' z='0'/><VectorZ x='0' y='0' z='{normalZ}'/><VectorX x='1' y='0' z='0'/></Placement>";
+            // Three quarters clockwise, a quarter under a downward normal of length 2, a clothoid
+            // into radius 100 over 20 m, and a parabola.
+            string drawing = $@"<Drawing><Model name='Default' storageUnit='MetricMeters' uorPerStorage='1000'/>
+  <Levels><Level id='64' name='Default'/></Levels><Instances>
+    {Curve("C1", $"<CircularArc radius='10' start='0' sweep='-4.71238898038469'>{Placement(1)}</CircularArc>")}
+    {Curve("C2", $"<CircularArc radius='10' start='0' sweep='1.5707963267949'>{Placement(-2)}</CircularArc>")}
+    {Curve("S1", $"<TransitionSpiral type='clothoid' startBearing='0' endBearing='0.1' startRadius='Infinity' endRadius='100' activeStart='0' activeEnd='1'>{Placement(1)}</TransitionSpiral>")}
+    {Curve("B1", "<BsplineCurve order='3' closed='false'><Point x='0' y='0' z='0'/><Point x='5' y='5' z='0'/><Point x='10' y='0' z='0'/></BsplineCurve>")}
+  </Instances></Drawing>";
+            string dir = Folders.NewTemp(), dgn = Path.Combine(dir, "c.icm.dgn"), output = Path.Combine(dir, "c.xml");
+            File.WriteAllText(dgn, drawing);
+            Assert.Equal(0, Module1.main(new[] { "export", "-i=" + dgn, "-o=" + output }));
+
+            XElement root = XDocument.Load(output).Root;
+            Assert.Equal(new[] { -270.0, -90 }, root.Elements("Arc").Select(a => Math.Round(Num(a, "delta"), 6)));
+            var lines = root.Elements("PolyLine").ToList();
+            Assert.Equal(2, lines.Count);
+            Assert.All(lines, l => Assert.True(l.Elements("Vertex").Count() > 3));
+            Assert.Equal(new[] { 10.0, 0, 0 }, Xyz(lines[1].Elements("Vertex").Last()).Select(v => Math.Round(v, 6)));
+        }
+
         static IECInstance Instance(string cls, string id)
         {
             IECInstance instance = Sessions.Schemas.Civil()[cls].CreateInstance();
@@ -181,7 +207,12 @@ namespace icm.Tests
             try
             {
                 DexData* data = Module1.acl(&loader);
-                ((geometry.MeshSurface)geometry.MeshSurface.toItem(mesh)).Import(data);
+                var item = (geometry.MeshSurface)geometry.MeshSurface.toItem(mesh);
+                // Written back to a drawing, each triangle is its own face.
+                var written = (IndexedMesh)((IECGeometryValue)item.exportItem(Sessions.Schemas.Civil(), 64)[0]["Geometry"]).GeometryValue;
+                Assert.Equal(new[] { 1, 2, 3, 0, 1, 3, 4, 0, 4, 3, 5, 0 },
+                    Enumerable.Range(0, written.GetCoordIndexCount()).Select(i => written.TryGetCoordIndex(i, out int index) ? index : -1));
+                item.Import(data);
                 DexSurface* surface = Module1.adi(Module1.acu(data), 0);
                 Assert.Equal(5, Module1.yk(surface));
                 var corners = Enumerable.Range(0, Module1.yi(surface)).Select(t => string.Join(" ",

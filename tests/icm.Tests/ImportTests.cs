@@ -94,7 +94,10 @@ namespace icm.Tests
             Assert.Equal("CP1", point.Elements("Property").Single(p => (string)p.Attribute("name") == "Name").Value);
             Assert.Equal("Roads", Extended(point, "level"));
             Assert.Equal(levels["Roads"], Extended(point, "levelId"));
-            Assert.Equal(levels["Terrain"], Extended(byKind["PolygonEntity3d/Polygon"].Single(p => Extended(p, "level") == "Terrain"), "levelId"));
+            XElement area = byKind["PolygonEntity3d/Polygon"].Single(p => Extended(p, "level") == "Terrain");
+            Assert.Equal(levels["Terrain"], Extended(area, "levelId"));
+            // The area has no fill of its own: it fills by level.
+            Assert.Equal("True", Extended(area, "selvatro_fillStyleByLevel"));
             Assert.Equal(new[] { "LineSegment", "CircularArc", "LineSegment" }, Geometries(byKind["Alignment/CurveChain"].Single()).Elements()
                 .Where(e => e.Name != "ExtendedData").Select(e => e.Name.LocalName));
             Assert.Equal(new[] { "LineSegment", "BsplineCurve", "LineSegment" }, Geometries(byKind["Profile/CurveChain"].Single()).Elements()
@@ -120,6 +123,24 @@ namespace icm.Tests
             XElement mesh = byKind["MeshSurface/IndexedMesh"].Single();
             Assert.Equal(new[] { "Terrain", levels["Terrain"] }, new[] { Extended(mesh, "level"), Extended(mesh, "levelId") });
             Assert.Equal(levels["Terrain"], (string)elements[(string)mesh.Attribute("id")].Attribute("level"));
+        }
+
+        [Fact]
+        public void SpiralIsDrawnThroughItsEnd()
+        {
+            // A clothoid of 20 m into radius 100 ends at (19.98, 0.666) after the line.
+            string xml = Write(@"<DexData version='1'><Alignment name='H'><Horizontal name='H'>
+                <IP><Line><Start x='0' y='0'/><End x='100' y='0'/></Line></IP>
+                <IP><SpiralIn type='clothoid' radiusStart='inf' radiusEnd='100' length='20' turn='true'/></IP>
+              </Horizontal></Alignment></DexData>"), dgn = Path.ChangeExtension(xml, ".icm.dgn");
+            Assert.Equal(0, Module1.main(new[] { "import", "-i=" + xml, "-o=" + dgn }));
+
+            // Sampled at every twentieth of its length, both ends included.
+            var points = XDocument.Load(dgn).Root.Element("Elements").Element("Element").Elements("Element")
+                .Single(e => (string)e.Attribute("kind") == "LineString").Element("Geometry").Elements("Point").ToList();
+            Assert.Equal(21, points.Count);
+            Assert.Equal(119980, (double)points.Last().Attribute("x"), 0);
+            Assert.Equal(666, (double)points.Last().Attribute("y"), 0);
         }
 
         [Fact]
@@ -156,13 +177,22 @@ namespace icm.Tests
             var layers = new Dictionary<string, layer.Layer>();
             foreach (var (name, rgb) in new[] { ("Base", 0xFFFFFFu), ("default", 0x0000FFu), ("Green", 0x00A000u) })
                 layers[name] = new layer.Layer { Name = name, PolyLineSymb = new symb.PolyLineSymb { Color = new symb.Color(rgb, false) } };
+            geometry.Point named = PointOn("Green");
+            named.Name = "Green point";
+            var output = new StringWriter();
+            var saved = Console.Out;
             using (var ic = new icm.Controller())
             {
                 Assert.True(ic.open(dgn));
                 ic.initVision();
                 ic.exportTable(layers, "Base");
-                ic.exportItems(new List<IExportItem> { PointOn("Base"), PointOn("default"), PointOn("Green"), PointOn("Unknown") });
+                ic.exportItems(new List<IExportItem> { PointOn("Base"), PointOn("default"), named, PointOn("Unknown") });
+                // The same item again: the repository reports it as an error and keeps the first.
+                Console.SetOut(output);
+                try { ic.exportItems(new List<IExportItem> { named }); }
+                finally { Console.SetOut(saved); }
             }
+            Assert.Contains("Error returned for the instance : " + named.SyncId, output.ToString());
 
             XElement drawing = XDocument.Load(dgn).Root;
             // The default layer is the seed's level 64; a layer named like it otherwise is renamed.
@@ -178,6 +208,10 @@ namespace icm.Tests
             // Elements in item order; an unknown level name falls back to 64.
             Assert.Equal(new[] { "64", (string)levels["TDefault"].Attribute("id"), (string)levels["Green"].Attribute("id"), "64" },
                 drawing.Element("Elements").Elements().Select(e => (string)e.Attribute("level")));
+            // The instance has the item's name, apart from its short name.
+            XElement instance = drawing.Element("Instances").Elements("Instance").Single(i => (string)i.Attribute("id") == named.SyncId);
+            Assert.Equal(new[] { "Green point", "Green" }, new[] { "Name", "ShortName" }
+                .Select(n => instance.Elements("Property").Single(p => (string)p.Attribute("name") == n).Value));
         }
 
         // The items the road extractor makes from an exchange file.
@@ -235,6 +269,14 @@ namespace icm.Tests
             Near(t1.Y, arc.Origin.Y + 1000 * Math.Sin(start));
             Near(t2.X, arc.Origin.X + 1000 * Math.Cos(end));
             Near(t2.Y, arc.Origin.Y + 1000 * Math.Sin(end));
+            // The arc it draws runs there too.
+            var drawn = GeometryProxy.BoundedParametricCurveProxy(arc.createCurve(Factory.DefaultFactory));
+            foreach (var (fraction, t) in new[] { (0.0, t1), (1.0, t2) })
+            {
+                var p = drawn.PointAtFraction(fraction);
+                Near(t.X, p.X);
+                Near(t.Y, p.Y);
+            }
         }
 
         [Fact]
