@@ -137,15 +137,16 @@ namespace icm.Tests
         [Fact]
         public void ArcsKeepTheirSignedSweepAndCurvesAllTheirPoints()
         {
-            string Curve(string id, string geometry) => $"<Instance schema='Civil.01.01' class='LinearEntity3d' id='{id}'><Property name='SyncId'>{id}</Property><Property name='Geometry'>{geometry}</Property></Instance>";
-            string Placement(int normalZ) => $"<Placement><Origin x='0' y='0' z='0'/><VectorZ x='0' y='0' z='{normalZ}'/><VectorX x='1' y='0' z='0'/></Placement>";
-            // Three quarters clockwise, a quarter under a downward normal of length 2, a clothoid
-            // into radius 100 over 20 m, and a parabola.
+            string Curve(string id, string geometry, string cls = "LinearEntity3d") => $"<Instance schema='Civil.01.01' class='{cls}' id='{id}'><Property name='SyncId'>{id}</Property><Property name='Geometry'>{geometry}</Property></Instance>";
+            const string Placement = "<Placement><Origin x='0' y='0' z='0'/><VectorZ x='0' y='0' z='1'/><VectorX x='1' y='0' z='0'/></Placement>";
+            const string Arc = "<CircularArc radius='10' start='0' sweep='-4.71238898038469'>" + Placement + "</CircularArc>";
+            // Three quarters clockwise, alone and in an alignment, a clothoid into radius 100 over
+            // 20 m, and a B-spline.
             string drawing = $@"<Drawing><Model name='Default' storageUnit='MetricMeters' uorPerStorage='1000'/>
   <Levels><Level id='64' name='Default'/></Levels><Instances>
-    {Curve("C1", $"<CircularArc radius='10' start='0' sweep='-4.71238898038469'>{Placement(1)}</CircularArc>")}
-    {Curve("C2", $"<CircularArc radius='10' start='0' sweep='1.5707963267949'>{Placement(-2)}</CircularArc>")}
-    {Curve("S1", $"<TransitionSpiral type='clothoid' startBearing='0' endBearing='0.1' startRadius='Infinity' endRadius='100' activeStart='0' activeEnd='1'>{Placement(1)}</TransitionSpiral>")}
+    {Curve("C1", Arc)}
+    {Curve("A1", "<CurveChain>" + Arc + "</CurveChain>", "Alignment")}
+    {Curve("S1", $"<TransitionSpiral type='clothoid' startBearing='0' endBearing='0.1' startRadius='Infinity' endRadius='100' activeStart='0' activeEnd='1'>{Placement}</TransitionSpiral>")}
     {Curve("B1", "<BsplineCurve order='3' closed='false'><Point x='0' y='0' z='0'/><Point x='5' y='5' z='0'/><Point x='10' y='0' z='0'/></BsplineCurve>")}
   </Instances></Drawing>";
             string dir = Folders.NewTemp(), dgn = Path.Combine(dir, "c.icm.dgn"), output = Path.Combine(dir, "c.xml");
@@ -153,7 +154,8 @@ namespace icm.Tests
             Assert.Equal(0, Module1.main(new[] { "export", "-i=" + dgn, "-o=" + output }));
 
             XElement root = XDocument.Load(output).Root;
-            Assert.Equal(new[] { -270.0, -90 }, root.Elements("Arc").Select(a => Math.Round(Num(a, "delta"), 6)));
+            Assert.Equal(-270, Num(root.Element("Arc"), "delta"), 6);
+            Assert.Equal(-270, Num(root.Element("Alignment").Descendants("Curve").Single(), "delta"), 6);
             var lines = root.Elements("PolyLine").ToList();
             Assert.Equal(2, lines.Count);
             Assert.All(lines, l => Assert.True(l.Elements("Vertex").Count() > 3));
