@@ -265,8 +265,8 @@ namespace Bentley.DesignSync
         // Stores the new instances in the drawing. For each new instance that is not a relationship,
         // the delegate set with DgnECPluginHelper.SetElementForInstanceDelegate is asked for its
         // element, which is kept in the model. The drawing file is then saved. Each instance's
-        // result goes to the controller: one whose id the drawing already holds is an error and is
-        // not stored, unless the controller updates preexisting instances.
+        // result goes to the controller; when the controller does not update preexisting
+        // instances, one whose id the drawing already holds is an error and is not stored.
         public void UpdateRepository(ChangeSet changes, string title, WriteModifiers modifiers, object a, object b,
             Bentley.Collections.BatchExecutionController<IECInstance> controller, object c, object d, bool e)
         {
