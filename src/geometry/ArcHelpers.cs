@@ -144,7 +144,6 @@ namespace geometry
             Tuple<double, DPoint3d> sta_end;
             byte turn;
             PlacementZX zx;
-            int dir;
             int cmp;
             string val;
             if (arc == null) return null;
@@ -172,7 +171,6 @@ namespace geometry
             start = new Angle();
             double radius;
             arc.GetCircularArc(out placement, out radius, out start, out sweep);
-            dir = 1;
             zx = placement as PlacementZX;
             if (zx != null)
             {
@@ -184,7 +182,7 @@ namespace geometry
                 vecZ = new DVector3d(0, 0, 0);
                 zx.GetOriginZX(out center, out vecN, out vecZ);
                 // Any normal pointing down counts, not only an exact -1 (mended: a normal off by
-                // round-off kept dir = 1 and left the angles unflipped).
+                // round-off left the angles unflipped).
                 if (vecN.Z < 0)
                 {
                     // Negating both angles mirrors the arc into the upward-normal convention. For
@@ -192,7 +190,6 @@ namespace geometry
                     // with sweep -45°.
                     sweep *= -1.0;
                     start *= -1.0;
-                    dir = -1;
                 }
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
@@ -243,7 +240,6 @@ namespace geometry
             Tuple<double, DPoint3d> sta_end;
             byte turn;
             PlacementZX zx;
-            int dir;
             int cmp;
             string val;
             if (arc == null) return null;
@@ -269,7 +265,6 @@ namespace geometry
             start = new Angle();
             double radius;
             arc.GetCircularArc(out placement, out radius, out start, out sweep);
-            dir = 1;
             zx = placement as PlacementZX;
             if (zx != null)
             {
@@ -285,7 +280,6 @@ namespace geometry
                 {
                     sweep *= -1.0;
                     start *= -1.0;
-                    dir = -1;
                 }
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);

@@ -273,11 +273,11 @@ namespace Bentley.DesignSync
             CheckInitialized();
             if (host_ != null && host_.MandateCommitMessages && string.IsNullOrEmpty(title))
                 throw new ArgumentException("A commit message is required.", nameof(title));
+            var ids = new HashSet<string>(connection_.DgnFile.Instances.Select(x => (string)x.Attribute("id")));
             foreach (KeyValuePair<IECInstance, ChangeSetElementState> entry in changes.Entries)
             {
                 IECInstance instance = entry.Key;
-                if (controller != null && !controller.UpdatePreexistingInstances
-                    && connection_.DgnFile.Instances.Any(x => (string)x.Attribute("id") == instance.InstanceId))
+                if (controller != null && !controller.UpdatePreexistingInstances && !ids.Add(instance.InstanceId))
                 {
                     controller.Report(instance, new Bentley.Collections.ExecutionError(string.Format("The instance '{0}' already exists.", instance.InstanceId)));
                     continue;
