@@ -1817,8 +1817,7 @@ internal partial class Module1
 			icm.Log.Access(args);
 			icm.Application.CreateSession();
 			// Parse builds the command and op_FunctionCall runs it. An exception from either step
-			// is logged and yields exit code 1, and so does a job that reports its failure (mended:
-			// the job's result was ignored, so a failed job exited with 0).
+			// is logged and yields exit code 1, and so does a job that reports its failure.
 			if (!arg.Parser.Parse(args).op_FunctionCall())
 				return 1;
 		}

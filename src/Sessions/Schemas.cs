@@ -22,7 +22,7 @@ namespace Sessions
       {
         locater = new SearchPathSchemaFileLocater(info.Civil.FolderPath);
         // The locater is registered only for the lookup and removed afterwards, also when the
-        // lookup throws (mended: it stayed registered).
+        // lookup throws.
         Bentley.ECObjects.ECObjects.AddSchemaLocater(locater);
         retval = locater.LocateSchema("Civil", 1, 1, SchemaMatchType.Identical, null, null);
         return retval;

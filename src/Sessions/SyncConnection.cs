@@ -97,7 +97,7 @@ namespace Sessions
         {
             // Create a controller with preexisitng instances update to false
             m_batchExecutionController = new BatchExecutionController<IECInstance>(false);
-            // Per-item results reach the handler below (mended: it was never subscribed).
+            // Per-item results reach the handler below.
             m_batchExecutionController.ExecutionResultAvailable += batchController_ExecutionResultAvailable;
 
             //создать сессию для работы репозитория

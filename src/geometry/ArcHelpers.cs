@@ -181,8 +181,7 @@ namespace geometry
                 vecN = new DVector3d(0, 0, 0);
                 vecZ = new DVector3d(0, 0, 0);
                 zx.GetOriginZX(out center, out vecN, out vecZ);
-                // Any normal pointing down counts, not only an exact -1 (mended: a normal off by
-                // round-off left the angles unflipped).
+                // Any normal pointing down counts, not only an exact -1.
                 if (vecN.Z < 0)
                 {
                     // Negating both angles mirrors the arc into the upward-normal convention. For
@@ -193,7 +192,6 @@ namespace geometry
                 }
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
-            // isDefinedValue here and in the overload below: the calls named its missing twin qp (mended).
             if(proxy==null || Module1.isDefinedValue(proxy.Length())==false) { return null; }
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);
@@ -212,8 +210,7 @@ namespace geometry
             else turn = 1;
             cls.IsTurn = turn!=0;
             // The signed sweep in the upward-normal convention; for example, 45° under a downward
-            // normal gives Delta = -45 (mended: the unsigned center angle folded sweeps above 180°
-            // and lost a clockwise arc's sign).
+            // normal gives Delta = -45.
             cls.Delta = sweep.Degrees;
             cls.StaStart = sta_start.Item1;
             cls.StaEnd = sta_end.Item1;

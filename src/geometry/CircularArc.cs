@@ -199,7 +199,6 @@ namespace geometry
         static public geometry.ieimport.IImportItem toItem(Bentley.Geometry.Common.CircularArc arc)
         {
             var circular = new CircularArc();
-            // FillArc: the call named its missing twin agf (mended).
             return ArcHelpers.FillArc(arc, circular);
         }
 

@@ -28,7 +28,7 @@ namespace geometry
                     // A line string is split into consecutive segments rather than being added as
                     // one element.
                     // The host's LineString and CircularArc are qualified here and below: inside namespace
-                    // geometry the plain names were the program's own classes (mended).
+                    // geometry the plain names are the program's own classes.
                     case var _ when primitiveCurve is Bentley.Geometry.Common.LineString curve:
                         item.addSegments(curve);
                         break;

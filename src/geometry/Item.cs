@@ -289,7 +289,7 @@ namespace geometry
     {
       inst.InstanceId = this.SyncId;
       inst["SyncId"].StringValue = this.SyncId;
-      // Name is filled from name_ (mended: it took the short name); a property is written only
+      // Name is filled from name_; a property is written only
       // when the class defines it and the value is non-null.
       if((inst.ClassDefinition["Name"] != null) && (name_ != null))
       {
@@ -317,7 +317,7 @@ namespace geometry
         symb.AreaSymb area = symb_ as symb.AreaSymb;
         if(area != null)
         {
-          // xu takes line properties: both calls used op_Implicit, which gives area ones (mended).
+          // xu takes line properties, xv area ones.
           Module1.xu(cls, area.LineProperties());
           Module1.xv(cls, area.op_Implicit());
           ItemHelpers.afr(cls, area, dict);

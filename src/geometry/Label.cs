@@ -418,7 +418,6 @@ namespace geometry
                 // Must follow the geometry assignment so that symbology lands on the new text
                 // geometry.
                 this.exportSymbology(iecGeometry.GeometryValue);
-                // Typed as SchemaRes, a type that does not exist (mended).
                 IECRelationshipInstance schemares = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
                 var instances = GeometryAlgo.CreateInstances(instance, schemares);
 

@@ -126,7 +126,7 @@ namespace geometry
         {
             Names = names;
             // Default names are only filled when blank, so names supplied by the caller always
-            // win; the feature name defaults to m_feature (mended: it was "Area").
+            // win; the feature name defaults to m_feature.
             if (String.IsNullOrWhiteSpace(this.Name))
                 this.Name = Module1.createName("line_string");
 

@@ -77,7 +77,7 @@ namespace geometry
         /// <summary>
         /// Fan-triangulates one face given as 1-based indices. For example, face [a,b,c,d] yields
         /// triangles (a,b,c,0) and (a,c,d,0), so n indices give n-2 triangles, each ended by the 0
-        /// separator (mended: it was left out, so the triangles merged into one face on export). A
+        /// separator. A
         /// face with fewer than 3 indices is dropped.
         /// </summary>
         private static void AddTriangles(MeshSurface cls, List<int> inds)
@@ -229,7 +229,6 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("Surface");
         }
 

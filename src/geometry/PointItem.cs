@@ -44,7 +44,7 @@ namespace geometry
         /// adds a default point.
         /// </summary>
         // The host's LineString and CircularArc are qualified here and below: inside namespace
-        // geometry the plain names were the program's own classes (mended).
+        // geometry the plain names are the program's own classes.
         public static List<WPoint3d> GetPoints(Bentley.Geometry.Common.LineString str)
         {
             if (str == null)
@@ -86,8 +86,7 @@ namespace geometry
                 return null;
             IBoundedParametricCurve proxy = GeometryProxy.BoundedParametricCurveProxy(item);
             var points = new List<WPoint3d>();
-            // Returns null when the proxy is null or the XY length is zero (the test was inverted,
-            // returning null for every curve of non-zero length; mended).
+            // Returns null when the proxy is null or the XY length is zero.
             if (proxy == null || (proxy.LengthXY()).IsZero())
                 return null;
             var point = proxy.PointAtFraction(0.0);

@@ -286,7 +286,6 @@ namespace geometry
                 var spiral = geom as Bentley.Geometry.Common.TransitionSpiral;
                 if (spiral != null)
                 {
-                    // GetPoints here and below: the calls named missing twins agi/agj (mended).
                     var item = PointItem.GetPoints(spiral);
                     if (item != null)
                         list.AddRange(item);
@@ -546,8 +545,8 @@ namespace geometry
                 }
             }
 
-            // Returns true once any level is set. toItem chained Extract with ||, so the parts after
-            // the first one with a level were not read (mended: |).
+            // Returns true once any level is set. toItem chains Extract with |, so every part is
+            // read.
             return (item.symbology_.Level != null);
         }
         static public geometry.ieimport.IImportItem toItem(Bentley.ECObjects.Instance.IECInstance instance)

@@ -113,7 +113,6 @@ namespace geometry
         {
             var polyLine = new PolyLineProxy();
             // The point list is replaced, not appended to.
-            // GetPoints here and in FromSpline: the calls named missing twins agi/agk (mended).
             polyLine.m_list = PointItem.GetPoints(item);
             return polyLine;
         }
@@ -145,7 +144,6 @@ namespace geometry
         public static PolyLineProxy toItem(Bentley.Geometry.Common.TransitionSpiral sp)
         {
             // Only clothoid spirals are taken; other spiral types and null input give null.
-            // parseSpiralType: the call named its missing twin qq (mended).
             if (sp != null && SpiralType.Clothoid == Module1.parseSpiralType(sp.GetSpiralType()))
                 return FromSpiral(sp);
             return null;

@@ -10,7 +10,6 @@ using wrapper;
 using geometry.ieexport;
 using geometry.ieimport;
 using DPoint3d = Bentley.Geometry.DPoint3d;
-// The symbology classes are in symb; geometry.symb does not exist (mended).
 using AreaSymb = symb.AreaSymb;
 using PolyLineSymb = symb.PolyLineSymb;
 
@@ -92,7 +91,6 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(Name))
-                // Module1.createName: the call was a string extension that does not exist (mended).
                 Name = Module1.createName("polygon");
 
             if (string.IsNullOrWhiteSpace(FeatureName))

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Bentley.Collections;
 using Bentley.Geometry.Common;
 using wrapper;
-// The symbology classes are in symb; the using of geometry.symb, which does not exist, is gone (mended).
 using geometry.ieimport;
 
 // ReSharper disable once CheckNamespace
@@ -61,7 +60,6 @@ namespace geometry
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("SurfacePatch");
         }
 

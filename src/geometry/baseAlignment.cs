@@ -54,8 +54,8 @@ namespace geometry
         /// Adds one line per consecutive pair of points, so 4 points give 3 lines. A line string
         /// with fewer than two points adds nothing.
         /// </summary>
-        // The host's LineString is qualified: inside namespace geometry the plain name was the
-        // program's own class (mended).
+        // The host's LineString is qualified: inside namespace geometry the plain name is the
+        // program's own class.
         public void addSegments(Bentley.Geometry.Common.LineString str)
         {
             int count;

@@ -184,7 +184,6 @@ namespace geometry
             retVal.radius_ = radius;
             o = op;
             retVal.origin_ = o;
-            // The normal was (1,0,0), parallel to the X vector, so the plane was degenerate (mended).
             vz = new DVector3d(0, 0, 1);
             v0 = vz;
             retVal.vecZ_ = v0;
@@ -237,7 +236,6 @@ namespace geometry
                 zx.GetOriginZX(out point, out cls.vecZ_, out cls.vecX_);
             }
             proxy = Bentley.Geometry.Common.GeometryProxy.BoundedParametricCurveProxy(arc);
-            // isDefinedValue: the call named its missing twin qp (mended).
             if (proxy == null || Module1.isDefinedValue(proxy.Length()) == false) return null;
             sta_start = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, true);
             sta_end = ArcHelpers.GetSta<IBoundedParametricCurve>(proxy, false);

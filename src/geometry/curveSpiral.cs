@@ -113,8 +113,7 @@ namespace geometry
             sp.SetActiveEndFraction(this.end_fraction_);
             SpiralType type = this.type_;
             // Module1.spiralTypeName turns the stored SpiralType into the library's type, reversing
-            // the parseSpiralType mapping used in toSpiral (the call named its missing twin qr;
-            // mended).
+            // the parseSpiralType mapping used in toSpiral.
             sp.SetSpiralType(Module1.spiralTypeName(type));
             GC.KeepAlive(this);
             return sp;
@@ -127,11 +126,9 @@ namespace geometry
         public static CurveSpiral toSpiral(TransitionSpiral sp)
         {
             CurveSpiral retVal;
-            // parseSpiralType and isDefinedValue: the calls named their missing twins qq and qp (mended).
             if (sp == null || SpiralType.Clothoid != Module1.parseSpiralType(sp.GetSpiralType())) return null;
             retVal = new CurveSpiral();
-            // Only clothoids pass the test above, so that is the type (it was never stored, leaving
-            // every spiral read here of no type; mended).
+            // Only clothoids pass the test above, so that is the type.
             retVal.type_ = SpiralType.Clothoid;
             // The placement is extracted before the bearings are read, so a rejected placement
             // exits without doing that work.

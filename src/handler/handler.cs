@@ -53,7 +53,7 @@ namespace handler
 				icm.Log.Access("Dump", ifile_, ofile_);
 				if (!File.Exists(this.ifile_)) { throw new ArgumentException(string.Format("File '{0}' doesn't exist", this.InputFile)); }
 
-				// Disposed on failure too (mended: a throw left the repository connection open).
+				// Disposed on failure too.
 				using (var ic = new icm.Controller())
 				{
 					ic.open(ifile_);
@@ -62,7 +62,7 @@ namespace handler
 			}
 		    catch (Exception e)
 		    {
-			    // A failure is logged and gives false (mended: it gave true, as if the dump was written).
+			    // A failure is logged and gives false.
 			    icm.Log.Error(string.Format("Error while dumping data to xml from '{0}' file. {1}", this.ifile_, e));
 			    return false;
 		    }

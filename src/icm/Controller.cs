@@ -75,8 +75,7 @@ namespace icm
         {
             int level = default_level;
 
-            // TryGetValue zeroes its out value on a miss, so it must not write level directly
-            // (mended: a miss gave level 0).
+            // TryGetValue zeroes its out value on a miss, so it must not write level directly.
             if (name != null && levels_ != null && levels_.TryGetValue(name, out int id))
                 level = id;
             GC.KeepAlive(this);
@@ -142,7 +141,7 @@ namespace icm
                 foreach (IExportItem item in list)
                 {
                     // An item that cannot export, or whose export failed and returned null (logged
-                    // there), is skipped (mended: a null list aborted the whole change set).
+                    // there), is skipped.
                     if (!item.canExport())
                         continue;
                     int id = getId(item.levelName());

@@ -129,8 +129,6 @@ namespace icm
                 int vv = val.Color.ClosestId(ColorMap);
                 if (vv == -1)
                 {
-                    // The conversion operator was called by name, which C# does not allow; the
-                    // cast applies it (mended).
                     RgbColorDef cc = (RgbColorDef)val.Color;
                     // добавляем цвет в каратру цветов
                     *cindex = *cindex + 1;

@@ -2,7 +2,6 @@ using System;
 using Bentley.Collections;
 using Bentley.DgnPlatformNET;
 using Bentley.Geometry.Common;
-// The exchange types are in tps.ie; belleno.ie does not exist (mended).
 using tps.ie;
 
 namespace symb
@@ -483,7 +482,6 @@ namespace symb
 			if (geom != null)
 			{
 				geom.ExtendedDataValueSetter.Add("selvatro_fillStyle", this.Value);
-				// IsFillByLayer (mended: false was always written, so the flag was lost).
 				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", this.is_);
 				geom.ExtendedDataValueSetter.Add("fillMode", this.mode_);
 			}

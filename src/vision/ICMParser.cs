@@ -115,7 +115,7 @@ namespace vision
                 {
                     // Sets the model's unit conversion values before any point conversion, because
                     // the conversion helpers called below depend on them. They are geometry.Item
-                    // members; the calls named a vision.geometry.Item that does not exist (mended).
+                    // members.
                     global::geometry.Item.SetCurrentModelConversionVisionValues(dgnModel.GetModelInfo());
                     ret = GetElementForGeometry(geometry, dgnModel);
 
@@ -193,7 +193,7 @@ namespace vision
             // Samples the whole spiral at fractions 0, 0.05, 0.10 and so on up to 1.0, giving at
             // most 21 vertices. The loop runs on the fraction itself, so the spiral is
             // approximated by a line string rather than stored exactly. The bound allows for the
-            // rounding of the summed steps, which ended the loop at 0.95 (mended).
+            // rounding of the summed steps.
             for (double phi = 0; phi <= 1.0 + 1e-12; phi = phi + 0.05)
             {
                 Bentley.Geometry.DPoint3d spiralPoint = curveProxyParams.PointAtFraction(phi, out startpointTangent);
@@ -577,8 +577,6 @@ namespace vision
                 }
                 else if (geometry is Bentley.Geometry.Common.SingleLineText singleLineText)
                 {
-                    // Labels were never dispatched, so they got no element although the overload
-                    // exists (mended).
                     ret = GetElementForGeometry(singleLineText, dgnModel);
                 }
                 else
@@ -616,7 +614,7 @@ namespace vision
             DgnRepositoryConnection repositoryConnection = null;
 
             // The repository connection is taken from the sync connection each time it is needed,
-            // not cached; without one no element is made (mended: the null connection was used).
+            // not cached; without one no element is made.
             if (!DgnRepositoryConnectionAccessor.TryGetFrom(connection_.DgnConnection(), out repositoryConnection))
                 return null;
             Element element = ElementCreator.GetDgnPlatformNETElementForInstance(instance, instanceOperation, repositoryConnection.DgnModel);

@@ -30,7 +30,6 @@ namespace geometry.ieimport
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("Halignment");
         }
 
@@ -66,8 +65,8 @@ namespace geometry.ieimport
             return cls;
         }
 
-        // The host's LineString is qualified: inside namespace geometry the plain name was the
-        // program's own class (mended).
+        // The host's LineString is qualified: inside namespace geometry the plain name is the
+        // program's own class.
         public static IImportItem toItem(Bentley.Geometry.Common.LineString str, relation.Item r)
         {
             if (str == null)

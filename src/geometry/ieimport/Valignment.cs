@@ -26,7 +26,6 @@ namespace geometry.ieimport
         {
             Names = names;
             if (string.IsNullOrWhiteSpace(FeatureName))
-                // Module1.createName: the call was a string extension that does not exist (mended).
                 FeatureName = Module1.createName("Halignment");
         }
 
@@ -69,7 +68,7 @@ namespace geometry.ieimport
                         cls.addItem(CurveParabola.toParabola(curve));
                         break;
                     // The host's CircularArc and LineString are qualified here and below: inside namespace
-                    // geometry the plain names were the program's own classes (mended).
+                    // geometry the plain names are the program's own classes.
                     case var _ when primitiveCurve is Bentley.Geometry.Common.CircularArc curve:
                         cls.addItem(CurveArc.toVerArc(curve));
                         break;
