@@ -1532,14 +1532,14 @@ internal partial class Module1
 	internal static extern int _set_new_mode(int p0);
 
 	// Counter behind createName's suffixes.
-	internal static int mf;
+	internal static int nameCounter;
 
 	internal static string createName(string defName)
 	{
 		// The counter is incremented before formatting, so each call returns a new suffix.
-		// Example: with mf at 0, createName("L") returns "L1".
-		mf = mf + 1;
-		return string.Format("{0}{1}", defName, mf);
+		// Example: with nameCounter at 0, createName("L") returns "L1".
+		nameCounter = nameCounter + 1;
+		return string.Format("{0}{1}", defName, nameCounter);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1706,7 +1706,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool isSpecialLevelLayer(Layer lay)
+	internal static bool isDefaultLevelLayer(Layer lay)
 	{
 		// The first symbology that has a level decides the result, checked as point, then
 		// polyline, then area. A point level other than 64 returns false even when the polyline or
@@ -1729,25 +1729,25 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static DexDrawDictionary* buildDrawDictionary(icm.Controller controller, DexParsersLoader* loc_loader)
+	internal unsafe static DexDrawDictionary* buildDrawDictionary(icm.Controller controller, DexParsersLoader* loader)
 	{
 		Dictionary<string, Layer> val = controller.importTable();
-		DexDrawDictionary* result = alo(acl(loc_loader));
-		// Dictionary enumeration order decides which special-level layer is taken first. Null
+		DexDrawDictionary* result = alo(acl(loader));
+		// Dictionary enumeration order decides which default-level layer is taken first. Null
 		// layer values are skipped entirely.
 		foreach (KeyValuePair<string, Layer> item in val)
 		{
 			Layer value = item.Value;
 			if (value != null)
 			{
-				if (isSpecialLevelLayer(value))
+				if (isDefaultLevelLayer(value))
 				{
-					// A special-level layer goes into the dictionary only when vu finds nothing
-					// yet. The first such layer in iteration order wins, and later special-level
+					// A default-level layer goes into the dictionary only when vu finds nothing
+					// yet. The first such layer in iteration order wins, and later default-level
 					// layers are dropped without a log entry.
 					if (vu(result) == null)
 					{
-						DexLayer* param = tc(value);
+						DexLayer* param = toNativeLayer(value);
 						aed(result, param);
 						// The index passed is ada(result) - 1, which is the slot of the layer just
 						// added by aed. This relies on aed appending at the end, so aed must stay
@@ -1758,7 +1758,7 @@ internal partial class Module1
 				}
 				else
 				{
-					DexLayer* param = tc(value);
+					DexLayer* param = toNativeLayer(value);
 					aed(result, param);
 				}
 			}
@@ -1767,7 +1767,7 @@ internal partial class Module1
 	}
 
 	// Native layer (name, colour and point/line/area draw properties) for a layer.
-	internal unsafe static DexLayer* tc(Layer layer)
+	internal unsafe static DexLayer* toNativeLayer(Layer layer)
 	{
 		DexLayer* result = aeg((DexLayer*)aei((ulong)sizeof(DexLayer)));
 		v name;

@@ -53,7 +53,7 @@ namespace Sessions
         /// <summary>
         /// Обработка функции passthru по кол-ву 
         /// </summary>
-        private void batchController_ExecutionResultAvailable(Object __unnamed000, ExecutionResultAvailableEventArgs<IECInstance> e)
+        private void batchController_ExecutionResultAvailable(Object sender, ExecutionResultAvailableEventArgs<IECInstance> e)
         {
             ExecutionResult<IECInstance> result = e.Result;
             IECInstance input = result.Item;

@@ -221,25 +221,25 @@ namespace geometry
 
     static public Bentley.GeometryNET.DPoint3d CreateNetPoint(ref DPoint3d point)
     {
-      return afu(ref point);
+      return toNetPoint(ref point);
     }
 
 
     static public Bentley.GeometryNET.DVector3d CreateNetVector(ref Bentley.Geometry.DVector3d vec)
     {
-      return afv(ref vec);
+      return toNetVector(ref vec);
     }
 
 
     static public Bentley.GeometryNET.DPoint3d CreateRoadNetPoint(ref DPoint3d point)
     {
-      return afw(ref point);
+      return toRoadNetPoint(ref point);
     }
 
 
     static public Bentley.GeometryNET.DVector3d CreateRoadNetVector(ref Bentley.Geometry.DVector3d vec)
     {
-      return afx(ref vec);
+      return toRoadNetVector(ref vec);
     }
 
 
@@ -247,7 +247,7 @@ namespace geometry
     /// Metres to UORs: scaled by uors_ and moved by the model's global origin (none until a model
     /// sets it). Vectors are only scaled. The road variants convert the same way.
     /// </summary>
-    static Bentley.GeometryNET.DPoint3d afu(ref DPoint3d point)
+    static Bentley.GeometryNET.DPoint3d toNetPoint(ref DPoint3d point)
     {
       double x = point.X * uors_, y = point.Y * uors_, z = point.Z * uors_;
       if (origin_ is Bentley.GeometryNET.DPoint3d o) { x += o.X; y += o.Y; z += o.Z; }
@@ -255,21 +255,21 @@ namespace geometry
     }
 
 
-    static Bentley.GeometryNET.DVector3d afv(ref Bentley.Geometry.DVector3d vec)
+    static Bentley.GeometryNET.DVector3d toNetVector(ref Bentley.Geometry.DVector3d vec)
     {
       return new Bentley.GeometryNET.DVector3d(vec.X * uors_, vec.Y * uors_, vec.Z * uors_);
     }
 
 
-    static Bentley.GeometryNET.DPoint3d afw(ref DPoint3d point)
+    static Bentley.GeometryNET.DPoint3d toRoadNetPoint(ref DPoint3d point)
     {
-      return afu(ref point);
+      return toNetPoint(ref point);
     }
 
 
-    static Bentley.GeometryNET.DVector3d afx(ref Bentley.Geometry.DVector3d vec)
+    static Bentley.GeometryNET.DVector3d toRoadNetVector(ref Bentley.Geometry.DVector3d vec)
     {
-      return afv(ref vec);
+      return toNetVector(ref vec);
     }
 
 
@@ -320,7 +320,7 @@ namespace geometry
           // xu takes line properties, xv area ones.
           Module1.xu(cls, area.LineProperties());
           Module1.xv(cls, area.op_Implicit());
-          ItemHelpers.afr(cls, area, dict);
+          ItemHelpers.setSurfaceLayer(cls, area, dict);
         }
       }
     }

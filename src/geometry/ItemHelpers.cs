@@ -9,7 +9,7 @@ namespace geometry
         /// Puts the surface on the layer of the area symbology's level, found or made in the
         /// draw dictionary.
         /// </summary>
-        public static unsafe void afr(DexSurface* surface, symb.AreaSymb area, DexDrawDictionary* dict)
+        public static unsafe void setSurfaceLayer(DexSurface* surface, symb.AreaSymb area, DexDrawDictionary* dict)
         {
             Module1.xw(surface, Module1.layerOf(dict, area));
         }

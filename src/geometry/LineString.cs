@@ -156,7 +156,7 @@ namespace geometry
         /// <returns></returns>
         unsafe public tps.ie.DexPolyLine* toDexPolyLine(tps.ie.DexDrawDictionary* drawDictionary)
         {
-            return PolylineHelpers.agn(this, drawDictionary);
+            return PolylineHelpers.toDexPolyLine(this, drawDictionary);
         }
 
         /// <summary>

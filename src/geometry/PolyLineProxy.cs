@@ -106,7 +106,7 @@ namespace geometry
         /// <returns></returns>
         unsafe public tps.ie.DexPolyLine* toDexPolyLine(tps.ie.DexDrawDictionary* drawDictionary)
         {
-            return PolylineHelpers.ago(this, drawDictionary);
+            return PolylineHelpers.toDexPolyLine(this, drawDictionary);
         }
 
         static PolyLineProxy FromSpiral(Bentley.Geometry.Common.TransitionSpiral item)

@@ -10,12 +10,12 @@ namespace geometry
         /// <summary>
         /// Exchange polyline from the item's points, on the layer of its level.
         /// </summary>
-        public static unsafe DexPolyLine* agn(LineString item, DexDrawDictionary* dict)
+        public static unsafe DexPolyLine* toDexPolyLine(LineString item, DexDrawDictionary* dict)
         {
             return toDexPolyLine(item.PointList, item.Symbology, dict);
         }
 
-        public static unsafe DexPolyLine* ago(PolyLineProxy item, DexDrawDictionary* dict)
+        public static unsafe DexPolyLine* toDexPolyLine(PolyLineProxy item, DexDrawDictionary* dict)
         {
             return toDexPolyLine(item.PointList, item.Symbology, dict);
         }

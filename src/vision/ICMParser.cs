@@ -508,15 +508,15 @@ namespace vision
             }
             string text = null;
             TextBlock txtblock;
-            string someString = null;
-            int field = 0;
+            string font = null;
+            int justification = 0;
             double height = 0;
             double width = 0;
 
             Bentley.Geometry.DPoint3d point3d = new Bentley.Geometry.DPoint3d(0, 0, 0);
             Bentley.Geometry.Common.IPlacement placement = null;
 
-            txt.GetSingleLineText(ref placement, ref text, ref someString, ref width, ref height, ref field);
+            txt.GetSingleLineText(ref placement, ref text, ref font, ref width, ref height, ref justification);
 
             txtblock = Bentley.DgnPlatformNET.TextBlock.Create(dgnModel);
             txtblock.AppendText(text);

@@ -131,7 +131,7 @@ namespace wrapper
     /// <summary>
     /// Reads y before x, then takes z from vw; every axis is converted to meters through aam.
     /// </summary>
-    static unsafe WPoint3d core(DexStation* pos)
+    static unsafe WPoint3d fromPosition(DexStation* pos)
     {
       double y = Module1.aam(Module1.vy((DexPosition3D*)pos), EDistUnits.Meters);
       double x = Module1.aam(Module1.vx((DexPosition3D*)pos), EDistUnits.Meters);
@@ -140,7 +140,7 @@ namespace wrapper
     }
 
 
-    static unsafe WPoint3d core(DexPosition3D* pos)
+    static unsafe WPoint3d fromPosition(DexPosition3D* pos)
     {
       double y = Module1.aam(Module1.vy(pos), EDistUnits.Meters);
       double x = Module1.aam(Module1.vx(pos), EDistUnits.Meters);
@@ -161,7 +161,7 @@ namespace wrapper
 
     static unsafe public WPoint3d toPoint(DexStation* st)
     {
-      return core(st);
+      return fromPosition(st);
     }
 
 
@@ -184,7 +184,7 @@ namespace wrapper
 
     unsafe static public WPoint3d toPoint(DexPosition3D* pos)
     {
-      return core(pos);
+      return fromPosition(pos);
     }
 
 

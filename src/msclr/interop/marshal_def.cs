@@ -39,7 +39,7 @@ namespace msclr.interop
 		/// The flag is ignored: the buffer is released the same way from Dispose and from the
 		/// finalizer.
 		/// </summary>
-		protected virtual void Dispose(bool A_0)
+		protected virtual void Dispose(bool disposing)
 		{
 			Release();
 		}
@@ -84,7 +84,7 @@ namespace msclr.interop
 			GC.KeepAlive(this);
 		}
 
-		protected virtual void Dispose(bool A_0)
+		protected virtual void Dispose(bool disposing)
 		{
 			Release();
 		}
@@ -131,11 +131,11 @@ namespace msclr.interop
 			GC.KeepAlive(this);
 		}
 
-		protected virtual void Dispose(bool A_0)
+		protected virtual void Dispose(bool disposing)
 		{
 			// Only an explicit Dispose walks the list; there is no finalizer, so undisposed nodes
 			// rely on their own finalizers.
-			if (A_0)
+			if (disposing)
 			{
 				CleanUp();
 			}
