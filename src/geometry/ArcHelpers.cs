@@ -58,7 +58,7 @@ namespace geometry
         {
             DVector3d vecN;
             DPoint3d origin;
-            DVector3d vecZ, vecX;
+            DVector3d vecX;
             DPoint3d center;
             double radius;
             IPlacement placement = null;
@@ -76,16 +76,16 @@ namespace geometry
             {
                 center = new DPoint3d(0, 0, 0);
                 vecN = new DVector3d(0, 0, 0);
-                vecZ = new DVector3d(0, 0, 0);
-                zx.GetOriginZX(out center, out vecN, out vecZ);
-                vecZ.NormalizeInPlace();
+                vecX = new DVector3d(0, 0, 0);
+                zx.GetOriginZX(out center, out vecN, out vecX);
+                vecX.NormalizeInPlace();
                 vecN.NormalizeInPlace();
                 origin = Item.MetricToUor(center);
                 cls.Origin = origin;
                 // The placement normal goes into VecZ and the placement X axis goes into VecX,
                 // which matches the order PlacementZX is constructed with in createCurve.
                 cls.VecZ = vecN;
-                cls.VecX = vecZ;
+                cls.VecX = vecX;
                 n = new DVector3d(0, 0, 1.0);
                 v = cls.VecX;
                 // Despite its name, this flag is set when the X axis, not the normal, lies along
@@ -102,7 +102,7 @@ namespace geometry
         {
             DVector3d vecN;
             DPoint3d origin;
-            DVector3d vecZ, vecX;
+            DVector3d vecX;
             DPoint3d center;
             double radius;
             IPlacement placement = null;
@@ -118,14 +118,14 @@ namespace geometry
             {
                 center = new DPoint3d(0, 0, 0);
                 vecN = new DVector3d(0, 0, 0);
-                vecZ = new DVector3d(0, 0, 0);
-                zx.GetOriginZX(out center, out vecN, out vecZ);
-                vecZ.NormalizeInPlace();
+                vecX = new DVector3d(0, 0, 0);
+                zx.GetOriginZX(out center, out vecN, out vecX);
+                vecX.NormalizeInPlace();
                 vecN.NormalizeInPlace();
                 origin = Item.MetricToUor(center);
                 cls.Origin = origin;
                 cls.VecZ = vecN;
-                cls.VecX = vecZ;
+                cls.VecX = vecX;
                 n = new DVector3d(0, 0, 1.0);
                 v = cls.VecX;
                 cls.IsNormalZ = v.IsParallelOrOppositeTo(ref n);
@@ -148,7 +148,7 @@ namespace geometry
             string val;
             if (arc == null) return null;
 
-            double dr;
+            double signedSweep;
 
             // The level name becomes the symbology level; UInt32.MaxValue is passed as the level
             // number alongside it.
@@ -158,7 +158,7 @@ namespace geometry
                 cls.Symbology = new symb.BaseSymb();
                 cls.Symbology.Level = new symb.Level(val, UInt32.MaxValue);
             }
-            dr = ReadArcPlacement(arc, cls);
+            signedSweep = ReadArcPlacement(arc, cls);
             // The test runs on the radius already converted to UOR, so the 1e-12 tolerance is
             // applied in UOR units.
             if (cls.Radius > -1e-12 && cls.Radius < 1e-12) cmp = 1;
@@ -175,12 +175,12 @@ namespace geometry
             if (zx != null)
             {
                 DPoint3d center;
-                DVector3d vecN, vecZ;
+                DVector3d vecN, vecX;
 
                 center = new DPoint3d(0, 0, 0);
                 vecN = new DVector3d(0, 0, 0);
-                vecZ = new DVector3d(0, 0, 0);
-                zx.GetOriginZX(out center, out vecN, out vecZ);
+                vecX = new DVector3d(0, 0, 0);
+                zx.GetOriginZX(out center, out vecN, out vecX);
                 // Any normal pointing down counts, not only an exact -1.
                 if (vecN.Z < 0)
                 {
@@ -206,7 +206,7 @@ namespace geometry
             cls.Length = Item.MetricToUor(arc.LengthXY());
             // A left turn needs both a positive signed sweep and a positive unsigned center angle;
             // every other case, including a zero sweep, counts as a turn.
-            if (dr > 0 && sw.Item1 > 0) turn = 0;
+            if (signedSweep > 0 && sw.Item1 > 0) turn = 0;
             else turn = 1;
             cls.IsTurn = turn!=0;
             // The signed sweep in the upward-normal convention; for example, 45° under a downward
@@ -241,7 +241,7 @@ namespace geometry
             string val;
             if (arc == null) return null;
 
-            double dr;
+            double signedSweep;
 
             if (arc.ExtendedData != null && symb.ExtendedData.ContainsKey(arc, "level"))
             {
@@ -250,7 +250,7 @@ namespace geometry
                 cls.Symbology.Level = new symb.Level(val, UInt32.MaxValue);
             }
 
-            dr = ArcHelpers.ReadArcPlacement(arc, cls);
+            signedSweep = ArcHelpers.ReadArcPlacement(arc, cls);
 
             if (cls.Radius > -1e-12 && cls.Radius < 1e-12) cmp = 1;
             else cmp = 0;
@@ -266,12 +266,12 @@ namespace geometry
             if (zx != null)
             {
                 DPoint3d center;
-                DVector3d vecN, vecZ;
+                DVector3d vecN, vecX;
 
                 center = new DPoint3d(0, 0, 0);
                 vecN = new DVector3d(0, 0, 0);
-                vecZ = new DVector3d(0, 0, 0);
-                zx.GetOriginZX(out center, out vecN, out vecZ);
+                vecX = new DVector3d(0, 0, 0);
+                zx.GetOriginZX(out center, out vecN, out vecX);
                 // Any normal pointing down; see the matching branch in the CurveArc overload.
                 if (vecN.Z < 0)
                 {
@@ -290,7 +290,7 @@ namespace geometry
             sw = GetSweepAngel(ref point, ref sta_s, ref sta_e);
 
             cls.Length = Item.MetricToUor(arc.LengthXY());
-            if (dr > 0 && sw.Item1 > 0) turn = 0;
+            if (signedSweep > 0 && sw.Item1 > 0) turn = 0;
             else turn = 1;
             cls.IsTurn = turn!=0;
             cls.Delta = sweep.Degrees;

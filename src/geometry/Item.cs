@@ -149,10 +149,10 @@ namespace geometry
     /// </summary>
     static public void SetCurrentModelConversionValues(ModelInfo modelInfo)
     {
-      UnitDefinition unit_meter = (UnitDefinition)UnitDefinition.GetStandardUnit(StandardUnit.MetricMeters);
-      UnitDefinition unit_miu = (UnitDefinition)modelInfo.GetStorageUnit();
+      UnitDefinition unit_meter = UnitDefinition.GetStandardUnit(StandardUnit.MetricMeters);
+      UnitDefinition unit_storage = modelInfo.GetStorageUnit();
       double ret = 0.0;
-      unit_meter.GetConversionFactorFrom(out ret, unit_miu);
+      unit_meter.GetConversionFactorFrom(out ret, unit_storage);
       // Dividing and then multiplying by UorPerStorage cancels it, leaving uors_ as the reciprocal
       // of the conversion factor.
       double result = (modelInfo.UorPerStorage / ret);
@@ -167,11 +167,11 @@ namespace geometry
     /// </summary>
     static public void SetCurrentModelConversionVisionValues(ModelInfo modelInfo)
     {
-      UnitDefinition unit_miu = (UnitDefinition)UnitDefinition.GetStandardUnit(StandardUnit.MetricMeters);
-      UnitDefinition unit_meter = (UnitDefinition)modelInfo.GetStorageUnit();
+      UnitDefinition unit_meter = UnitDefinition.GetStandardUnit(StandardUnit.MetricMeters);
+      UnitDefinition unit_storage = modelInfo.GetStorageUnit();
 
       double ret = 0.0;
-      unit_miu.GetConversionFactorFrom(out ret, unit_meter);
+      unit_meter.GetConversionFactorFrom(out ret, unit_storage);
       uors_ = modelInfo.UorPerStorage / ret;
       origin_ = modelInfo.GetGlobalOrigin();
 

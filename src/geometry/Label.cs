@@ -385,41 +385,23 @@ namespace geometry
                 var placement = new Bentley.Geometry.Common.PlacementZX(this.origin_.op_Implicit());
                 // The justification argument is the combined index produced by ip2int, not either
                 // alignment on its own.
-                iecGeometry.GeometryValue = (Bentley.Geometry.Common.IGeometry)Bentley.Geometry.Common.Factory.DefaultFactory.NewSingleLineText(placement, this.text_, this.font_, this.characterXSize_, this.characterYSize_, Label.ip2int(this.insertionPointHorz_, this.insertionPointVert_));
+                iecGeometry.GeometryValue = Bentley.Geometry.Common.Factory.DefaultFactory.NewSingleLineText(placement, this.text_, this.font_, this.characterXSize_, this.characterYSize_, Label.ip2int(this.insertionPointHorz_, this.insertionPointVert_));
 
-                {
-                    // Rotation and the five style flags have no slot in the text factory call, so
-                    // they travel as extended data keyed by these names; importers must read the
-                    // same keys.
-                    double local_dValue = this.rotationAngle_;
-                    iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("rotation_angle", local_dValue);
-                }
-                {
-                    bool local_bValue = this.bold_;
-                    iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("bold", local_bValue);
-                }
-                {
-                    bool local_bValue = this.italic_;
-                    iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("italic", local_bValue);
-                }
-                {
-                    bool local_bValue = this.underline_;
-                    iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("underline", local_bValue);
-                }
-                {
-                    bool local_bValue = this.drawBox_;
-                    iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("drawbox", local_bValue);
-                }
-                {
-                    bool local_bValue = this.opaque_;
-                    iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("opaque", local_bValue);
-                }
+                // Rotation and the five style flags have no slot in the text factory call, so
+                // they travel as extended data keyed by these names; importers must read the
+                // same keys.
+                iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("rotation_angle", this.rotationAngle_);
+                iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("bold", this.bold_);
+                iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("italic", this.italic_);
+                iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("underline", this.underline_);
+                iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("drawbox", this.drawBox_);
+                iecGeometry.GeometryValue.ExtendedDataValueSetter.Add("opaque", this.opaque_);
 
                 // Must follow the geometry assignment so that symbology lands on the new text
                 // geometry.
                 this.exportSymbology(iecGeometry.GeometryValue);
-                IECRelationshipInstance schemares = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
-                var instances = GeometryAlgo.CreateInstances(instance, schemares);
+                IECRelationshipInstance relationInstance = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
+                var instances = GeometryAlgo.CreateInstances(instance, relationInstance);
 
                 GC.KeepAlive(this);
 

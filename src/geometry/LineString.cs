@@ -267,13 +267,12 @@ namespace geometry
                 var val = instance["Geometry"] as Bentley.ECObjects.Instance.IECGeometryValue;
                 // Points are copied into a new line string in list order; an empty list would give
                 // an empty geometry, which canExport guards against.
-                var last = Bentley.Geometry.Common.Factory.DefaultFactory.NewLineString();
+                var lineString = Bentley.Geometry.Common.Factory.DefaultFactory.NewLineString();
                 foreach (var point in m_list)
                 {
-                    DPoint3d p = point;
-                    last.AddPoint(p);
+                    lineString.AddPoint(point);
                 }
-                val.GeometryValue = last;
+                val.GeometryValue = lineString;
                 exportSymbology(val.GeometryValue);
                 // The relation instance is created from SyncId and added to the returned
                 // instances.

@@ -276,9 +276,9 @@ namespace geometry
             var curve = geom as Bentley.Geometry.Common.LineSegment;
             if (curve != null)
             {
-                var points_ = PointItem.GetPoints(curve);
-                if (points_ != null)
-                    list.AddRange(points_);
+                var segmentPoints = PointItem.GetPoints(curve);
+                if (segmentPoints != null)
+                    list.AddRange(segmentPoints);
             }
             else
             {
@@ -286,9 +286,9 @@ namespace geometry
                 var spiral = geom as Bentley.Geometry.Common.TransitionSpiral;
                 if (spiral != null)
                 {
-                    var item = PointItem.GetPoints(spiral);
-                    if (item != null)
-                        list.AddRange(item);
+                    var spiralPoints = PointItem.GetPoints(spiral);
+                    if (spiralPoints != null)
+                        list.AddRange(spiralPoints);
                 }
                 else
                 {
@@ -296,9 +296,9 @@ namespace geometry
                     var arc = geom as Bentley.Geometry.Common.CircularArc;
                     if (arc != null)
                     {
-                        var item = PointItem.GetPoints(arc);
-                        if (item != null)
-                            list.AddRange(item);
+                        var arcPoints = PointItem.GetPoints(arc);
+                        if (arcPoints != null)
+                            list.AddRange(arcPoints);
                     }
                     else
                     {

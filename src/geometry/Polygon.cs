@@ -126,13 +126,13 @@ namespace geometry
                 return null;
 
             {
-                var pt = new Polygon();
+                var polygon = new Polygon();
                 foreach (var point3d in pol.PointsWithClosure())
                 {
                     var point = point3d;
-                    pt.AddPoint(ref point);
+                    polygon.AddPoint(ref point);
                 }
-                return pt;
+                return polygon;
             }
         }
         #endregion
@@ -173,9 +173,8 @@ namespace geometry
                 var instance = cls.CreateInstance();
                 Instance(instance);
                 var polygon = Factory.DefaultFactory.NewPolygon();
-                foreach (var dpoint3d in m_list)
+                foreach (var point in m_list)
                 {
-                    var point = dpoint3d;
                     polygon.AddPoint(point);
                 }
                 var geoValue = (IECGeometryValue) instance["Geometry"];

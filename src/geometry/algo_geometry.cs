@@ -46,18 +46,17 @@ namespace geometry
   sealed class GeometryAlgo
   {
     /// <summary>
-    /// Searches relationships whose source is trg and whose target contains src; note
-    /// AddECRelationInstance passes the arguments swapped.
+    /// Searches relationships whose source is source and whose target contains target.
     /// </summary>
-    public static IECRelationshipClass GetECRelClass(IECClass src, IECClass trg, IECSchema schema)
+    public static IECRelationshipClass GetECRelClass(IECClass target, IECClass source, IECSchema schema)
     {
-      if(src != null && trg != null)
+      if(target != null && source != null)
       {
-        IECRelationshipClass[] classes = schema.GetRelationshipClasses(trg, RelationshipEndpoint.Source, null, null);
+        IECRelationshipClass[] classes = schema.GetRelationshipClasses(source, RelationshipEndpoint.Source, null, null);
         for(int k = 0; k < classes.Length; ++k)
         {
           IECRelationshipClass c = classes[k];
-          if(c.Target.ContainsClass(src))
+          if(c.Target.ContainsClass(target))
             return c;
         }
       }

@@ -66,14 +66,13 @@ namespace geometry
                 // 0 to i-1.
                 for (int i = str.GetPointCount() - 1; count < i; /* nothing */)
                 {
-                    DPoint3d eqp;
-                    DPoint3d sp;
-                    eqp = new DPoint3d();
-                    sp = new DPoint3d();
-                    str.TryGetPoint(count, out eqp);
-                    int num = count + 1;
-                    str.TryGetPoint(num, out sp);
-                    this.items_.Add(CurveLine.toLine(eqp, sp));
+                    DPoint3d start;
+                    DPoint3d end;
+                    start = new DPoint3d();
+                    end = new DPoint3d();
+                    str.TryGetPoint(count, out start);
+                    str.TryGetPoint(count + 1, out end);
+                    this.items_.Add(CurveLine.toLine(start, end));
                     count++;
                 }
             }

@@ -219,7 +219,7 @@ namespace geometry
             if (arc == null) return null;
 
             CurveArc cls = new CurveArc();
-            double dr = ArcHelpers.ReadArcPlacement(arc, cls);
+            double signedSweep = ArcHelpers.ReadArcPlacement(arc, cls);
             if (cls.radius_ > -1e-12 && cls.radius_ < 1e-12) return null;
 
             #region calculat angle
@@ -247,7 +247,7 @@ namespace geometry
             // Unlike toHorArc, this length comes from the proxy in its own units and is not
             // converted to UOR.
             cls.length_ = proxy.Length();
-            if (dr > 0 && sw.Item1 > 0) turn = 0;
+            if (signedSweep > 0 && sw.Item1 > 0) turn = 0;
             else turn = 1;
             cls.isTurn_ = turn != 0;
             // Unlike FillArc, Delta here gets no sign from the normal direction.

@@ -84,9 +84,9 @@ namespace icm
 
         /// <summary>
         /// Returns false and creates no file when the repository holds no instances. Otherwise any
-        /// existing file at path o is replaced.
+        /// existing file at path is replaced.
         /// </summary>
-        public bool DumpIcmFile(String o)
+        public bool DumpIcmFile(String path)
         {
             ECInstanceXmlStreamWriter file = null;
             IList<IECInstance> instances = connection_.QueryAll();
@@ -95,7 +95,7 @@ namespace icm
                 GC.KeepAlive(this);
                 return false;
             }
-            using (FileStream s = new FileStream(o, FileMode.Create))
+            using (FileStream s = new FileStream(path, FileMode.Create))
             {
                 using (ECInstanceXmlStreamWriter xmlStream = new ECInstanceXmlStreamWriter(s))
                 {
@@ -177,15 +177,15 @@ namespace icm
         /// </summary>
         public Relations createRelationTable(IList<IECInstance> instances)
         {
-            Relations controller = new Relations();
+            Relations relations = new Relations();
             foreach (IECInstance instance in instances)
             {
-                IECRelationshipInstance prop = instance as IECRelationshipInstance;
-                if (prop != null && Relations.isAvailbeReleationShip(prop))
-                    controller.add(prop);
+                IECRelationshipInstance relationship = instance as IECRelationshipInstance;
+                if (relationship != null && Relations.isAvailbeReleationShip(relationship))
+                    relations.add(relationship);
             }
             GC.KeepAlive(this);
-            return controller;
+            return relations;
         }
 
         /// <summary>
@@ -202,26 +202,25 @@ namespace icm
                 return null;
             }
 
-            Relations controller = createRelationTable(instances);
+            Relations relations = createRelationTable(instances);
 
             DgnRepositoryConnection repository = null;
 
-            DgnRepositoryConnectionAccessor nvac = new DgnRepositoryConnectionAccessor();
             DgnRepositoryConnectionAccessor.TryGetFrom(connection_.DgnConnection(), out repository);
 
-            List<IImportItem> ltimports = new List<IImportItem>();
+            List<IImportItem> items = new List<IImportItem>();
             foreach (IECInstance instance in instances)
             {
                 if (instance == null) continue;
                 if (instance is IECRelationshipInstance) continue;
 
-                IImportItem item = GeometryHelper.GetItems(instance, controller.getItem(instance.InstanceId),
+                IImportItem item = GeometryHelper.GetItems(instance, relations.getItem(instance.InstanceId),
                             repository.DgnModel, drawDictionary);
                 if (item != null)
-                    ltimports.Add(item);
+                    items.Add(item);
             }
             GC.KeepAlive(this);
-            return ltimports;
+            return items;
         }
 
         protected void Dispose(Boolean disposing)

@@ -63,9 +63,9 @@ namespace icm
                 System.GC.KeepAlive(this);
                 return ret;
             }
-            LevelDefinitionEditHandle vv = FileCache.CreateLevel(name);
+            LevelDefinitionEditHandle level = FileCache.CreateLevel(name);
             System.GC.KeepAlive(this);
-            return vv;
+            return level;
         }
 
         /// <summary>
@@ -126,14 +126,13 @@ namespace icm
         {
             if (val.op_Implicit() != null && val.Color != null)
             {
-                int vv = val.Color.ClosestId(ColorMap);
-                if (vv == -1)
+                int colorId = val.Color.ClosestId(ColorMap);
+                if (colorId == -1)
                 {
-                    RgbColorDef cc = (RgbColorDef)val.Color;
+                    RgbColorDef cc = val.Color;
                     // добавляем цвет в каратру цветов
                     *cindex = *cindex + 1;
-                    int index = *cindex;
-                    ColorMap.SetColor(index, cc);
+                    ColorMap.SetColor(*cindex, cc);
                     // параметры цвета
                     LevelDefinitionColor ret = new LevelDefinitionColor((uint)*cindex, Connection.DgnFile);
                     System.GC.KeepAlive(this);
@@ -141,7 +140,7 @@ namespace icm
                 }
                 else
                 {
-                    LevelDefinitionColor ret = new LevelDefinitionColor((uint)vv, Connection.DgnFile);
+                    LevelDefinitionColor ret = new LevelDefinitionColor((uint)colorId, Connection.DgnFile);
                     System.GC.KeepAlive(this);
                     return ret;
                 }

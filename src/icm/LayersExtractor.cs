@@ -28,23 +28,20 @@ namespace icm
             {
                 Layers = new Dictionary<string, layer.Layer>();
                 // для каждого слоя
-                foreach (LevelDefinitionHandle type in FileCache.GetHandles())
+                foreach (LevelDefinitionHandle level in FileCache.GetHandles())
                 {
                     layer.Layer layr = new layer.Layer();
                     // невидимый не обрабатываем
-                    if (type.Hidden)
+                    if (level.Hidden)
                         continue;
-                    layr.Description = type.Description;
-                    layr.Name = type.Name;
-                    layr.Display = type.Display;
+                    layr.Description = level.Description;
+                    layr.Name = level.Name;
+                    layr.Display = level.Display;
                     // слой
-                    RgbColorDef col = ColorMap.GetColor((int)type.GetByLevelColor().Code);
-                    symb.AreaSymb area = new symb.AreaSymb(type, col);
-                    symb.PointSymb point = new symb.PointSymb(type, col);
-                    symb.PolyLineSymb line = new symb.PolyLineSymb(type, col);
-                    layr.AreaSymb = area;
-                    layr.PointSymb = point;
-                    layr.PolyLineSymb = line;
+                    RgbColorDef col = ColorMap.GetColor((int)level.GetByLevelColor().Code);
+                    layr.AreaSymb = new symb.AreaSymb(level, col);
+                    layr.PointSymb = new symb.PointSymb(level, col);
+                    layr.PolyLineSymb = new symb.PolyLineSymb(level, col);
                     // Empty or repeated names get a generated "lev" name so that Add does not
                     // throw on a duplicate key.
                     if (String.IsNullOrEmpty(layr.Name) || Layers.ContainsKey(layr.Name))

@@ -26,8 +26,8 @@ namespace symb
         public PointStyle(LevelDefinitionLineStyle style) : base(style)
         { }
 
-        public PointStyle(int style, bool @is)
-            : base(style, @is)
+        public PointStyle(int style, bool byLayer)
+            : base(style, byLayer)
         { }        
 
         /// <summary>

@@ -32,8 +32,8 @@ namespace symb
         {
         }
 
-        public PolyLineStyle(int style, bool @is)
-            : base(style, @is)
+        public PolyLineStyle(int style, bool byLayer)
+            : base(style, byLayer)
         {
         }
 

@@ -10,7 +10,7 @@ namespace symb
     public sealed class Transparency
     {
         private short trans_ = 0;
-        private bool is_ = true;
+        private bool byLayer_ = true;
 
         /// <summary>
         /// Missing keys fall back to 0 and by-level true, the same values the field initialisers
@@ -23,15 +23,15 @@ namespace symb
                 if(geom.ExtendedData != null)
                 {
                     trans_ = (short)ExtendedData.getInt16(geom, "selvatro_fillTransparencyStyle", 0);
-                    is_ = ExtendedData.getBool(geom, "selvatro_fillTransparencyByLevel", true);
+                    byLayer_ = ExtendedData.getBool(geom, "selvatro_fillTransparencyByLevel", true);
                 }
             }
         }
 
-        public Transparency(short t, bool @is)
+        public Transparency(short t, bool byLayer)
         {
             trans_ = t;
-            is_ = @is;
+            byLayer_ = byLayer;
         }
 
         public Transparency()
@@ -51,8 +51,8 @@ namespace symb
         /// </summary>
         public bool IsTransparencyByLayer
         {
-            get { return is_; }
-            set { is_ = value; }
+            get { return byLayer_; }
+            set { byLayer_ = value; }
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace symb
         {
             if (geom != null)
             {
-                geom.ExtendedDataValueSetter.Add("selvatro_fillTransparencyByLevel", is_);
+                geom.ExtendedDataValueSetter.Add("selvatro_fillTransparencyByLevel", byLayer_);
                 geom.ExtendedDataValueSetter.Add("selvatro_fillTransparencyStyle", trans_);
             }
         }                

@@ -110,17 +110,17 @@ namespace symb
 		}
 
 		public static bool
-		getBool(IGeometry geometry, string name, bool @is)
+		getBool(IGeometry geometry, string name, bool value)
 		{
-			bool w = @is;
+			bool v = value;
 			if (geometry.ExtendedData.ContainsKey(name))
 			{
-				if (!geometry.ExtendedData.TryGetValueAs<bool>(name, out w))
+				if (!geometry.ExtendedData.TryGetValueAs<bool>(name, out v))
 				{
-					w = Convert.ToBoolean(geometry.ExtendedData[name]);
+					v = Convert.ToBoolean(geometry.ExtendedData[name]);
 				}
 			}
-			return w;
+			return v;
 		}
 
 		public static string
@@ -147,7 +147,7 @@ namespace symb
 		/// <summary>
 		/// Defaults to by-level when there is no geometry or no extended data.
 		/// </summary>
-		private bool is_ = true;
+		private bool byLayer_ = true;
 		public Color(IGeometry geometry)
 		{
 			if ((geometry != null) && (geometry.ExtendedData != null))
@@ -169,29 +169,29 @@ namespace symb
 					this.color_ = ExtendedData.getUint32(geometry, "color", 0x00);
 				}
 				// A missing flag means colour is taken from the level.
-				this.is_ = ExtendedData.getBool(geometry, "colorByLevel", true);
+				this.byLayer_ = ExtendedData.getBool(geometry, "colorByLevel", true);
 			}
 		}
 		// Convert a Bentley RgbColorDef to an icm Color
-		public Color(Bentley.DgnPlatformNET.RgbColorDef id)
+		public Color(Bentley.DgnPlatformNET.RgbColorDef rgb)
 		{
-			this.r_ = id.R;
-			this.g_ = id.G;
-			this.b_ = id.B;
-			this.is_ = false;
+			this.r_ = rgb.R;
+			this.g_ = rgb.G;
+			this.b_ = rgb.B;
+			this.byLayer_ = false;
 
 			this.color_ = (uint)((byte)g_) << 8 | (uint)((byte)b_) << 16 | (byte)r_;
 		}
 
-		public Color(uint id, bool @is)
+		public Color(uint value, bool byLayer)
 		{
-			this.color_ = id;
-			this.r_ = (byte)id;
-			// Bits 8-15 of id give the green byte: 0x00BBGGRR yields GG.
-			this.g_ = (byte)((ushort)id >> 8);
-			this.b_ = (byte)(id >> 16);
+			this.color_ = value;
+			this.r_ = (byte)value;
+			// Bits 8-15 of value give the green byte: 0x00BBGGRR yields GG.
+			this.g_ = (byte)(value >> 8);
+			this.b_ = (byte)(value >> 16);
 
-			this.is_ = @is;
+			this.byLayer_ = byLayer;
 		}
 		public Color() { }
 
@@ -200,13 +200,12 @@ namespace symb
 		public uint G { get{return g_;} set{g_ = value;} }
 		public uint B { get{return b_;} set{b_ = value;} }
 		public uint ColorRefValue { get{return color_;} set{color_ = value;} }
-		public bool IsColorByLayer { get{return is_;} set{is_ = value;} }
+		public bool IsColorByLayer { get{return byLayer_;} set{byLayer_ = value;} }
 
 		// Convert to Bentley RgbColorDef
-		public static implicit operator Bentley.DgnPlatformNET.RgbColorDef (Color id)
+		public static implicit operator Bentley.DgnPlatformNET.RgbColorDef (Color color)
 		{
-			var rgb = new Bentley.DgnPlatformNET.RgbColorDef((byte)id.R, (byte)id.G, (byte)id.B);
-			return rgb;
+			return new Bentley.DgnPlatformNET.RgbColorDef((byte)color.R, (byte)color.G, (byte)color.B);
 		}
 
 		/// <summary>
@@ -234,7 +233,7 @@ namespace symb
 				// The packed value and the components are written separately and are not
 				// synchronised; setting R, G or B leaves ColorRefValue unchanged.
 				geom.ExtendedDataValueSetter.Add("color", this.color_);
-				geom.ExtendedDataValueSetter.Add("colorByLevel", this.is_);
+				geom.ExtendedDataValueSetter.Add("colorByLevel", this.byLayer_);
 
 				uint b, g, r;
 				r = this.R; geom.ExtendedDataValueSetter.Add("color_R", r);
@@ -247,7 +246,7 @@ namespace symb
 	public abstract class BaseStyle
 	{
 		private int style_;
-		private bool is_;
+		private bool byLayer_;
 
 		// Update extended data according to the value of this style
 		public abstract void instanceSymbology(IGeometry geom);
@@ -259,7 +258,7 @@ namespace symb
 				// A stored negative style survives the uint round trip and comes back negative
 				// after the int cast.
 				this.style_ = (int)ExtendedData.getInt32(geometry, "style", 0x00);
-				this.is_ = ExtendedData.getBool(geometry, "styleByLevel", true);
+				this.byLayer_ = ExtendedData.getBool(geometry, "styleByLevel", true);
 			}
 		}
 
@@ -267,24 +266,24 @@ namespace symb
 		public BaseStyle(Bentley.DgnPlatformNET.LevelDefinitionLineStyle style)
 		{
 			this.style_ = (int)style.Code;
-			this.is_ = false;
+			this.byLayer_ = false;
 		}
 
-		public BaseStyle(int style, bool @is)
+		public BaseStyle(int style, bool byLayer)
 		{
 			this.style_ = style;
-			this.is_ = @is;
+			this.byLayer_ = byLayer;
 		}
 		public BaseStyle() { }
 		public int Value { get{return this.style_;} set{this.style_ = value;} }
-		public bool IsStyleByLayer { get{return this.is_;} set{this.is_ = value;} }
+		public bool IsStyleByLayer { get{return this.byLayer_;} set{this.byLayer_ = value;} }
 		protected void updateSymbology(IGeometry geom)
 		{
 			if (geom != null)
 			{
 				// Callers use this to write the base style keys; the abstract instanceSymbology
 				// does not call it by itself.
-				geom.ExtendedDataValueSetter.Add("styleByLevel", this.is_);
+				geom.ExtendedDataValueSetter.Add("styleByLevel", this.byLayer_);
 				geom.ExtendedDataValueSetter.Add("style", this.style_);
 			}
 		}
@@ -293,7 +292,7 @@ namespace symb
 	public sealed class Width
 	{
 		private uint weight_;
-		private bool is_ = true;
+		private bool byLayer_ = true;
 
 		// Default constructor from dgn file
 		public Width(IGeometry geometry)
@@ -301,20 +300,20 @@ namespace symb
 			if (geometry != null && (geometry.ExtendedData != null))
 			{
 				this.weight_ = ExtendedData.getUint32(geometry, "weight", 0x00);
-				this.is_ = ExtendedData.getBool(geometry, "weightByLevel", true);
+				this.byLayer_ = ExtendedData.getBool(geometry, "weightByLevel", true);
 			}
 		}
-		public Width(uint w, bool @is){this.weight_ = w; this.is_ = @is;}
+		public Width(uint w, bool byLayer){this.weight_ = w; this.byLayer_ = byLayer;}
 		public Width() {}
 		public uint Value { get{return weight_;} set{weight_ = value;} }
-		public bool IsWidthByLayer { get{return is_;} set{is_ = value;} }
+		public bool IsWidthByLayer { get{return byLayer_;} set{byLayer_ = value;} }
 
 		// Update extended data according to the value of this width
 		public void instanceSymbology(IGeometry geom)
 		{
 			if (geom != null)
 			{
-				geom.ExtendedDataValueSetter.Add("weightByLevel", this.is_);
+				geom.ExtendedDataValueSetter.Add("weightByLevel", this.byLayer_);
 				geom.ExtendedDataValueSetter.Add("weight", this.weight_);
 			}
 		}
@@ -420,11 +419,10 @@ namespace symb
 	public sealed class AreaStyle : BaseStyle
 	{
 		/// <summary>
-		/// The fill code is kept in the base Value (a style_ field here used to hide it, so the
-		/// fill was lost both ways); is_ is the separate fill-by-level flag.
+		/// The fill code is kept in the base Value; byLayer_ is the separate fill-by-level flag.
 		/// </summary>
 		private int mode_;
-		private bool is_ = true; // fillByLayer
+		private bool byLayer_ = true; // fillByLayer
 
 		public AreaStyle(IGeometry geometry) : base(geometry)
 		{
@@ -432,13 +430,13 @@ namespace symb
 			{
 			    this.Value = (int)ExtendedData.getUint32(geometry, "selvatro_fillStyle", 0);
 				// Unlike the other by-level flags, this one defaults to false when missing.
-				this.is_ = ExtendedData.getBool(geometry, "selvatro_fillStyleByLevel", false);
+				this.byLayer_ = ExtendedData.getBool(geometry, "selvatro_fillStyleByLevel", false);
 				this.mode_ = (int)ExtendedData.getInt32(geometry, "fillMode", 0x00);
 			}
 		}
-		public AreaStyle(int style, bool @is) : base(style, @is) { this.is_ = @is; }
+		public AreaStyle(int style, bool byLayer) : base(style, byLayer) { this.byLayer_ = byLayer; }
 		public int Mode { get{return this.mode_;} set{this.mode_ = value;} }
-		public bool IsFillByLayer { get{return this.is_;} set{this.is_ = value;} }
+		public bool IsFillByLayer { get{return this.byLayer_;} set{this.byLayer_ = value;} }
 
 		/// <summary>
 		/// Maps fill types to stored codes 1-5; any other type becomes 0, which fromInt maps back
@@ -482,7 +480,7 @@ namespace symb
 			if (geom != null)
 			{
 				geom.ExtendedDataValueSetter.Add("selvatro_fillStyle", this.Value);
-				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", this.is_);
+				geom.ExtendedDataValueSetter.Add("selvatro_fillStyleByLevel", this.byLayer_);
 				geom.ExtendedDataValueSetter.Add("fillMode", this.mode_);
 			}
 		}
