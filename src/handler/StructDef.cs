@@ -11,7 +11,7 @@ namespace handler
         static public bool Is(string arg)
         {
             // Exact, case-sensitive match on -h or --help only.
-            return ((String.Compare(arg, "-h") == 0 || String.Compare(arg, "--help") == 0) ? true : false);
+            return String.Compare(arg, "-h") == 0 || String.Compare(arg, "--help") == 0;
         }
 
         public bool op_FunctionCall()
@@ -45,8 +45,7 @@ namespace handler
             if (System.IO.File.Exists(ofile_))
                 System.IO.File.Delete(ofile_);
 
-            string fseed = info.Civil.FileSeed;
-            System.IO.File.Copy(fseed, ofile_);
+            System.IO.File.Copy(info.Civil.FileSeed, ofile_);
             GC.KeepAlive(this);
         }
 

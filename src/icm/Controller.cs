@@ -25,7 +25,6 @@ namespace icm
     {
         public Controller()
         {
-            connection_ = null;
             levels_ = null;
 
             connection_ = new SyncConnection();
@@ -38,7 +37,7 @@ namespace icm
         private void release()
         {
             DesignSyncHelper.Close(connection_.DgnConnection());
-            if (connection_ != null) ((IDisposable)connection_).Dispose();
+            if (connection_ != null) connection_.Dispose();
             GC.KeepAlive(this);
         }
 
@@ -88,7 +87,6 @@ namespace icm
         /// </summary>
         public bool DumpIcmFile(String path)
         {
-            ECInstanceXmlStreamWriter file = null;
             IList<IECInstance> instances = connection_.QueryAll();
             if (instances.Count < 1)
             {
@@ -99,10 +97,9 @@ namespace icm
             {
                 using (ECInstanceXmlStreamWriter xmlStream = new ECInstanceXmlStreamWriter(s))
                 {
-                    file = xmlStream;
                     foreach (IECInstance instance in instances)
-                        file.Serialize(instance);
-                    file.Close();
+                        xmlStream.Serialize(instance);
+                    xmlStream.Close();
                     GC.KeepAlive(this);
                 }
             }

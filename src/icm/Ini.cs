@@ -21,11 +21,10 @@ namespace icm
 
 		public Ini(string IniPath)
 		{
-			Path = null;
 			// With no path given, the file is the assembly name plus ".ini", resolved against the
 			// current working directory by FileInfo.
 			FileInfo fi = new FileInfo(IniPath ?? AppFileName);
-			Path = fi.FullName.ToString();
+			Path = fi.FullName;
 		}
 
 		public Ini() : this(null) {}
@@ -34,8 +33,7 @@ namespace icm
 		{
 			get
 			{
-				string s = Assembly.GetExecutingAssembly().GetName().Name + ".ini";
-				return s;
+				return Assembly.GetExecutingAssembly().GetName().Name + ".ini";
 			}
 		}
 
@@ -52,8 +50,7 @@ namespace icm
 
 		public string Read(string Key)
 		{
-			var r = Read(Key, null);
-			return r;
+			return Read(Key, null);
 		}
 
 		public void Write(string Key, string Value, string Section)
@@ -74,8 +71,7 @@ namespace icm
 
 		public void DeleteKey(string Key)
 		{
-			var sect = AppFileName;
-			Write(Key, null , sect);
+			Write(Key, null , AppFileName);
 		}
 
 		public void DeleteSection(string Section)
@@ -86,15 +82,13 @@ namespace icm
 
 		public void DeleteSection()
 		{
-			var sect = AppFileName;
-			Write(null, null , sect);
+			Write(null, null , AppFileName);
 		}
 		public bool KeyExists(string Key, string Section)
 		{
 			// Relies on Read returning empty for missing keys, so a key stored with an empty value
 			// counts as absent.
-			bool b = Read(Key, Section).Length > 0;
-			return b;
+			return Read(Key, Section).Length > 0;
 		}
 		public bool KeyExists(string Key)
 		{

@@ -53,8 +53,7 @@ namespace icm
             if (key.ToUpper() == "DEFAULT") name = "TDefault"; else name = key;
             if (isDefaultLevel(key))
             {
-                LevelId id = (LevelId)DEFAULT_LEVEL_ID;
-                LevelDefinitionHandle def = FileCache.GetLevel(id);
+                LevelDefinitionHandle def = FileCache.GetLevel((LevelId)DEFAULT_LEVEL_ID);
                 LevelDefinitionEditHandle ret;
                 if (def != null)
                     ret = def.GetEditHandle();

@@ -16,12 +16,11 @@ namespace icm
 	    /// </summary>
 	    public static void Init()
 	    {
-		    bool exist = true;
-		    if (File.Exists(Log.ErrorFileName) == exist)
+		    if (File.Exists(Log.ErrorFileName))
 		    {
 			    m_error = true;
 		    }
-		    if (File.Exists(Log.AccessFileName) == exist)
+		    if (File.Exists(Log.AccessFileName))
 		    {
 			    m_access = true;
 		    }
@@ -34,13 +33,11 @@ namespace icm
 			    // Passing a null array throws here instead of logging.
 			    if (args.Length < 1)
 			    {
-				    var dt = DateTime.Now;
-				    File.AppendAllText(Log.AccessFileName, string.Format("[{0}] Args is empty\n", dt));
+				    File.AppendAllText(Log.AccessFileName, string.Format("[{0}] Args is empty\n", DateTime.Now));
 			    }
 			    else
 			    {
-				    var dt = DateTime.Now;
-				     File.AppendAllText(Log.AccessFileName, string.Format("[{0}] Args are [{1}]\n", dt, string.Join(" | ", args)));
+				     File.AppendAllText(Log.AccessFileName, string.Format("[{0}] Args are [{1}]\n", DateTime.Now, string.Join(" | ", args)));
 			    }
 		    }
 	    }
@@ -57,8 +54,7 @@ namespace icm
 	    {
 		    if (m_access)
 		    {
-				var dt = DateTime.Now;
-				File.AppendAllText(Log.AccessFileName, string.Format("[{0}] {1}\n", dt, data));
+				File.AppendAllText(Log.AccessFileName, string.Format("[{0}] {1}\n", DateTime.Now, data));
 		    }
 	    }
 
@@ -66,8 +62,7 @@ namespace icm
 	    {
 		    // Errors always go to the console; the file copy is written only when error.log was
 		    // present at Init.
-		    var dt = DateTime.Now;
-		    string s = string.Format("[{0}] {1}\n", dt, data);
+		    string s = string.Format("[{0}] {1}\n", DateTime.Now, data);
 		    Console.WriteLine(s);
 		    if (m_error)
 		    {

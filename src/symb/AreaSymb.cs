@@ -137,7 +137,7 @@ namespace symb
         /// <returns>True if valid</returns>
         public bool isDexDrawAreaPropertiesValid()
         {
-            return (astyle_ == null && trans_ == null) ? false : true; 
+            return astyle_ != null || trans_ != null;
         }
     }
 }

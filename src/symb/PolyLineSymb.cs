@@ -103,8 +103,7 @@ namespace symb
         /// <returns></returns>
         public LevelDefinitionLineStyle getLevelStyle(DgnRepositoryConnection dgnConnection)
         {
-            int val = Style == null ? 0 : Style.Value;
-            LevelDefinitionLineStyle ret = new LevelDefinitionLineStyle(val, null, dgnConnection.DgnFile);
+            LevelDefinitionLineStyle ret = new LevelDefinitionLineStyle(Style == null ? 0 : Style.Value, null, dgnConnection.DgnFile);
             System.GC.KeepAlive(this);
             return ret;
         }

@@ -158,11 +158,10 @@ namespace symb
 				{
 					this.r_ = ExtendedData.getUint32(geometry, "color_R", 0x00);
 					this.g_ = ExtendedData.getUint32(geometry, "color_G", 0x00);
-					var b = ExtendedData.getUint32(geometry, "color_B", 0x00);
-					this.b_ = b;
+					this.b_ = ExtendedData.getUint32(geometry, "color_B", 0x00);
 					// Packed as 0x00BBGGRR with each channel truncated to one byte, e.g. R=255,
 					// G=128, B=0 gives 0x000080FF.
-					this.color_ = ((uint)(byte)g_) << 8 | ((byte)r_) | ((uint)(byte)b) << 16;
+					this.color_ = ((uint)(byte)g_) << 8 | ((byte)r_) | ((uint)(byte)b_) << 16;
 				}
 				else
 				{
@@ -235,10 +234,9 @@ namespace symb
 				geom.ExtendedDataValueSetter.Add("color", this.color_);
 				geom.ExtendedDataValueSetter.Add("colorByLevel", this.byLayer_);
 
-				uint b, g, r;
-				r = this.R; geom.ExtendedDataValueSetter.Add("color_R", r);
-				g = this.G; geom.ExtendedDataValueSetter.Add("color_G", g);
-				b = this.B; geom.ExtendedDataValueSetter.Add("color_B", b);
+				geom.ExtendedDataValueSetter.Add("color_R", this.R);
+				geom.ExtendedDataValueSetter.Add("color_G", this.G);
+				geom.ExtendedDataValueSetter.Add("color_B", this.B);
 			}
 		}
 	}
@@ -265,7 +263,7 @@ namespace symb
 		// Default constructor from a dgn file
 		public BaseStyle(Bentley.DgnPlatformNET.LevelDefinitionLineStyle style)
 		{
-			this.style_ = (int)style.Code;
+			this.style_ = style.Code;
 			this.byLayer_ = false;
 		}
 
@@ -358,7 +356,7 @@ namespace symb
 				if (!string.IsNullOrEmpty(name_)) { geom.ExtendedDataValueSetter.Add("level", this.name_); }
 				// Zero is treated as "no id" and is never written, so a stored zero id is not
 				// copied.
-				uint id = this.id_; if (id != 0) { geom.ExtendedDataValueSetter.Add("levelId", id); }
+				if (this.id_ != 0) { geom.ExtendedDataValueSetter.Add("levelId", this.id_); }
 			}
 		}
 	}

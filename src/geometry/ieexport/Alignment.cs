@@ -81,7 +81,7 @@ namespace geometry.ieexport
                     instance["HiddenBaseAlignment"].NativeValue = false;
 
                 IECGeometryValue value = (IECGeometryValue)instance["Geometry"];
-                value.GeometryValue = (IGeometry)chain;
+                value.GeometryValue = chain;
                 exportSymbology(value.GeometryValue);
 
                 List<IECInstance> results = new List<IECInstance>();
@@ -170,7 +170,7 @@ namespace geometry.ieexport
                 Instance(instance);
 
                 IECGeometryValue value = (IECGeometryValue)instance["Geometry"];
-                value.GeometryValue = (IGeometry)chain;
+                value.GeometryValue = chain;
                 exportSymbology(value.GeometryValue);
 
                 List<IECInstance> results = GeometryAlgo.CreateInstances(instance,
@@ -270,7 +270,7 @@ namespace geometry.ieexport
                     List<IECInstance> instances = hal_.exportItem(schema, levelid);
                     horBuddy = new Buddy(hal_.SyncId, schema[hal_.FieldName], instances[0]);
                     results.Add(instances[0]);
-                    results.Add((IECInstance)GeometryAlgo.AddECRelationInstance(horBuddy, schema));
+                    results.Add(GeometryAlgo.AddECRelationInstance(horBuddy, schema));
                 }
 
                 if (val_ != null)
@@ -278,13 +278,13 @@ namespace geometry.ieexport
                     List<IECInstance> instances = val_.exportItem(schema, levelid);
                     verBuddy = new Buddy(val_.SyncId, schema[val_.FieldName], instances[0]);
                     results.Add(instances[0]);
-                    results.Add((IECInstance)GeometryAlgo.AddECRelationInstance(verBuddy, schema));
+                    results.Add(GeometryAlgo.AddECRelationInstance(verBuddy, schema));
                 }
 
                 // The relationship linking horizontal to vertical is added only when both halves
                 // were exported.
                 if (horBuddy != null && verBuddy != null)
-                    results.Add((IECInstance)GeometryAlgo.AddECRelationInstance(horBuddy, verBuddy, schema));
+                    results.Add(GeometryAlgo.AddECRelationInstance(horBuddy, verBuddy, schema));
 
                 return results;
             }
