@@ -1538,7 +1538,7 @@ internal partial class Module1
 	{
 		// The counter is incremented before formatting, so each call returns a new suffix.
 		// Example: with nameCounter at 0, createName("L") returns "L1".
-		nameCounter = nameCounter + 1;
+		nameCounter++;
 		return string.Format("{0}{1}", defName, nameCounter);
 	}
 
@@ -1549,10 +1549,10 @@ internal partial class Module1
 		// between neighbouring doubles near MaxValue is far larger than 1e-12, so in practice only
 		// MaxValue itself matches. Any ordinary value v gives v - MaxValue ≈ -MaxValue, which lies
 		// outside the band.
-		int num = (-1e-12 < val - double.MaxValue && val - double.MaxValue < 1e-12) ? 1 : 0;
+		bool nearMax = -1e-12 < val - double.MaxValue && val - double.MaxValue < 1e-12;
 		// A second sentinel is the smallest normal double, 2.2250738585072014E-308, and it is
 		// compared exactly. Zero, negative numbers and subnormals all count as defined values.
-		return num == 0 && val != 2.2250738585072014E-308;
+		return !nearMax && val != 2.2250738585072014E-308;
 	}
 
 	internal static SpiralType parseSpiralType(string s)
@@ -1593,8 +1593,7 @@ internal partial class Module1
 	{
 		// The Embeded pointer is reinterpreted as a vertical alignment. It must point to one, or
 		// ym receives an object of the wrong type.
-		DexVerticalAlignment* param = (DexVerticalAlignment*)a;
-		ym(param);
+		ym((DexVerticalAlignment*)a);
 	}
 
 	internal unsafe static string toManagedString(char** _from_object)
@@ -1677,7 +1676,7 @@ internal partial class Module1
 		ulong num = *_Count;
 		// Counts above long.MaxValue call sk before any multiplication. Below that limit num * 2
 		// cannot overflow a ulong. Example: 10 chars become a 20-byte request.
-		if (num > 9223372036854775807uL)
+		if (num > (ulong)long.MaxValue)
 		{
 			sk();
 		}
@@ -1747,8 +1746,7 @@ internal partial class Module1
 					// layers are dropped without a log entry.
 					if (vu(result) == null)
 					{
-						DexLayer* param = toNativeLayer(value);
-						aed(result, param);
+						aed(result, toNativeLayer(value));
 						// The index passed is ada(result) - 1, which is the slot of the layer just
 						// added by aed. This relies on aed appending at the end, so aed must stay
 						// before this call. Example: with 5 layers after the add, index 4 is
@@ -1758,8 +1756,7 @@ internal partial class Module1
 				}
 				else
 				{
-					DexLayer* param = toNativeLayer(value);
-					aed(result, param);
+					aed(result, toNativeLayer(value));
 				}
 			}
 		}
@@ -1979,7 +1976,7 @@ internal partial class Module1
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[PrePrepareMethod]
 	[SecurityCritical]
-	internal static void domainUnload(object A_0, EventArgs A_1)
+	internal static void domainUnload(object sender, EventArgs e)
 	{
 		// initialized must be nonzero, so unload does nothing for a module that never finished
 		// initialising. Interlocked.Exchange lets only the first unload event through, and
@@ -1988,9 +1985,9 @@ internal partial class Module1
 		{
 			// The decrement is taken before the appdomain callbacks run. This ensures the
 			// last-domain check reflects this domain leaving even if those callbacks change state.
-			bool num = Interlocked.Decrement(ref po) == 0;
+			bool isLast = Interlocked.Decrement(ref po) == 0;
 			uninitializeAppDomain();
-			if (num)
+			if (isLast)
 			{
 				uq();
 			}
@@ -2170,7 +2167,7 @@ internal partial class Module1
 			setLockObject(new object());
 			lockCount = 0;
 		}
-		lockCount = lockCount + 1;
+		lockCount++;
 	}
 
 	[DebuggerStepThrough]
@@ -2179,7 +2176,7 @@ internal partial class Module1
 	{
 		// Dropping the last reference calls ve. The counter is a plain field, not interlocked, so
 		// callers are expected to serialise these calls.
-		lockCount = lockCount + -1;
+		lockCount--;
 		if (lockCount == 0)
 		{
 			ve();
@@ -2252,11 +2249,10 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool flag = true;
 		int num = 0;
 		// The list is allocated only when a lock reference was acquired. Otherwise the method
 		// returns 0 and the list pointers are left untouched.
-		if (acquireLockReference() == flag)
+		if (acquireLockReference())
 		{
 			// 256 bytes holds 32 eight-byte function pointers, which matches the capacity of 32
 			// stored in qh.
@@ -2276,10 +2272,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool num = true;
 		// Unlike _initatexit_m, this returns 1 even when no lock reference was acquired, and in
 		// that case the list is left unallocated.
-		if (acquireLockReference() == num)
+		if (acquireLockReference())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
 			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
