@@ -39,8 +39,7 @@ public sealed class IdValue
 
     public void createNewId()
     {
-        Guid id = Guid.NewGuid();
-        value_ = id.ToString();
+        value_ = Guid.NewGuid().ToString();
         System.GC.KeepAlive(this);
     }
 

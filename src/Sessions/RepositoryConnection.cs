@@ -51,7 +51,7 @@ namespace Sessions
         /// <returns></returns>
         public bool IsValid()
         {
-            return connection_ == null ? false : true;
+            return connection_ != null;
         }        
 
         protected void Dispose(Boolean disposing)

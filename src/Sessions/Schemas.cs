@@ -16,7 +16,6 @@ namespace Sessions
     {
       SearchPathSchemaFileLocater locater = null;
       Exception ex = null;
-      IECSchema retval = null;
 
       try
       {
@@ -24,8 +23,7 @@ namespace Sessions
         // The locater is registered only for the lookup and removed afterwards, also when the
         // lookup throws.
         Bentley.ECObjects.ECObjects.AddSchemaLocater(locater);
-        retval = locater.LocateSchema("Civil", 1, 1, SchemaMatchType.Identical, null, null);
-        return retval;
+        return locater.LocateSchema(info.Civil.Name, info.Civil.VersionMajor, info.Civil.VersionMinor, SchemaMatchType.Identical, null, null);
       }
       catch(Exception e)
       {

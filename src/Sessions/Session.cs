@@ -35,7 +35,6 @@ namespace Sessions
         /// </summary>
         public Session()
         {
-            m_ecSession = null;
             //открыть сессию
             m_ecSession = SessionManager.CreateSession();
             System.GC.KeepAlive(this);

@@ -83,7 +83,7 @@ namespace Sessions
         /// </summary>
         public System.Collections.Generic.IList<IECInstance> QueryAll()
         {
-            System.Collections.Generic.IList<IECInstance> ret = m_dgn_sync_connection.QueryAll(new System.String[] { "Civil.01.01" }, null);
+            System.Collections.Generic.IList<IECInstance> ret = m_dgn_sync_connection.QueryAll(new System.String[] { info.Civil.FullName }, null);
             System.GC.KeepAlive(this);
             return ret;
         }
@@ -107,10 +107,10 @@ namespace Sessions
             // наш класс для связи с репозиторием
             dgn_connection_ = new RepositoryConnection();
             // создать подключение репозитория к классу
-            dgn_connection_.Connection = DesignSyncHelper.Open(m_session.session(), "Bentley.DgnECPlugin3", name, new ConnectionInfo(0), true);
+            dgn_connection_.Connection = DesignSyncHelper.Open(m_session.session(), info.Civil.IdPlugin, name, new ConnectionInfo(0), true);
             // создаем подключение хост приложения к репозиторию
             m_dgn_sync_connection = DesignSyncConnectionServiceFactory.CreateInstance(connection_, dgn_connection_.Connection);
-            System.Boolean ret = dgn_connection_.IsValid(); ;
+            System.Boolean ret = dgn_connection_.IsValid();
             System.GC.KeepAlive(this);
             return ret;
         }
@@ -140,12 +140,7 @@ namespace Sessions
         /// <returns></returns>
         public bool isValid()
         {
-            int b;
-            if (dgn_connection_ != null && dgn_connection_.IsValid())
-                b = 1;
-            else
-                b = 0;
-            System.Boolean ret = b != 0;
+            System.Boolean ret = dgn_connection_ != null && dgn_connection_.IsValid();
             System.GC.KeepAlive(this);
             return ret;
         }

@@ -12,7 +12,7 @@ namespace info
 		{
 		    // Element 0 of the command-line arguments is the program itself, so this is the
 		    // executable name, not a user argument.
-		    Name = Environment.GetCommandLineArgs().GetValue(0).ToString();
+		    Name = Environment.GetCommandLineArgs()[0];
 		    ConfigFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
 		}
 	}

@@ -33,7 +33,7 @@ namespace vision
             {
                 // Missing extended data falls back to 0 for level, weight, colour and style, so an
                 // element without stored symbology gets the default symbology.
-                PropertyContextHelper.SetSymbology(element, (LevelId)symb.ExtendedData.getUint32(geometry, "levelId", (UInt32)0), symb.ExtendedData.getUint32(geometry, "weight", (UInt32)0), symb.ExtendedData.getUint32(geometry, "color", (UInt32)0), (int)symb.ExtendedData.getInt32(geometry, "style", (Int32)0));
+                PropertyContextHelper.SetSymbology(element, (LevelId)symb.ExtendedData.getUint32(geometry, "levelId", 0), symb.ExtendedData.getUint32(geometry, "weight", 0), symb.ExtendedData.getUint32(geometry, "color", 0), (int)symb.ExtendedData.getInt32(geometry, "style", 0));
             }
         }
 
@@ -131,7 +131,7 @@ namespace vision
                 return null;
             }
 
-            int order = (int)(spline.GetOrder());
+            int order = spline.GetOrder();
             bool close = spline.GetClosed();
 
             List<DPoint3d> roadNet_points = new List<DPoint3d>();
@@ -352,13 +352,8 @@ namespace vision
             Bentley.Geometry.DPoint3d vectorPoint = new Bentley.Geometry.DPoint3d(0, 0, 0);
 
 
-            int returnToIamopen;
             // A radius within 1e-12 of zero cannot define an arc, so no element is created for it.
             if (-1e-12 < radius && radius < 1e-12)
-            { returnToIamopen = 1; } else { returnToIamopen = 0; }
-
-
-            if (returnToIamopen != 0)
             {
                 return null;
             }
@@ -369,10 +364,8 @@ namespace vision
             }
             else
             {
-                Bentley.Geometry.DVector3d newV = new Bentley.Geometry.DVector3d(radius, 0, 0);
-                vectorOneScaled = newV;
-                Bentley.Geometry.DVector3d newW = new Bentley.Geometry.DVector3d(0, radius, 0);
-                vectorZeroScaled = newW;
+                vectorOneScaled = new Bentley.Geometry.DVector3d(radius, 0, 0);
+                vectorZeroScaled = new Bentley.Geometry.DVector3d(0, radius, 0);
             }
 
             // Angles are carried over in radians, so start and sweep keep their values across the
@@ -581,7 +574,7 @@ namespace vision
                 }
                 else
                 {
-                    icm.Log.Error(string.Format("Found unsupported an IGeometry item [{0}]", geometry.GetType().ToString()));
+                    icm.Log.Error(string.Format("Found unsupported an IGeometry item [{0}]", geometry.GetType()));
                 }
 
                 // Curve chains are skipped here because the chain overload already copies

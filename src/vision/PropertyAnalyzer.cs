@@ -44,13 +44,12 @@ namespace vision
 
         public override void EachLevelCallback(EachLevelArgument arg)
         {
-            LevelId levelId = arg.StoredValue;
-            this.levelId_ = levelId;
+            this.levelId_ = arg.StoredValue;
         }
 
         public override void EachWeightCallback(EachWeightArgument arg)
         {
-            weight_ = (uint) arg.StoredValue;
+            weight_ = arg.StoredValue;
         }
 
         public override void EachColorCallback(EachColorArgument arg)
@@ -90,31 +89,27 @@ namespace vision
     
         public override void EachElementTemplateCallback(EachElementTemplateArgument value)
         {
-            ElementId template = value.StoredValue;
-            this.template_ = template;
+            this.template_ = value.StoredValue;
         }
     
         public override void EachDimStyleCallback(EachDimStyleArgument value)
         {
-            ElementId template = value.StoredValue;
-            this.dim_style_ = template;
+            this.dim_style_ = value.StoredValue;
         }
     
         public override void EachMaterialCallback(EachMaterialArgument value)
         {
-            ElementId template = value.StoredValue;
-            this.material_ = template;
+            this.material_ = value.StoredValue;
         }
     
         public override void EachMLineStyleCallback(EachMLineStyleArgument value)
         {
-            ElementId template = value.StoredValue;
-            this.mline_style_ = template;
+            this.mline_style_ = value.StoredValue;
         }
     
         public override void EachTextStyleCallback(EachTextStyleArgument value)
         {
-            text_style_ = (uint) value.StoredValue;
+            text_style_ = value.StoredValue;
         }
     }
 }

@@ -117,8 +117,7 @@ namespace wrapper
 
     public DPoint3d op_Implicit()
     {
-      DPoint3d ret = new DPoint3d(x_, y_, z_);
-      return ret;
+      return new DPoint3d(x_, y_, z_);
     }
 
 

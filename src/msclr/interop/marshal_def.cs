@@ -63,8 +63,7 @@ namespace msclr.interop
 		/// </summary>
 		public unsafe hglobal_string_node(char** _to_object, string _from_object)
 		{
-			IntPtr _local_ip = Marshal.StringToHGlobalUni(_from_object);
-			_ip = _local_ip;
+			_ip = Marshal.StringToHGlobalUni(_from_object);
 			*_to_object = (char*)_ip.ToPointer();
 			GC.KeepAlive(this);
 		}
