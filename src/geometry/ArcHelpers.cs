@@ -57,7 +57,6 @@ namespace geometry
         public static double ReadArcPlacement(Bentley.Geometry.Common.CircularArc arc, CurveArc cls)
         {
             DVector3d vecN;
-            DPoint3d origin;
             DVector3d vecX;
             DPoint3d center;
             double radius;
@@ -80,8 +79,7 @@ namespace geometry
                 zx.GetOriginZX(out center, out vecN, out vecX);
                 vecX.NormalizeInPlace();
                 vecN.NormalizeInPlace();
-                origin = Item.MetricToUor(center);
-                cls.Origin = origin;
+                cls.Origin = Item.MetricToUor(center);
                 // The placement normal goes into VecZ and the placement X axis goes into VecX,
                 // which matches the order PlacementZX is constructed with in createCurve.
                 cls.VecZ = vecN;
@@ -101,7 +99,6 @@ namespace geometry
         public static double ReadArcPlacement(Bentley.Geometry.Common.CircularArc arc, CircularArc cls)
         {
             DVector3d vecN;
-            DPoint3d origin;
             DVector3d vecX;
             DPoint3d center;
             double radius;
@@ -122,8 +119,7 @@ namespace geometry
                 zx.GetOriginZX(out center, out vecN, out vecX);
                 vecX.NormalizeInPlace();
                 vecN.NormalizeInPlace();
-                origin = Item.MetricToUor(center);
-                cls.Origin = origin;
+                cls.Origin = Item.MetricToUor(center);
                 cls.VecZ = vecN;
                 cls.VecX = vecX;
                 n = new DVector3d(0, 0, 1.0);
@@ -142,9 +138,7 @@ namespace geometry
             IBoundedParametricCurve proxy;
             Tuple<double, DPoint3d> sta_start;
             Tuple<double, DPoint3d> sta_end;
-            byte turn;
             PlacementZX zx;
-            int cmp;
             string val;
             if (arc == null) return null;
 
@@ -161,9 +155,7 @@ namespace geometry
             signedSweep = ReadArcPlacement(arc, cls);
             // The test runs on the radius already converted to UOR, so the 1e-12 tolerance is
             // applied in UOR units.
-            if (cls.Radius > -1e-12 && cls.Radius < 1e-12) cmp = 1;
-            else cmp = 0;
-            if (cmp != 0) return null;
+            if (cls.Radius > -1e-12 && cls.Radius < 1e-12) return null;
 
             IPlacement placement = null;
             Angle sweep, start;
@@ -206,9 +198,7 @@ namespace geometry
             cls.Length = Item.MetricToUor(arc.LengthXY());
             // A left turn needs both a positive signed sweep and a positive unsigned center angle;
             // every other case, including a zero sweep, counts as a turn.
-            if (signedSweep > 0 && sw.Item1 > 0) turn = 0;
-            else turn = 1;
-            cls.IsTurn = turn!=0;
+            cls.IsTurn = !(signedSweep > 0 && sw.Item1 > 0);
             // The signed sweep in the upward-normal convention; for example, 45° under a downward
             // normal gives Delta = -45.
             cls.Delta = sweep.Degrees;
@@ -235,9 +225,7 @@ namespace geometry
             IBoundedParametricCurve proxy;
             Tuple<double, DPoint3d> sta_start;
             Tuple<double, DPoint3d> sta_end;
-            byte turn;
             PlacementZX zx;
-            int cmp;
             string val;
             if (arc == null) return null;
 
@@ -252,9 +240,7 @@ namespace geometry
 
             signedSweep = ArcHelpers.ReadArcPlacement(arc, cls);
 
-            if (cls.Radius > -1e-12 && cls.Radius < 1e-12) cmp = 1;
-            else cmp = 0;
-            if (cmp != 0) return null;
+            if (cls.Radius > -1e-12 && cls.Radius < 1e-12) return null;
 
             IPlacement placement = null;
             Angle sweep, start;
@@ -290,9 +276,7 @@ namespace geometry
             sw = GetSweepAngel(ref point, ref sta_s, ref sta_e);
 
             cls.Length = Item.MetricToUor(arc.LengthXY());
-            if (signedSweep > 0 && sw.Item1 > 0) turn = 0;
-            else turn = 1;
-            cls.IsTurn = turn!=0;
+            cls.IsTurn = !(signedSweep > 0 && sw.Item1 > 0);
             cls.Delta = sweep.Degrees;
             cls.StaStart = sta_start.Item1;
             cls.StaEnd = sta_end.Item1;

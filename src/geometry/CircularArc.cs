@@ -198,8 +198,7 @@ namespace geometry
         /// </summary>
         static public geometry.ieimport.IImportItem toItem(Bentley.Geometry.Common.CircularArc arc)
         {
-            var circular = new CircularArc();
-            return ArcHelpers.FillArc(arc, circular);
+            return ArcHelpers.FillArc(arc, new CircularArc());
         }
 
         #region private fields

@@ -127,8 +127,7 @@ namespace geometry
 
     unsafe public DexLongSection* createLastVLine()
     {
-      WPoint3d end = end_;
-      return this.createVerDexLine(end);
+      return createVerDexLine(end_);
     }
 
 

@@ -22,20 +22,20 @@ namespace geometry
                     // Only four primitive kinds are mapped. Any other kind is logged and skipped,
                     // so the resulting alignment can have gaps where the source chain had such a
                     // primitive.
-                    case var _ when primitiveCurve is LineSegment curve:
+                    case LineSegment curve:
                         item.addItem(CurveLine.toLine(curve));
                         break;
                     // A line string is split into consecutive segments rather than being added as
                     // one element.
                     // The host's LineString and CircularArc are qualified here and below: inside namespace
                     // geometry the plain names are the program's own classes.
-                    case var _ when primitiveCurve is Bentley.Geometry.Common.LineString curve:
+                    case Bentley.Geometry.Common.LineString curve:
                         item.addSegments(curve);
                         break;
-                    case var _ when primitiveCurve is TransitionSpiral spiral:
+                    case TransitionSpiral spiral:
                         item.addItem(CurveSpiral.toSpiral(spiral));
                         break;
-                    case var _ when primitiveCurve is Bentley.Geometry.Common.CircularArc arc:
+                    case Bentley.Geometry.Common.CircularArc arc:
                         item.addItem(CurveArc.toHorArc(arc));
                         break;
                     default:

@@ -178,14 +178,14 @@ namespace geometry
         if (lineSegment != null)
         {
           var result = SegmentToAlignment(ieclass, lineSegment, item);
-          return null != result ? result : (ieimport.IImportItem)PolyLine.toItem(lineSegment);
+          return null != result ? result : PolyLine.toItem(lineSegment);
         }
 
         Bentley.Geometry.Common.LineString lineString = geometry as Bentley.Geometry.Common.LineString;
         if (lineString != null)
         {
           var result = StringToAlignment(ieclass, lineString, item);
-          return null != result ? result : (ieimport.IImportItem)LineString.toItem(lineString);
+          return null != result ? result : LineString.toItem(lineString);
         }
 
         CurveChain curveChain = geometry as CurveChain;
@@ -193,7 +193,7 @@ namespace geometry
         {
           var result = ChainToAlignment(ieclass, curveChain, item);
           // A curve chain that is not an alignment is exported as a line string.
-          return null != result ? result : (ieimport.IImportItem)LineString.toItem(curveChain);
+          return null != result ? result : LineString.toItem(curveChain);
         }
 
         IndexedMesh indexedMesh = geometry as IndexedMesh;

@@ -155,8 +155,7 @@ namespace geometry
       unit_meter.GetConversionFactorFrom(out ret, unit_storage);
       // Dividing and then multiplying by UorPerStorage cancels it, leaving uors_ as the reciprocal
       // of the conversion factor.
-      double result = (modelInfo.UorPerStorage / ret);
-      uors_ = result / modelInfo.UorPerStorage;
+      uors_ = (modelInfo.UorPerStorage / ret) / modelInfo.UorPerStorage;
       origin_ = modelInfo.GetGlobalOrigin();
     }
 
@@ -293,18 +292,15 @@ namespace geometry
       // when the class defines it and the value is non-null.
       if((inst.ClassDefinition["Name"] != null) && (name_ != null))
       {
-        string value = name_;
-        inst["Name"].StringValue = value;
+        inst["Name"].StringValue = name_;
       }
       if((inst.ClassDefinition["ShortName"] != null) && (shortName_ != null))
       {
-        string value = shortName_;
-        inst["ShortName"].StringValue = value;
+        inst["ShortName"].StringValue = shortName_;
       }
       if((inst.ClassDefinition["FeatureName"] != null) && (featureName_ != null))
       {
-        string value = featureName_;
-        inst["FeatureName"].StringValue = value;
+        inst["FeatureName"].StringValue = featureName_;
       }
     }
 

@@ -400,8 +400,7 @@ namespace geometry
                 // Must follow the geometry assignment so that symbology lands on the new text
                 // geometry.
                 this.exportSymbology(iecGeometry.GeometryValue);
-                IECRelationshipInstance relationInstance = GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema);
-                var instances = GeometryAlgo.CreateInstances(instance, relationInstance);
+                var instances = GeometryAlgo.CreateInstances(instance, GeometryAlgo.AddECRelationInstance(this.SyncId, ecClass, instance, schema));
 
                 GC.KeepAlive(this);
 

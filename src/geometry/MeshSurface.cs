@@ -85,26 +85,18 @@ namespace geometry
             if (inds.Count < 3)
                 return;
 
-            var i1 = inds[2];
-            var i2 = inds[1];
-            var i3 = inds[0];
-            
-            cls.AddCoordIndex(i3);
-            cls.AddCoordIndex(i2);
-            cls.AddCoordIndex(i1);
+            cls.AddCoordIndex(inds[0]);
+            cls.AddCoordIndex(inds[1]);
+            cls.AddCoordIndex(inds[2]);
             cls.AddCoordIndex(0);
 
             // The loop starts after the first triangle and pivots every further triangle on
             // inds[0]. For exactly 3 indices it does not run at all.
             for (var i = 2;  i != inds.Count - 1; ++ i)
             {
-                var j3 = inds[i + 1];
-                var j2 = inds[i];
-                var j1 = inds[0];
-                
-                cls.AddCoordIndex(j1);
-                cls.AddCoordIndex(j2);
-                cls.AddCoordIndex(j3);
+                cls.AddCoordIndex(inds[0]);
+                cls.AddCoordIndex(inds[i]);
+                cls.AddCoordIndex(inds[i + 1]);
                 cls.AddCoordIndex(0);
             }
         }
@@ -181,16 +173,14 @@ namespace geometry
             var mesh = Factory.DefaultFactory.NewIndexedMesh();
             foreach (var point in points_)
             {
-                var p = point;
-                mesh.AddCoord(p);
+                mesh.AddCoord(point);
             }
 
             // Math.Abs turns any negative index into a positive one before it is written.
             // Separator zeros are passed through unchanged.
             foreach (var index in indexes_)
             {
-                var i = index;
-                mesh.AddCoordIndex(Math.Abs(i));
+                mesh.AddCoordIndex(Math.Abs(index));
             }
 
             try

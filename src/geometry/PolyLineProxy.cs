@@ -81,7 +81,7 @@ namespace geometry
                 this.Name = Module1.createName("PolyLineProxy");
 
             if (String.IsNullOrWhiteSpace(this.FeatureName))
-                this.FeatureName = "PolyLineProxy";
+                this.FeatureName = m_feature;
         }
 
         /// <summary>

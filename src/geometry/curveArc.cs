@@ -110,14 +110,9 @@ namespace geometry
         public IPrimitiveCurve createCurve(AbstractFactory factory)
         {
             IPrimitiveCurve retVal;
-            DVector3d dvecX = vecX_;
-            DVector3d dvecZ = vecZ_;
-            PlacementZX zx = new PlacementZX(origin_, dvecZ, dvecX);
+            PlacementZX zx = new PlacementZX(origin_, vecZ_, vecX_);
 
-            Angle dangSweep = sweep_angle_;
-            Angle dangStart = start_angle_;
-            double arcRadius = radius_;
-            retVal = factory.NewCircularArc(zx, arcRadius, dangStart, dangSweep);
+            retVal = factory.NewCircularArc(zx, radius_, start_angle_, sweep_angle_);
             // Keeps this object alive until the factory call returns.
             GC.KeepAlive(this);
             return retVal;
@@ -175,32 +170,20 @@ namespace geometry
         public static CurveArc toArc(double radius, double Sc, double Hc, double start, double sweep)
         {
             CurveArc retVal;
-            Angle a0, a1;
-            DVector3d v0, v1, vz, vx;
-            DPoint3d o;
-            DPoint3d op = new DPoint3d(Sc, Hc, 0);
             retVal = new CurveArc();
 
             retVal.radius_ = radius;
-            o = op;
-            retVal.origin_ = o;
-            vz = new DVector3d(0, 0, 1);
-            v0 = vz;
-            retVal.vecZ_ = v0;
-            vx = new DVector3d(radius, 0, 0);
-            v1 = vx;
-            retVal.vecX_ = v1;
-            a1 = Angle.FromRadians(start);
-            retVal.start_angle_ = a1;
-            a0 = Angle.FromRadians(sweep);
-            retVal.sweep_angle_ = a0;
+            retVal.origin_ = new DPoint3d(Sc, Hc, 0);
+            retVal.vecZ_ = new DVector3d(0, 0, 1);
+            retVal.vecX_ = new DVector3d(radius, 0, 0);
+            retVal.start_angle_ = Angle.FromRadians(start);
+            retVal.sweep_angle_ = Angle.FromRadians(sweep);
             return retVal;
         }
 
         public static CurveArc toHorArc(Bentley.Geometry.Common.CircularArc arc)
         {
-            CurveArc arc_cls = new CurveArc();
-            return ArcHelpers.FillArc( arc,arc_cls);
+            return ArcHelpers.FillArc(arc, new CurveArc());
         }
 
         /// <summary>
@@ -213,7 +196,6 @@ namespace geometry
             Tuple<double, double, double> sw;
             IBoundedParametricCurve proxy;
             Tuple<double, DPoint3d> sta_start, sta_end;
-            byte turn;
 
             PlacementZX zx;
             if (arc == null) return null;
@@ -247,45 +229,29 @@ namespace geometry
             // Unlike toHorArc, this length comes from the proxy in its own units and is not
             // converted to UOR.
             cls.length_ = proxy.Length();
-            if (signedSweep > 0 && sw.Item1 > 0) turn = 0;
-            else turn = 1;
-            cls.isTurn_ = turn != 0;
+            cls.isTurn_ = !(signedSweep > 0 && sw.Item1 > 0);
             // Unlike FillArc, Delta here gets no sign from the normal direction.
             cls.delta_ = sw.Item1;
             cls.staStart_ = sta_start.Item1;
             cls.staEnd_ = sta_end.Item1;
             cls.dirStart_ = sw.Item2;
             cls.dirEnd_ = sw.Item3;
-            DPoint3d key = sta_start.Item2;
-            DPoint3d val = sta_start.Item2;
-            DPoint3d value = sta_start.Item2;
+            DPoint3d startPt = sta_start.Item2;
             // Axis remap: a point (x, y, z) becomes (y, z, x), so that x = 3, y = 10, z = 5 turns
             // into (10, 5, 3).
-            DPoint3d point2 = new DPoint3d(value.Y, val.Z, key.X);
-            DPoint3d start_ = point2;
-            cls.start_ = start_;
-            DPoint3d key2 = sta_end.Item2;
-            DPoint3d val2 = sta_end.Item2;
-            DPoint3d val3 = sta_end.Item2;
-            DPoint3d point3 = new DPoint3d(val3.Y, val2.Z, key2.X);
-            DPoint3d end_ = point3;
-            cls.end_ = end_;
-            DPoint3d center;
+            cls.start_ = new DPoint3d(startPt.Y, startPt.Z, startPt.X);
+            DPoint3d endPt = sta_end.Item2;
+            cls.end_ = new DPoint3d(endPt.Y, endPt.Z, endPt.X);
             // When the X axis does not lie along global Z, the center is remapped like the end
             // points. Otherwise the raw placement origin, in unconverted units, is used.
             if (cls.isNormalZ_ == false)
             {
-                DPoint3d key3 = cls.origin_;
-                DPoint3d val4 = cls.origin_;
-                DPoint3d val5 = cls.origin_;
-                DPoint3d point4 = new DPoint3d(val5.Y, val4.Z, key3.X);
-                center = point4;
-                cls.origin_ = center;
+                DPoint3d originPt = cls.origin_;
+                cls.origin_ = new DPoint3d(originPt.Y, originPt.Z, originPt.X);
             }
             else
             {
-                center = point;
-                cls.origin_ = center;
+                cls.origin_ = point;
             }
 
             #endregion

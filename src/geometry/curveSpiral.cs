@@ -94,27 +94,17 @@ namespace geometry
         public IPrimitiveCurve createCurve(AbstractFactory factory)
         {
             ITransitionSpiralConstruction sp = factory.NewTransitionSpiral();
-            DPoint3d origin;
-            origin = this.origin_;
-            DVector3d vecZ;
-            vecZ = vecZ_;
-            DVector3d vecX = vecX_;
-            PlacementZX zx = new PlacementZX(origin, vecZ, vecX);
+            PlacementZX zx = new PlacementZX(this.origin_, vecZ_, vecX_);
             sp.SetPlacement(zx);
-            Angle a;
-            a = this.start_bearing_;
-            sp.SetStartBearing(a);
-            Angle angle;
-            angle = this.end_bearing_;
-            sp.SetEndBearing(angle);
+            sp.SetStartBearing(this.start_bearing_);
+            sp.SetEndBearing(this.end_bearing_);
             sp.SetStartRadius(this.start_radius_);
             sp.SetEndRadius(this.end_radius_);
             sp.SetActiveStartFraction(this.start_fraction_);
             sp.SetActiveEndFraction(this.end_fraction_);
-            SpiralType type = this.type_;
             // Module1.spiralTypeName turns the stored SpiralType into the library's type, reversing
             // the parseSpiralType mapping used in toSpiral.
-            sp.SetSpiralType(Module1.spiralTypeName(type));
+            sp.SetSpiralType(Module1.spiralTypeName(this.type_));
             GC.KeepAlive(this);
             return sp;
         }
@@ -134,10 +124,8 @@ namespace geometry
             // exits without doing that work.
             if (Module1.isDefinedValue(sp.Length()) == false || extractPlacement(retVal, sp) != true) return null;
 
-            Angle a = sp.GetStartBearing();
-            retVal.start_bearing_ = a;
-            Angle a2 = sp.GetEndBearing();
-            retVal.end_bearing_ = a2;
+            retVal.start_bearing_ = sp.GetStartBearing();
+            retVal.end_bearing_ = sp.GetEndBearing();
             // Only the radii and length are converted to UOR. The bearings and fractions have no
             // units.
             retVal.start_radius_ = Item.MetricToUor(sp.GetStartRadius());
@@ -190,8 +178,6 @@ namespace geometry
         {
             PlacementZX zx;
             DPoint3d center;
-            DVector3d vecZ, vecX;
-            object[] values;
             DVector3d zP = new DVector3d(0.0, 0.0, 0.0);
             DVector3d xP = new DVector3d(0.0, 0.0, 0.0);
             DVector3d nP = new DVector3d(0.0, 0.0, 1.0);
@@ -206,21 +192,16 @@ namespace geometry
                 // directions only.
                 if(zP.IsParallelOrOppositeTo(ref nP) != true)
                 {
-                    values = new object[0];
-                    icm.Log.Error(String.Format("Invalid NormalZ while extracting a placement",values));
+                    icm.Log.Error("Invalid NormalZ while extracting a placement");
                     return false;
                 }
 
-                DPoint3d arg_center_ = Item.MetricToUor(center);
-                center = arg_center_;
-                cls.origin_ = center;
+                cls.origin_ = Item.MetricToUor(center);
 
-                vecZ = zP;
-                cls.vecZ_ = vecZ;
+                cls.vecZ_ = zP;
 
                 // The X axis is stored as read, without normalising.
-                vecX = xP;
-                cls.vecX_ = vecX;
+                cls.vecX_ = xP;
             }
             else return false;
             return true;
