@@ -153,7 +153,7 @@ namespace geometry
       UnitDefinition unit_storage = modelInfo.GetStorageUnit();
       double ret = 0.0;
       unit_meter.GetConversionFactorFrom(out ret, unit_storage);
-      // Dividing and then multiplying by UorPerStorage cancels it, leaving uors_ as the reciprocal
+      // UorPerStorage over the factor, divided again by UorPerStorage, leaves uors_ as the reciprocal
       // of the conversion factor.
       uors_ = (modelInfo.UorPerStorage / ret) / modelInfo.UorPerStorage;
       origin_ = modelInfo.GetGlobalOrigin();
