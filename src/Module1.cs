@@ -1626,11 +1626,11 @@ internal partial class Module1
 		((void**)ppx)[1] = null;
 	}
 
-	internal unsafe static void initBreakline(DexBreakline* A_0)
+	internal unsafe static void initBreakline(DexBreakline* breakline)
 	{
 	}
 
-	internal unsafe static boost.detail.ab* nullPointer(boost.detail.ab* A_0)
+	internal unsafe static boost.detail.ab* nullPointer(boost.detail.ab* pointer)
 	{
 		return null;
 	}

@@ -59,14 +59,14 @@ namespace geometry
         /// toLine
         /// </summary>
         /// <param name="l"></param>
-        /// <param name="_1"></param>
-        /// <param name="_2"></param>
+        /// <param name="startIndex"></param>
+        /// <param name="endIndex"></param>
         /// <returns></returns>
-        unsafe public static PolyLine toLine(tps.ie.DexData* iedata, String name, tps.ie.DexPolyLine* l, Int32 _1, Int32 _2)
+        unsafe public static PolyLine toLine(tps.ie.DexData* iedata, String name, tps.ie.DexPolyLine* l, Int32 startIndex, Int32 endIndex)
         {
-            // _1 and _2 pick the two vertices of the native polyline that become start and end,
-            // and its symbology is copied onto the new item.
-            PolyLine ret = new PolyLine(name, WPoint3d.toPoint(Module1.xq(l, _1)), WPoint3d.toPoint(Module1.xq(l, _2)));
+            // startIndex and endIndex pick the two vertices of the native polyline that become
+            // start and end, and its symbology is copied onto the new item.
+            PolyLine ret = new PolyLine(name, WPoint3d.toPoint(Module1.xq(l, startIndex)), WPoint3d.toPoint(Module1.xq(l, endIndex)));
             ret.Symbology = new symb.PolyLineSymb(iedata, l);
             return ret;
         }
