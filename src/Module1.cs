@@ -1676,7 +1676,7 @@ internal partial class Module1
 		ulong num = *_Count;
 		// Counts above long.MaxValue call sk before any multiplication. Below that limit num * 2
 		// cannot overflow a ulong. Example: 10 chars become a 20-byte request.
-		if (num > (ulong)long.MaxValue)
+		if (num > long.MaxValue)
 		{
 			sk();
 		}

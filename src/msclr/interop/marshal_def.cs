@@ -29,7 +29,7 @@ namespace msclr.interop
 		private unsafe void Release()
 		{
 			// Module1.aci is given the pointer as it stands, even when it was never assigned.
-			Module1.aci((void*)_ptr);
+			Module1.aci(_ptr);
 			// Keeps this object reachable until the native release returns, so the finalizer
 			// cannot run on it mid-call.
 			GC.KeepAlive(this);
