@@ -13,27 +13,27 @@ namespace geometry
 
         /// <summary>
         /// Recursively bisects the fraction range [lhs, rhs] and adds midpoints in order whenever
-        /// half the chord is at least ratio. Recursion stops once the list holds more than 256
+        /// half the chord is at least tolerance. Recursion stops once the list holds more than 256
         /// points.
         /// </summary>
-        public static void Subdivide(List<WPoint3d> result, IBoundedParametricCurve proxy, double ratio, double lhs, double rhs)
+        public static void Subdivide(List<WPoint3d> result, IBoundedParametricCurve proxy, double tolerance, double lhs, double rhs)
         {
             if (result.Count <= 256)
             {
                 var lpt = proxy.PointAtFraction(lhs);
                 var rpt = proxy.PointAtFraction(rhs);
-                if (lpt.Distance(ref rpt) * 0.5 >= ratio)
+                if (lpt.Distance(ref rpt) * 0.5 >= tolerance)
                 {
                     var mid = (rhs - lhs) * 0.5;
                     // A reversed range, where rhs is less than lhs, gives a negative mid, and no
                     // further subdivision happens.
                     if (!(mid < 0.0))
                     {
-                        Subdivide(result, proxy, ratio, lhs, mid + lhs);
+                        Subdivide(result, proxy, tolerance, lhs, mid + lhs);
                         var mpt = mid + lhs;
                         var preciseAt = proxy.PointAtFraction(mpt);
                         result.Add(CreatePoint(ref preciseAt));
-                        Subdivide(result, proxy, ratio, mpt, rhs);
+                        Subdivide(result, proxy, tolerance, mpt, rhs);
                     }
                 }
             }
@@ -76,7 +76,7 @@ namespace geometry
         }
 
         /// <summary>
-        /// The point list starts with the curve start, is densified between the ends with ratio
+        /// The point list starts with the curve start, is densified between the ends with a tolerance
         /// equal to 5% of the XY length, and ends with the curve end point.
         /// </summary>
         public static List<WPoint3d> GetPoints(TransitionSpiral 

@@ -92,10 +92,10 @@ namespace geometry
                 points.AddRange(GeometryGroupHelper.GetBoundElement(iprimitiveCurve));
         }
 
-        private static void AddLoopPoints(List<WPoint3d> points, IEnumerable<ICurveChain> curves)
+        private static void AddLoopPoints(List<WPoint3d> points, IEnumerable<ICurveChain> loops)
         {
-            foreach (var iprimitiveCurve in curves)
-                points.AddRange(GeometryGroupHelper.GetBoundElement(iprimitiveCurve));
+            foreach (var loop in loops)
+                points.AddRange(GeometryGroupHelper.GetBoundElement(loop));
         }
 
         public static IImportItem toItem(Bentley.Geometry.Common.SurfacePatch patch)
