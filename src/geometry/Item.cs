@@ -232,13 +232,13 @@ namespace geometry
 
     static public Bentley.GeometryNET.DPoint3d CreateRoadNetPoint(ref DPoint3d point)
     {
-      return toRoadNetPoint(ref point);
+      return toNetPoint(ref point);
     }
 
 
     static public Bentley.GeometryNET.DVector3d CreateRoadNetVector(ref Bentley.Geometry.DVector3d vec)
     {
-      return toRoadNetVector(ref vec);
+      return toNetVector(ref vec);
     }
 
 
@@ -257,18 +257,6 @@ namespace geometry
     static Bentley.GeometryNET.DVector3d toNetVector(ref Bentley.Geometry.DVector3d vec)
     {
       return new Bentley.GeometryNET.DVector3d(vec.X * uors_, vec.Y * uors_, vec.Z * uors_);
-    }
-
-
-    static Bentley.GeometryNET.DPoint3d toRoadNetPoint(ref DPoint3d point)
-    {
-      return toNetPoint(ref point);
-    }
-
-
-    static Bentley.GeometryNET.DVector3d toRoadNetVector(ref Bentley.Geometry.DVector3d vec)
-    {
-      return toNetVector(ref vec);
     }
 
 
